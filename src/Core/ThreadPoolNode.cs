@@ -1,0 +1,139 @@
+using System;
+using UnityEngine;
+using System.Threading;
+using System.Collections.Generic;
+
+namespace Core
+{
+    /// <summary>
+    /// One worker thread with its own FIFO job queue. The thread is started lazily by the first
+    /// AddThread.
+    /// </summary>
+    public class ThreadPoolNode
+    {
+        private Thread mThread;
+
+        private List<ThreadNode> _addList;
+
+        private bool IsRunning;
+
+        private bool wait;
+
+        public ThreadPoolNode()
+        {
+            IsRunning = true;
+            _addList = new List<ThreadNode>();
+        }
+
+        /// <summary>
+        /// A thread is only created when none exists. IsRunning is reset so that a node stopped by
+        /// Release can run again.
+        /// </summary>
+        void CreateThread()
+        {
+            if (null == mThread)
+            {
+                IsRunning = true;
+                mThread = new Thread(ExecuteThread);
+                mThread.Start();
+            }
+        }
+
+        public int Num
+        {
+            get
+            {
+                return _addList.Count;
+            }
+        }
+
+        public bool Wait
+        {
+            get { return wait; }
+            set { wait = value; }
+        }
+
+        public void AddThread(System.Object x, ThreadFunc pFunc)
+        {
+            CreateThread();
+
+            if (null != _addList)
+            {
+                _addList.Add(new ThreadNode(pFunc, x));
+            }
+        }
+
+        public void DeleteThread(ThreadNode x)
+        {
+            if (null != _addList && _addList.Contains(x))
+            {
+                _addList.Remove(x);
+            }
+        }
+
+        /// <summary>
+        /// Unlike Release, this drops pending jobs and aborts the thread at once.
+        /// </summary>
+        public void Abort()
+        {
+            if (null != _addList)
+            {
+                _addList.Clear();
+            }
+            if (null != mThread)
+            {
+                mThread.Abort();
+                mThread = null;
+            }
+        }
+
+        /// <summary>
+        /// The loop checks this only once the queue is empty, so queued jobs finish before the
+        /// thread exits and clears itself.
+        /// </summary>
+        public void Release()
+        {
+            IsRunning = false;
+        }
+
+        void ExecuteThread()
+        {
+            while (IsRunning)
+            {
+                while (null != _addList && _addList.Count > 0)
+                {
+                    // The job stays at the head while it runs, so Num still counts it.
+                    ThreadNode list = _addList[0];
+                    try
+                    {
+                        ThreadFunc func = list.func;
+                        System.Object x = list.x;
+
+                        if (null != func)
+                        {
+                            func(x);
+                        }
+                        // Clearing Wait after a job makes the node selectable by
+                        // FastThread.AddThread again.
+                        wait = false;
+                        _addList.RemoveAt(0);
+                    }
+                    catch (Exception ex)
+                    {
+                        Debug.LogError("Thread Func Error : " + ex.Message);
+                    }
+                }
+                // An empty queue is polled every millisecond rather than waited on.
+                Thread.Sleep(1);
+            }
+            if (null != _addList)
+            {
+                _addList.Clear();
+            }
+            if (null != mThread)
+            {
+                mThread = null;
+            }
+        }
+    }
+}
