@@ -6,6 +6,7 @@ using UnityEngine.UI;
 using DG.Tweening;
 using Core;
 using XLua;
+using Logic;
 
 /// <summary>
 /// Colouring round: the child picks a picture, dips the ball into buckets, and drops it on the

@@ -1,6 +1,7 @@
 using RenderHeads.Media.AVProVideo;
 using UnityEngine;
 using UnityEngine.Video;
+using Logic;
 
 public class CourseVideoHeadPanel : BaseUIForm
 {

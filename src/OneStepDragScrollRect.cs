@@ -24,8 +24,8 @@ public class OneStepDragScrollRect : UnityEngine.MonoBehaviour, UnityEngine.Even
     public Transform toggleList;
 
     /// <summary>
-    /// A width of 0 means this object's own rect width is used as the page width. Each call appends
-    /// to posList.
+    /// A width of 0 means this object's own rect width is used as the page width. Each call rebuilds
+    /// posList.
     /// </summary>
     public void Init(float width = 0)
     {
@@ -43,6 +43,7 @@ public class OneStepDragScrollRect : UnityEngine.MonoBehaviour, UnityEngine.Even
         content.sizeDelta = new Vector2(contentWidth, GetComponent<RectTransform>().sizeDelta.y);//重设content宽度
 
         float allWith = content.rect.width - rectWidth;
+        posList.Clear();
         for (int i = 0; i < rect.content.transform.childCount; i++)
         {
             // This is the normalized stop for page i. With 3 pages of 100, allWith is 200 and the

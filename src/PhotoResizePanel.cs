@@ -3,6 +3,7 @@ using UnityEngine.UI;
 using Tool;
 using ApplicationManager;
 using Core;
+using Logic;
 /// <summary>
 /// Crop screen: the photo is panned by the ScrollRect and pinch-zoomed behind the square ResizeRect
 /// frame, then the framed square is cut out and uploaded as the avatar.

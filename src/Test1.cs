@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Core;
-using Company;
 using Tool;
 using ApplicationManager;
 public class Test1:MonoBehaviour {

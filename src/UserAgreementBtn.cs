@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Core;
+using Logic;
 
 public class UserAgreementBtn : MonoBehaviour
 {

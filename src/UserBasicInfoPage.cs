@@ -4,6 +4,7 @@ using Tool;
 using Core;
 using ApplicationManager;
 using System;
+using Logic;
 
 /// <summary>
 /// Profile page: fills the fields from the logged-in user, opens an edit panel per field and

@@ -3,6 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Core;
 using ApplicationManager;
+using Logic;
 /// <summary>
 /// User centre: avatar, nickname and class hours done and left, plus entry points to orders,
 /// feedback, the about page and logout.

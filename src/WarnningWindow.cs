@@ -1,6 +1,7 @@
 using Core;
 using UnityEngine;
 using UnityEngine.UI;
+using Logic;
 
 /// <summary>
 /// Pop-up warning with up to two configurable buttons, an optional close button and an optional
@@ -79,6 +80,10 @@ public class WarnningWindow : BaseUIForm
     private void ShowWarnning(string info,int waitSecond, string btn1Text = "", bool btn1Close = true, System.Action btn1CallBack = null,string btn2Text = "",bool btn2Close = true, System.Action btn2CallBack = null, bool ShowCloseBtn = false)
     {
         infoText.text = info;
+        // A newer message ends the running countdown, so an old timer cannot close it.
+        if (coroutine != null)
+            StopCoroutine(coroutine);
+        coroutine = null;
         if (waitSecond > 0)
         {
             // The countdown reuses the first button's callback, so timing out acts like pressing

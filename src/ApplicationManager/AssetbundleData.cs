@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Tool;
 using Core;
+using Logic;
 namespace ApplicationManager
 {
     public partial class DataManager

@@ -5,8 +5,6 @@ using UnityEngine.Networking;
 using Core;
 using Tool;
 using System;
-using GameCore;
-using SRF;
 
 namespace ApplicationManager
 {
@@ -79,6 +77,35 @@ namespace ApplicationManager
             public string headimgurl { get; set; }
 
             public string[] privilege { get; set; }
+
+            /// <summary>
+            /// 由微信用户信息的 JSON 生成，缺少的字段留空
+            /// </summary>
+            public WechatUserInfo(string json)
+            {
+                dataRes = json;
+                var data = LitJson.JsonMapper.ToObject(json);
+                Func<string, string> get = key => data.ContainsKey(key) && data[key] != null ? data[key].ToString() : null;
+                unionid = get("unionid");
+                language = get("language");
+                userTags = get("userTags");
+                openid = get("openid");
+                nickname = get("nickname");
+                sex = int.Parse(get("sex") ?? "0");
+                province = get("province");
+                city = get("city");
+                country = get("country");
+                headimgurl = get("headimgurl");
+                var list = new List<string>();
+                if (data.ContainsKey("privilege") && data["privilege"] != null && data["privilege"].IsArray)
+                {
+                    for (int i = 0; i < data["privilege"].Count; i++)
+                    {
+                        list.Add(data["privilege"][i].ToString());
+                    }
+                }
+                privilege = list.ToArray();
+            }
         }
 
         /// <summary>

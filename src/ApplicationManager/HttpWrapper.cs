@@ -1,5 +1,5 @@
 using Core;
-using DataManager;
+using static ApplicationManager.DataManager;
 using LitJson;
 using System;
 using System.Collections;

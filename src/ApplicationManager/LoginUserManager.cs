@@ -2,10 +2,9 @@ using System;
 using UnityEngine;
 using Tool;
 using Core;
-using MobileUI;
-using UIWidgets;
 using LitJson;
 using UnityEngine.Video;
+using Logic;
 
 namespace ApplicationManager
 {

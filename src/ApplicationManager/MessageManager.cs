@@ -1,8 +1,28 @@
 using System;
 using Core;
+using Logic;
 
 namespace ApplicationManager
 {
+    /// <summary>
+    /// 提示类型：NoTouch 为没有按钮的提示
+    /// </summary>
+    public enum TipType
+    {
+        NoTouch
+    }
+
+    public class MessageWindow
+    {
+        /// <summary>
+        /// 窗口类型：CONFIRM 为带"确定"按钮的提示
+        /// </summary>
+        public enum EType
+        {
+            CONFIRM
+        }
+    }
+
     public class MessageManager : Singleton<MessageManager>
     {
         public void ShowMessageWindow(string msgStr, int second = 0, Action callback = null)
@@ -13,6 +33,16 @@ namespace ApplicationManager
             var wm = new WarnningMessage(msgStr, second, cb1:callback);
 	         Notification.getSingleton().Post(GameConstant.WARNNING_WINDOW_SHOW, wm);
         }
+
+	    public void ShowMessageWindow(string msgStr, TipType type)
+	    {
+		    ShowMessageWindow(msgStr);
+	    }
+
+	    public void ShowMessageWindow(string msgStr, MessageWindow.EType type, Action callback)
+	    {
+		    ShowMessageWindowWithBtns(msgStr, "确定", true, callback);
+	    }
 
 	    /// <summary>
 	    /// Two-button variant of the warning window; text2 and cb2 stay null when only one button

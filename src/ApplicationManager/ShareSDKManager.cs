@@ -1,11 +1,13 @@
 using System.Collections;
 using Core;
-using DataManager;
+using static ApplicationManager.DataManager;
 using UnityEngine;
 using cn.sharesdk.unity3d;
 
 namespace ApplicationManager
 {
+	[XLua.LuaCallCSharp]
+	[XLua.CSharpCallLua]
 	public class ShareSDKManager : MonoBehaviour
 	{
 		public static ShareSDKManager _instance;

@@ -6,7 +6,7 @@ using UnityEngine;
 using UnityEngine.Events;
 
 using Core;
-using Core.ResourceManager;
+using static Core.ResourceManager;
 
 namespace ApplicationManager
 {
@@ -14,7 +14,7 @@ namespace ApplicationManager
     /// Holds one loaded asset by key and the GameObjectNodes made from it; when the last node goes,
     /// the bundle is released through ResourceWrapper.
     /// </summary>
-    public class SingleResourceNode
+    public class SingleResourceNode : CacheResourceNode
     {
         #region 变量
 
@@ -36,6 +36,8 @@ namespace ApplicationManager
         private List<GameObjectNode> nodeList;
         // 移除节点集合
         private List<GameObjectNode> removeList;
+        // 实例化参数
+        private object[] para;
 
         #endregion
 
@@ -51,6 +53,13 @@ namespace ApplicationManager
             nodeList = new List<GameObjectNode>();
             removeList = new List<GameObjectNode>();
         }
+        public SingleResourceNode(string key, AssetType assetType, AssetLoadType loadType,
+            UnityAction<GameObjectNode> callback, params object[] para) : this(key, assetType, loadType, callback)
+        {
+            m_Name = key;
+            this.para = para;
+        }
+
         /// <summary>
         /// Leaves callback null; set CallBack before Instantiate or the Local reuse path throws.
         /// </summary>
@@ -157,7 +166,7 @@ namespace ApplicationManager
         /// <summary>
         /// 强制释放
         /// </summary>
-        public void DestroyImmediate()
+        public override void DestroyImmediate()
         {
             if (nodeList != null){
                 // With no nodes left, the bundle is released directly, because node teardown would
@@ -176,7 +185,7 @@ namespace ApplicationManager
                 }
             }
         }
-        public bool Destroy()
+        public override bool Destroy()
         {
             bool isClear = false;
             if (nodeList != null)
@@ -203,6 +212,47 @@ namespace ApplicationManager
             
             // True only if this pass removed something and left the list empty.
             return isClear && nodeList != null && nodeList.Count <= 0;
+        }
+
+        /// <summary>
+        /// 加载资源，完成后实例化节点并回调
+        /// </summary>
+        public override void LoadGameObjectAsync()
+        {
+            m_ReferenceCount++;
+            Singleton<ResourceLoader>.getSingleton().Load(key, assetType, loadType, x =>
+            {
+                assetBundleNode = x as AssetBundleNode ?? assetBundleNode;
+                if (!(x is AssetBundleNode))
+                {
+                    asset = x;
+                }
+                if (m_GameObjectNode == null)
+                {
+                    Instantiate(para);
+                }
+            }, para);
+        }
+
+        /// <summary>
+        /// 用已加载的对象完成该节点
+        /// </summary>
+        public void OnLoaded(GameObject go, int index)
+        {
+            asset = go;
+            m_ReferenceCount++;
+            callback?.Invoke(m_GameObjectNode);
+        }
+
+        /// <summary>
+        /// 减少一个引用
+        /// </summary>
+        public override void Release()
+        {
+            if (m_ReferenceCount > 0)
+            {
+                m_ReferenceCount--;
+            }
         }
 
         #endregion
@@ -296,6 +346,16 @@ namespace ApplicationManager
 
             #region 接口
 
+
+            public CacheResourceNode m_CacheResourceNode
+            {
+                get { return resource; }
+            }
+
+            public GameObject m_GameObject
+            {
+                get { return go as GameObject; }
+            }
 
             public ResourceLoadState LoadState
             {

@@ -1,5 +1,4 @@
 using Core;
-using Company;
 using UnityEngine;
 using UnityEngine.UI;
 using XLua;

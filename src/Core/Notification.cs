@@ -11,6 +11,16 @@ namespace Core
     public class Notification : Singleton<Notification>
     {
         /// <summary>
+        /// 课程环节的消息号
+        /// </summary>
+        public enum Type
+        {
+            NOTIFY_CHANGE_BALL_COLOR = 100,
+            NOTIFY_BALL_GRAY_SHOW,
+            NOTIFY_CAN_WALK
+        }
+
+        /// <summary>
         /// 消息列表
         /// </summary>
         private Hashtable observerList = null;

@@ -1,7 +1,6 @@
 using ApplicationManager;
-using ApplicationManager.DataManager.CourseBanner;
+using static ApplicationManager.DataManager.CourseBanner;
 using Core;
-using CY;
 using UnityEngine;
 using UnityEngine.UI;
 using XLua;

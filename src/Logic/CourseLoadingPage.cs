@@ -1,4 +1,4 @@
-using ApplicationManager.DataManager.CourseDatas;
+using static ApplicationManager.DataManager.CourseDatas;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -9,7 +9,6 @@ using ApplicationManager;
 using DG.Tweening;
 using Tool;
 using Core;
-using strange.extensions.mediation.impl;
 
 namespace Logic
 {
@@ -60,7 +59,7 @@ namespace Logic
         {
             // Wait time = course start minus the server time last seen by HttpWrapper. At zero or
             // more seconds the countdown runs, and the callback fires only when it finishes.
-            var timeSpan = course.StartTime.ConvertIntDateTime() - Singleton<HttpWrapper>.getSingleton().LastTimeSpan;
+            var timeSpan = DateHelper.ConvertIntDateTime(course.StartTime) - Singleton<HttpWrapper>.getSingleton().LastTimeSpan;
 
             if (timeSpan.TotalSeconds < 0)
             {

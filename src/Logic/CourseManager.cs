@@ -3,10 +3,10 @@ using Tool;
 using UnityEngine;
 using Core;
 using ApplicationManager;
-using ApplicationManager.DataManager;
+using static ApplicationManager.DataManager;
 using System;
 using System.Collections;
-using ApplicationManager.DataManager.CourseDatas;
+using static ApplicationManager.DataManager.CourseDatas;
 using DG.Tweening;
 
 namespace Logic

@@ -5,7 +5,6 @@ using System.Collections;
 using Core;
 using DG.Tweening;
 using RenderHeads.Media.AVProVideo;
-using UI;
 using UnityEngine.UI;
 
 namespace Logic

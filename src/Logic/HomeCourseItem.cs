@@ -1,5 +1,4 @@
 using ApplicationManager;
-using ApplicationManager.DataManager.UserDatas;
 using Core;
 using System;
 using System.Collections.Generic;

@@ -2,7 +2,7 @@ using System;
 using System.Runtime.CompilerServices;
 using Core;
 using ApplicationManager;
-using ApplicationManager.DataManager.PastCourseDatas;
+using static ApplicationManager.DataManager.PastCourseDatas;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,7 +14,7 @@ namespace Logic
     /// </summary>
     public class PastItem : MonoBehaviour
     {
-        private PastCourseData curdata = null;
+        private PastCourseData curdata;
         public RawImage Poster;
         public Button PostBtn;
         private Coroutine posterCoroutine;

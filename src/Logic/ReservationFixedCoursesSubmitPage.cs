@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using ApplicationManager;
-using ApplicationManager.DataManager;
+using static ApplicationManager.DataManager;
 using Core;
 using Tool;
 using UnityEngine;
@@ -175,7 +175,7 @@ namespace Logic
                     // Any isSubscribe value other than "0" counts as subscribed.
                     bool isSubscribe = msg.result["isSubscribe"].ToString() == "0" ? false : true;
                     Debug.Log(msg.result.ToJson());
-                    string str = msg.result["firstClass"].GetString();
+                    string str = msg.result["firstClass"].ToString();
                     Debug.Log(str);
                     DateTime firstDateTime = Tool.DateHelper.GetDateFromString(str);
                     InfoMsgText.transform.parent.gameObject.SetActive(true);

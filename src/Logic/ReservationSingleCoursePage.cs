@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using ApplicationManager;
-using ApplicationManager.DataManager;
-using ApplicationManager.DataManager.CourseDatas;
+using static ApplicationManager.DataManager;
+using static ApplicationManager.DataManager.CourseDatas;
 using Core;
 using UnityEngine;
 using UnityEngine.UI;

@@ -18,7 +18,7 @@ namespace Tool
         /// 如果有则返回 所有节点名称与该信息名的 对应List列表
         /// </summary>
         /// <returns></returns>
-        public static List<string> ReadLocalXML(string[] keys = null)
+        public static List<string> ReadLocalXML(params string[] keys)
         {
             List<string> list = new List<string>();
             /*1.加载XML文件*/

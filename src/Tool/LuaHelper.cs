@@ -11,6 +11,7 @@ namespace Tool
     using UnityEngine.UI;
     using UnityEngine.Events;
     using UnityEngine.EventSystems;
+    using Logic;
 
 
     /// <summary>

@@ -4,6 +4,7 @@ using System;
 using DG.Tweening;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
+using Logic;
 
 namespace Tool
 {
