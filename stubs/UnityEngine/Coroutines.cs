@@ -11,7 +11,7 @@ namespace UnityEngine
 
     public sealed class WaitForSeconds : YieldInstruction
     {
-        internal float m_Seconds;
+        internal readonly float m_Seconds;
 
         public WaitForSeconds(float seconds)
         {
@@ -23,74 +23,15 @@ namespace UnityEngine
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
+    /// <summary>A coroutine yielding it resumes once keepWaiting is false.</summary>
     public abstract class CustomYieldInstruction : IEnumerator
     {
         public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
-
-        public bool MoveNext()
-        {
-            return keepWaiting;
-        }
+        public object Current => null;
+        public bool MoveNext() => keepWaiting;
 
         public virtual void Reset()
         {
-        }
-    }
-
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_End;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            waitTime = time;
-            m_End = Time.realtimeSinceStartup + time;
-        }
-
-        public float waitTime { get; set; }
-
-        public override bool keepWaiting
-        {
-            get { return Time.realtimeSinceStartup < m_End; }
-        }
-    }
-
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-
-        public WaitUntil(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !m_Predicate(); }
-        }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return m_Predicate(); }
         }
     }
 
@@ -125,48 +66,11 @@ namespace UnityEngine
     {
         internal bool m_Done;
         internal float m_Progress;
-        Action<AsyncOperation> m_Completed;
 
-        public bool isDone
-        {
-            get { return IsDone; }
-        }
-
-        public float progress
-        {
-            get { return IsDone ? 1f : Progress; }
-        }
-
-        public int priority { get; set; }
-
+        internal virtual bool IsDone => m_Done;
+        internal virtual float Progress => m_Progress;
+        public bool isDone => IsDone;
+        public float progress => IsDone ? 1f : Progress;
         public bool allowSceneActivation { get; set; } = true;
-
-        internal virtual bool IsDone
-        {
-            get { return m_Done; }
-        }
-
-        internal virtual float Progress
-        {
-            get { return m_Progress; }
-        }
-
-        public event Action<AsyncOperation> completed
-        {
-            add
-            {
-                if (IsDone)
-                {
-                    value(this);
-                    return;
-                }
-                if (m_Completed == null)
-                {
-                    StubEngine.WhenDone(() => IsDone, () => m_Completed?.Invoke(this));
-                }
-                m_Completed += value;
-            }
-            remove { m_Completed -= value; }
-        }
     }
 }

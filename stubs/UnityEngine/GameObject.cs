@@ -7,12 +7,6 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions
-    {
-        RequireReceiver,
-        DontRequireReceiver
-    }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> m_Components = new List<Component>();
@@ -20,14 +14,8 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_IsAsset;
         internal bool m_DontDestroy;
-        internal bool m_DestroyQueued;
-        string m_Tag = "Untagged";
 
         public GameObject() : this("New Game Object")
-        {
-        }
-
-        public GameObject(string name) : this(name, new Type[0])
         {
         }
 
@@ -35,12 +23,7 @@ namespace UnityEngine
         {
             this.name = name;
             m_IsAsset = StubEngine.s_BuildingAsset;
-            bool rect = false;
-            foreach (Type t in components)
-            {
-                rect |= typeof(RectTransform).IsAssignableFrom(t);
-            }
-            m_Transform = rect ? new RectTransform() : new Transform();
+            m_Transform = Array.Exists(components, t => typeof(RectTransform).IsAssignableFrom(t)) ? new RectTransform() : new Transform();
             m_Transform.m_GameObject = this;
             m_Components.Add(m_Transform);
             if (!m_IsAsset)
@@ -56,20 +39,12 @@ namespace UnityEngine
             }
         }
 
-        public Transform transform
-        {
-            get { return m_Transform; }
-        }
-
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
-
-        public bool activeSelf
-        {
-            get { return m_ActiveSelf; }
-        }
+        public Transform transform => m_Transform;
+        public GameObject gameObject => this;
+        public bool activeSelf => m_ActiveSelf;
+        public int layer { get; set; }
+        public string tag { get; set; } = "Untagged";
+        public Scene scene => SceneManager.GetActiveScene();
 
         public bool activeInHierarchy
         {
@@ -86,41 +61,17 @@ namespace UnityEngine
             }
         }
 
-        public bool isStatic { get; set; }
-
-        public int layer { get; set; }
-
-        public string tag
-        {
-            get { return m_Tag; }
-            set { m_Tag = value; }
-        }
-
-        public Scene scene
-        {
-            get { return SceneManager.GetActiveScene(); }
-        }
-
-        public bool CompareTag(string tag)
-        {
-            return m_Tag == tag;
-        }
-
         public void SetActive(bool value)
         {
-            if (m_ActiveSelf == value || m_Destroyed)
+            if (m_ActiveSelf != value && !m_Destroyed)
             {
-                return;
+                bool was = activeInHierarchy;
+                m_ActiveSelf = value;
+                StubEngine.ActivationChanged(this, was);
             }
-            bool was = activeInHierarchy;
-            m_ActiveSelf = value;
-            StubEngine.ActivationChanged(this, was);
         }
 
-        public T AddComponent<T>() where T : Component
-        {
-            return (T)AddComponent(typeof(T));
-        }
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component AddComponent(Type componentType)
         {
@@ -145,83 +96,12 @@ namespace UnityEngine
             return c;
         }
 
-        public T GetComponent<T>()
-        {
-            return (T)(object)GetComponent(typeof(T));
-        }
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(Type type) => m_Components.Find(c => !c.m_Destroyed && type.IsInstanceOfType(c));
+        public T[] GetComponents<T>() => m_Components.FindAll(c => !c.m_Destroyed && c is T).ConvertAll(c => (T)(object)c).ToArray();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
 
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in m_Components)
-            {
-                if (!c.m_Destroyed && type.IsInstanceOfType(c))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-            {
-                if (!c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type))
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            GetComponents(list);
-            return list.ToArray();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            results.Clear();
-            foreach (Component c in m_Components)
-            {
-                if (!c.m_Destroyed && c is T)
-                {
-                    results.Add((T)(object)c);
-                }
-            }
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            List<Component> list = new List<Component>();
-            foreach (Component c in m_Components)
-            {
-                if (!c.m_Destroyed && type.IsInstanceOfType(c))
-                {
-                    list.Add(c);
-                }
-            }
-            return list.ToArray();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type type)
-        {
-            return GetComponentInChildren(type, false);
-        }
-
-        public Component GetComponentInChildren(Type type, bool includeInactive)
+        public Component GetComponentInChildren(Type type, bool includeInactive = false)
         {
             foreach (Component c in StubEngine.ComponentsInChildren(this, type, includeInactive))
             {
@@ -230,12 +110,7 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             List<T> list = new List<T>();
             foreach (Component c in StubEngine.ComponentsInChildren(this, typeof(T), includeInactive))
@@ -245,261 +120,44 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results)
-        {
-            results.Clear();
-            results.AddRange(GetComponentsInChildren<T>(includeInactive));
-        }
-
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            return new List<Component>(StubEngine.ComponentsInChildren(this, type, includeInactive)).ToArray();
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return (T)(object)GetComponentInParent(typeof(T));
-        }
+        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
 
         public Component GetComponentInParent(Type type)
         {
             for (Transform t = m_Transform; t != null; t = t.m_Parent)
             {
-                if (t.m_GameObject.activeInHierarchy)
+                Component c = t.m_GameObject.activeInHierarchy ? t.m_GameObject.GetComponent(type) : null;
+                if (c != null)
                 {
-                    Component c = t.m_GameObject.GetComponent(type);
-                    if (c != null)
-                    {
-                        return c;
-                    }
+                    return c;
                 }
             }
             return null;
         }
 
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            List<T> list = new List<T>();
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                if (includeInactive || t.m_GameObject.activeInHierarchy)
-                {
-                    list.AddRange(t.m_GameObject.GetComponents<T>());
-                }
-            }
-            return list.ToArray();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-        {
-            SendMessage(methodName, null, options);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            bool found = false;
-            foreach (Component c in m_Components.ToArray())
-            {
-                MonoBehaviour b = c as MonoBehaviour;
-                if (b != null && !b.m_Destroyed)
-                {
-                    found |= StubEngine.SendMessageTo(b, methodName, value);
-                }
-            }
-            if (!found && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-            }
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (Component c in StubEngine.ComponentsInChildren(this, typeof(MonoBehaviour), false))
-            {
-                StubEngine.SendMessageTo((MonoBehaviour)c, methodName, parameter);
-            }
-        }
-
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                t.m_GameObject.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-            }
-        }
-
-        public static GameObject Find(string name)
-        {
-            return StubEngine.FindGameObject(name);
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            GameObject[] all = FindGameObjectsWithTag(tag);
-            return all.Length > 0 ? all[0] : null;
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in StubEngine.s_Objects)
-            {
-                if (!go.m_Destroyed && go.activeInHierarchy && go.m_Tag == tag)
-                {
-                    list.Add(go);
-                }
-            }
-            return list.ToArray();
-        }
-
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            GameObject go = new GameObject(type.ToString());
-            go.AddComponent<MeshFilter>();
-            go.AddComponent<MeshRenderer>();
-            return go;
-        }
-    }
-
-    public enum PrimitiveType
-    {
-        Sphere,
-        Capsule,
-        Cylinder,
-        Cube,
-        Plane,
-        Quad
+        public static GameObject Find(string name) => StubEngine.FindGameObject(name);
     }
 
     public class Component : Object
     {
         internal GameObject m_GameObject;
 
-        public GameObject gameObject
-        {
-            get { return m_GameObject; }
-        }
-
-        public Transform transform
-        {
-            get { return m_GameObject != null ? m_GameObject.m_Transform : null; }
-        }
+        public GameObject gameObject => m_GameObject;
+        public Transform transform => m_GameObject?.m_Transform;
 
         public string tag
         {
-            get { return m_GameObject.tag; }
-            set { m_GameObject.tag = value; }
+            get => m_GameObject.tag;
+            set => m_GameObject.tag = value;
         }
 
-        public bool CompareTag(string tag)
-        {
-            return m_GameObject.CompareTag(tag);
-        }
-
-        public T GetComponent<T>()
-        {
-            return m_GameObject.GetComponent<T>();
-        }
-
-        public Component GetComponent(Type type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
-
-        public Component GetComponent(string type)
-        {
-            return m_GameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return m_GameObject.GetComponents<T>();
-        }
-
-        public void GetComponents<T>(List<T> results)
-        {
-            m_GameObject.GetComponents(results);
-        }
-
-        public Component[] GetComponents(Type type)
-        {
-            return m_GameObject.GetComponents(type);
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return m_GameObject.GetComponentInChildren<T>(false);
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return m_GameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
-        public Component GetComponentInChildren(Type t, bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentInChildren(t, includeInactive);
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return m_GameObject.GetComponentsInChildren<T>(false);
-        }
-
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result)
-        {
-            m_GameObject.GetComponentsInChildren(includeInactive, result);
-        }
-
-        public Component[] GetComponentsInChildren(Type t, bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentsInChildren(t, includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return m_GameObject.GetComponentInParent<T>();
-        }
-
-        public Component GetComponentInParent(Type t)
-        {
-            return m_GameObject.GetComponentInParent(t);
-        }
-
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            return m_GameObject.GetComponentsInParent<T>(includeInactive);
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_GameObject.SendMessage(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_GameObject.BroadcastMessage(methodName, parameter, options);
-        }
+        public bool CompareTag(string tag) => m_GameObject.tag == tag;
+        public T GetComponent<T>() => m_GameObject.GetComponent<T>();
+        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
+        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -508,30 +166,18 @@ namespace UnityEngine
 
         public bool enabled
         {
-            get { return m_Enabled; }
+            get => m_Enabled;
             set
             {
-                if (m_Enabled == value)
+                if (m_Enabled != value)
                 {
-                    return;
+                    m_Enabled = value;
+                    StubEngine.EnabledChanged(this);
                 }
-                m_Enabled = value;
-                StubEngine.EnabledChanged(this);
             }
         }
 
-        public bool isActiveAndEnabled
-        {
-            get { return m_Enabled && !m_Destroyed && m_GameObject != null && m_GameObject.activeInHierarchy; }
-        }
-
-        internal virtual void EngineEnable()
-        {
-        }
-
-        internal virtual void EngineDisable()
-        {
-        }
+        public bool isActiveAndEnabled => m_Enabled && !m_Destroyed && m_GameObject != null && m_GameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -539,8 +185,6 @@ namespace UnityEngine
         internal bool m_Awoken;
         internal bool m_Started;
         internal bool m_Live;
-
-        public bool useGUILayout { get; set; }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -551,10 +195,7 @@ namespace UnityEngine
             return StubEngine.StartCoroutine(this, routine, null);
         }
 
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine(methodName, null);
-        }
+        public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
 
         public Coroutine StartCoroutine(string methodName, object value)
         {
@@ -564,63 +205,18 @@ namespace UnityEngine
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            IEnumerator e = (IEnumerator)m.Invoke(this, value == null ? null : new[] { value });
-            return StubEngine.StartCoroutine(this, e, methodName);
+            return StubEngine.StartCoroutine(this, (IEnumerator)m.Invoke(this, value == null ? null : new[] { value }), methodName);
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            StubEngine.StopCoroutines(this, c => c.m_Routine == routine);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            StubEngine.StopCoroutines(this, c => c == routine);
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            StubEngine.StopCoroutines(this, c => c.m_MethodName == methodName);
-        }
-
-        public void StopAllCoroutines()
-        {
-            StubEngine.StopCoroutines(this, c => true);
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            StubEngine.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            StubEngine.AddInvoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            StubEngine.s_Invokes.RemoveAll(i => i.m_Owner == this);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            StubEngine.s_Invokes.RemoveAll(i => i.m_Owner == this && i.m_Method == methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return StubEngine.s_Invokes.Exists(i => i.m_Owner == this);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return StubEngine.s_Invokes.Exists(i => i.m_Owner == this && i.m_Method == methodName);
-        }
-
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
+        public void StopCoroutine(IEnumerator routine) => StubEngine.StopCoroutines(this, c => c.m_Routine == routine);
+        public void StopCoroutine(Coroutine routine) => StubEngine.StopCoroutines(this, c => c == routine);
+        public void StopCoroutine(string methodName) => StubEngine.StopCoroutines(this, c => c.m_MethodName == methodName);
+        public void StopAllCoroutines() => StubEngine.StopCoroutines(this, c => true);
+        public void Invoke(string methodName, float time) => StubEngine.AddInvoke(this, methodName, time, -1f);
+        public void InvokeRepeating(string methodName, float time, float repeatRate) => StubEngine.AddInvoke(this, methodName, time, repeatRate);
+        public void CancelInvoke() => StubEngine.s_Invokes.RemoveAll(i => i.m_Owner == this);
+        public void CancelInvoke(string methodName) => StubEngine.s_Invokes.RemoveAll(i => i.m_Owner == this && i.m_Method == methodName);
+        public bool IsInvoking(string methodName) => StubEngine.s_Invokes.Exists(i => i.m_Owner == this && i.m_Method == methodName);
+        public static void print(object message) => Debug.Log(message);
     }
 }

@@ -116,7 +116,8 @@ namespace UnityEngine.Networking
                 {
                     if (!File.Exists(local))
                     {
-                        Fail("Couldn't open file " + local, true);
+                        m_Error = "Couldn't open file " + local;
+                        m_NetworkError = true;
                         return;
                     }
                     m_Data = File.ReadAllBytes(local);
@@ -138,15 +139,7 @@ namespace UnityEngine.Networking
                     {
                         req.ContentType = h.Value;
                     }
-                    else if (string.Equals(h.Key, "User-Agent", StringComparison.OrdinalIgnoreCase))
-                    {
-                        req.UserAgent = h.Value;
-                    }
-                    else if (string.Equals(h.Key, "Accept", StringComparison.OrdinalIgnoreCase))
-                    {
-                        req.Accept = h.Value;
-                    }
-                    else
+                    else if (!WebHeaderCollection.IsRestricted(h.Key))
                     {
                         req.Headers[h.Key] = h.Value;
                     }
@@ -200,7 +193,9 @@ namespace UnityEngine.Networking
             }
             catch (Exception e)
             {
-                Fail(m_Aborted ? "Request aborted" : e is WebException && ((WebException)e).Status == WebExceptionStatus.Timeout ? "Request timeout" : "Cannot connect to destination host", true);
+                m_Error = m_Aborted ? "Request aborted" : (e as WebException)?.Status == WebExceptionStatus.Timeout ? "Request timeout" : "Cannot connect to destination host";
+                m_NetworkError = true;
+                m_Code = 0;
             }
             finally
             {
@@ -208,30 +203,14 @@ namespace UnityEngine.Networking
                 m_Done = true;
             }
         }
-
-        void Fail(string error, bool network)
-        {
-            m_Error = error;
-            m_NetworkError = network;
-            m_Code = 0;
-        }
     }
 
     public class UploadHandler : IDisposable
     {
         internal byte[] m_Data;
 
-        public byte[] data
-        {
-            get { return m_Data; }
-        }
-
+        public byte[] data => m_Data;
         public string contentType { get; set; }
-
-        public float progress
-        {
-            get { return 1f; }
-        }
 
         public void Dispose()
         {
@@ -251,26 +230,10 @@ namespace UnityEngine.Networking
         internal byte[] m_Data;
         internal bool m_Done;
 
-        public byte[] data
-        {
-            get { return m_Data; }
-        }
+        public byte[] data => m_Data;
+        public string text => m_Data == null ? null : Encoding.UTF8.GetString(m_Data).TrimStart('\uFEFF');
 
-        public string text
-        {
-            get { return m_Data == null ? null : Encoding.UTF8.GetString(m_Data).TrimStart('\uFEFF'); }
-        }
-
-        public bool isDone
-        {
-            get { return m_Done; }
-        }
-
-        // Runs on the worker thread when the body has arrived.
-        internal virtual void Receive(byte[] bytes)
-        {
-            m_Data = bytes;
-        }
+        public bool isDone => m_Done;
 
         public void Dispose()
         {
@@ -279,131 +242,22 @@ namespace UnityEngine.Networking
 
     public sealed class DownloadHandlerBuffer : DownloadHandler
     {
-        public static string GetContent(UnityWebRequest www)
-        {
-            return www.downloadHandler?.text;
-        }
-    }
-
-    public sealed class DownloadHandlerTexture : DownloadHandler
-    {
-        Texture2D m_Texture;
-
-        public DownloadHandlerTexture()
-        {
-        }
-
-        public DownloadHandlerTexture(bool readable)
-        {
-        }
-
-        public Texture2D texture
-        {
-            get
-            {
-                if (m_Texture == null && m_Data != null)
-                {
-                    m_Texture = new Texture2D(2, 2);
-                    m_Texture.LoadImage(m_Data);
-                }
-                return m_Texture;
-            }
-        }
-
-        public static Texture2D GetContent(UnityWebRequest www)
-        {
-            return (www.downloadHandler as DownloadHandlerTexture)?.texture;
-        }
-    }
-
-    public sealed class DownloadHandlerAssetBundle : DownloadHandler
-    {
-        AssetBundle m_Bundle;
-
-        public DownloadHandlerAssetBundle(string url, uint crc)
-        {
-        }
-
-        public DownloadHandlerAssetBundle(string url, uint version, uint crc)
-        {
-        }
-
-        public AssetBundle assetBundle
-        {
-            get
-            {
-                if (m_Bundle == null && m_Data != null)
-                {
-                    m_Bundle = AssetBundle.LoadFromMemory(m_Data);
-                }
-                return m_Bundle;
-            }
-        }
-
-        public static AssetBundle GetContent(UnityWebRequest www)
-        {
-            return (www.downloadHandler as DownloadHandlerAssetBundle)?.assetBundle;
-        }
-    }
-
-    public sealed class DownloadHandlerFile : DownloadHandler
-    {
-        readonly string m_Path;
-
-        public DownloadHandlerFile(string path)
-        {
-            m_Path = path;
-        }
-
-        public bool removeFileOnAbort { get; set; }
-
-        internal override void Receive(byte[] bytes)
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(m_Path)));
-            File.WriteAllBytes(m_Path, bytes);
-        }
     }
 
     public sealed class UnityWebRequestAsyncOperation : AsyncOperation
     {
         public UnityWebRequest webRequest { get; internal set; }
 
-        internal override bool IsDone
-        {
-            get { return webRequest.isDone; }
-        }
-
-        internal override float Progress
-        {
-            get { return webRequest.downloadProgress; }
-        }
+        internal override bool IsDone => webRequest.isDone;
+        internal override float Progress => webRequest.downloadProgress;
     }
 
     public class UnityWebRequest : IDisposable
     {
-        public const string kHttpVerbGET = "GET";
-        public const string kHttpVerbHEAD = "HEAD";
-        public const string kHttpVerbPOST = "POST";
-        public const string kHttpVerbPUT = "PUT";
-        public const string kHttpVerbCREATE = "CREATE";
-        public const string kHttpVerbDELETE = "DELETE";
-
         readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>();
         HttpJob m_Job;
 
-        public UnityWebRequest()
-        {
-        }
-
-        public UnityWebRequest(string url) : this(url, kHttpVerbGET)
-        {
-        }
-
-        public UnityWebRequest(string url, string method) : this(url, method, null, null)
-        {
-        }
-
-        public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
+        public UnityWebRequest(string url, string method = "GET", DownloadHandler downloadHandler = null, UploadHandler uploadHandler = null)
         {
             this.url = url;
             this.method = method;
@@ -412,83 +266,23 @@ namespace UnityEngine.Networking
         }
 
         public string url { get; set; }
-
-        public Uri uri
-        {
-            get { return new Uri(url); }
-            set { url = value.AbsoluteUri; }
-        }
-
-        public string method { get; set; } = kHttpVerbGET;
+        public string method { get; set; }
         public int timeout { get; set; }
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
-        public bool chunkedTransfer { get; set; }
-        public bool useHttpContinue { get; set; } = true;
-        public int redirectLimit { get; set; } = 32;
-        public bool disposeDownloadHandlerOnDispose { get; set; } = true;
-        public bool disposeUploadHandlerOnDispose { get; set; } = true;
+        public bool isDone => m_Job != null && m_Job.m_Done;
+        public bool isNetworkError => isDone && m_Job.m_NetworkError;
+        public bool isHttpError => isDone && !m_Job.m_NetworkError && m_Job.m_Code >= 400;
+        public string error => isNetworkError ? m_Job.m_Error : isHttpError ? "HTTP/1.1 " + m_Job.m_Error : null;
+        public long responseCode => isDone ? m_Job.m_Code : -1;
+        public float downloadProgress => m_Job == null ? 0f : m_Job.m_Progress;
 
-        public bool isDone
-        {
-            get { return m_Job != null && m_Job.m_Done; }
-        }
-
-        public bool isNetworkError
-        {
-            get { return isDone && m_Job.m_NetworkError; }
-        }
-
-        public bool isHttpError
-        {
-            get { return isDone && !m_Job.m_NetworkError && m_Job.m_Code >= 400; }
-        }
-
-        public string error
-        {
-            get { return isDone ? (m_Job.m_NetworkError ? m_Job.m_Error : m_Job.m_Code >= 400 ? "HTTP/1.1 " + m_Job.m_Error : null) : null; }
-        }
-
-        public long responseCode
-        {
-            get { return isDone ? m_Job.m_Code : -1; }
-        }
-
-        public float downloadProgress
-        {
-            get { return m_Job == null ? 0f : m_Job.m_Progress; }
-        }
-
-        public float uploadProgress
-        {
-            get { return m_Job == null ? 0f : 1f; }
-        }
-
-        public ulong downloadedBytes
-        {
-            get { return isDone ? (ulong)m_Job.m_Data.Length : 0ul; }
-        }
-
-        public void SetRequestHeader(string name, string value)
-        {
-            m_Headers[name] = value;
-        }
-
-        public string GetRequestHeader(string name)
-        {
-            string v;
-            return m_Headers.TryGetValue(name, out v) ? v : null;
-        }
+        public void SetRequestHeader(string name, string value) => m_Headers[name] = value;
 
         public string GetResponseHeader(string name)
         {
             string v;
             return isDone && m_Job.m_ResponseHeaders.TryGetValue(name.ToUpperInvariant(), out v) ? v : null;
-        }
-
-        public Dictionary<string, string> GetResponseHeaders()
-        {
-            return isDone ? new Dictionary<string, string>(m_Job.m_ResponseHeaders) : null;
         }
 
         public UnityWebRequestAsyncOperation SendWebRequest()
@@ -507,7 +301,7 @@ namespace UnityEngine.Networking
             {
                 if (dh != null)
                 {
-                    dh.Receive(job.m_Data);
+                    dh.m_Data = job.m_Data;
                     dh.m_Done = true;
                 }
             };
@@ -515,106 +309,31 @@ namespace UnityEngine.Networking
             return new UnityWebRequestAsyncOperation { webRequest = this };
         }
 
-        public AsyncOperation Send()
-        {
-            return SendWebRequest();
-        }
-
-        public void Abort()
-        {
-            m_Job?.Abort();
-        }
+        public void Abort() => m_Job?.Abort();
 
         public void Dispose()
         {
         }
 
-        public static UnityWebRequest Get(string uri)
-        {
-            return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
-        }
-
-        public static UnityWebRequest Delete(string uri)
-        {
-            return new UnityWebRequest(uri, kHttpVerbDELETE);
-        }
-
-        public static UnityWebRequest Head(string uri)
-        {
-            return new UnityWebRequest(uri, kHttpVerbHEAD);
-        }
-
-        public static UnityWebRequest Put(string uri, byte[] bodyData)
-        {
-            return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
-        }
-
-        public static UnityWebRequest Put(string uri, string bodyData)
-        {
-            return Put(uri, Encoding.UTF8.GetBytes(bodyData));
-        }
+        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET", new DownloadHandlerBuffer());
+        public static UnityWebRequest Put(string uri, byte[] bodyData) => new UnityWebRequest(uri, "PUT", new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
+        public static UnityWebRequest Put(string uri, string bodyData) => Put(uri, Encoding.UTF8.GetBytes(bodyData));
 
         /// <summary>The string is URL-encoded and sent as a form body, as Unity does.</summary>
         public static UnityWebRequest Post(string uri, string postData)
         {
             UploadHandlerRaw up = new UploadHandlerRaw(Encoding.UTF8.GetBytes(WWW.EscapeURL(postData ?? ""))) { contentType = "application/x-www-form-urlencoded" };
-            return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), up);
+            return new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), up);
         }
 
         public static UnityWebRequest Post(string uri, WWWForm formData)
         {
-            UnityWebRequest r = new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), new UploadHandlerRaw(formData.data));
+            UnityWebRequest r = new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(formData.data));
             foreach (KeyValuePair<string, string> h in formData.headers)
             {
                 r.SetRequestHeader(h.Key, h.Value);
             }
             return r;
-        }
-
-        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields)
-        {
-            WWWForm form = new WWWForm();
-            foreach (KeyValuePair<string, string> f in formFields)
-            {
-                form.AddField(f.Key, f.Value);
-            }
-            return Post(uri, form);
-        }
-
-        public static string EscapeURL(string s)
-        {
-            return WWW.EscapeURL(s);
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return WWW.UnEscapeURL(s);
-        }
-    }
-
-    public static class UnityWebRequestTexture
-    {
-        public static UnityWebRequest GetTexture(string uri)
-        {
-            return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerTexture(), null);
-        }
-
-        public static UnityWebRequest GetTexture(string uri, bool nonReadable)
-        {
-            return GetTexture(uri);
-        }
-    }
-
-    public static class UnityWebRequestAssetBundle
-    {
-        public static UnityWebRequest GetAssetBundle(string uri, uint crc = 0)
-        {
-            return new UnityWebRequest(uri, UnityWebRequest.kHttpVerbGET, new DownloadHandlerAssetBundle(uri, crc), null);
-        }
-
-        public static UnityWebRequest GetAssetBundle(string uri, uint version, uint crc)
-        {
-            return GetAssetBundle(uri, crc);
         }
     }
 }
@@ -630,60 +349,38 @@ namespace UnityEngine
         readonly string m_Boundary = "----StubFormBoundary" + Guid.NewGuid().ToString("N");
         bool m_Multipart;
 
-        public void AddField(string fieldName, string value)
-        {
-            AddField(fieldName, value, Encoding.UTF8);
-        }
+        public void AddField(string fieldName, string value) => Add(fieldName, Encoding.UTF8.GetBytes(value ?? ""), null, "text/plain; charset=\"utf-8\"");
+        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
 
-        public void AddField(string fieldName, string value, Encoding e)
-        {
-            m_Names.Add(fieldName);
-            m_Values.Add(e.GetBytes(value ?? ""));
-            m_FileNames.Add(null);
-            m_Types.Add("text/plain; charset=\"utf-8\"");
-        }
-
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString());
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents)
-        {
-            AddBinaryData(fieldName, contents, null, null);
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName)
-        {
-            AddBinaryData(fieldName, contents, fileName, null);
-        }
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType)
+        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
         {
             m_Multipart = true;
-            m_Names.Add(fieldName);
-            m_Values.Add(contents ?? new byte[0]);
-            m_FileNames.Add(fileName ?? fieldName + ".dat");
-            m_Types.Add(mimeType ?? "application/octet-stream");
+            Add(fieldName, contents ?? new byte[0], fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream");
         }
 
-        public Dictionary<string, string> headers
+        void Add(string name, byte[] value, string fileName, string type)
         {
-            get
-            {
-                return new Dictionary<string, string>
-                {
-                    { "Content-Type", m_Multipart ? "multipart/form-data; boundary=\"" + m_Boundary + "\"" : "application/x-www-form-urlencoded" }
-                };
-            }
+            m_Names.Add(name);
+            m_Values.Add(value);
+            m_FileNames.Add(fileName);
+            m_Types.Add(type);
         }
+
+        public Dictionary<string, string> headers => new Dictionary<string, string>
+        {
+            { "Content-Type", m_Multipart ? "multipart/form-data; boundary=\"" + m_Boundary + "\"" : "application/x-www-form-urlencoded" }
+        };
 
         public byte[] data
         {
             get
             {
                 MemoryStream ms = new MemoryStream();
-                Action<string> write = s => { byte[] b = Encoding.UTF8.GetBytes(s); ms.Write(b, 0, b.Length); };
+                Action<string> write = s =>
+                {
+                    byte[] b = Encoding.UTF8.GetBytes(s);
+                    ms.Write(b, 0, b.Length);
+                };
                 for (int i = 0; i < m_Names.Count; i++)
                 {
                     if (m_Multipart)
@@ -720,11 +417,7 @@ namespace UnityEngine
         {
         }
 
-        public WWW(string url, byte[] postData) : this(url, postData, null)
-        {
-        }
-
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        public WWW(string url, byte[] postData, Dictionary<string, string> headers = null)
         {
             this.url = url;
             m_Job = new HttpJob { m_Url = url, m_Method = postData != null ? "POST" : "GET", m_Body = postData };
@@ -740,51 +433,12 @@ namespace UnityEngine
         }
 
         public string url { get; private set; }
-
-        public bool isDone
-        {
-            get { return m_Job.m_Done; }
-        }
-
-        public override bool keepWaiting
-        {
-            get { return !m_Job.m_Done; }
-        }
-
-        public float progress
-        {
-            get { return m_Job.m_Progress; }
-        }
-
-        public float uploadProgress
-        {
-            get { return m_Job.m_Done ? 1f : 0f; }
-        }
-
-        public int bytesDownloaded
-        {
-            get { return isDone ? m_Job.m_Data.Length : 0; }
-        }
-
-        public string error
-        {
-            get { return isDone ? m_Job.m_Error : null; }
-        }
-
-        public byte[] bytes
-        {
-            get { return isDone ? m_Job.m_Data : new byte[0]; }
-        }
-
-        public string text
-        {
-            get { return isDone ? Encoding.UTF8.GetString(m_Job.m_Data).TrimStart('\uFEFF') : ""; }
-        }
-
-        public Dictionary<string, string> responseHeaders
-        {
-            get { return isDone ? new Dictionary<string, string>(m_Job.m_ResponseHeaders) : new Dictionary<string, string>(); }
-        }
+        public bool isDone => m_Job.m_Done;
+        public override bool keepWaiting => !m_Job.m_Done;
+        public float progress => m_Job.m_Progress;
+        public string error => isDone ? m_Job.m_Error : null;
+        public byte[] bytes => isDone ? m_Job.m_Data : new byte[0];
+        public string text => isDone ? Encoding.UTF8.GetString(m_Job.m_Data).TrimStart('\uFEFF') : "";
 
         public Texture2D texture
         {
@@ -794,16 +448,6 @@ namespace UnityEngine
                 t.LoadImage(bytes);
                 return t;
             }
-        }
-
-        public Texture2D textureNonReadable
-        {
-            get { return texture; }
-        }
-
-        public void LoadImageIntoTexture(Texture2D tex)
-        {
-            tex.LoadImage(bytes);
         }
 
         public AssetBundle assetBundle
@@ -818,25 +462,7 @@ namespace UnityEngine
             }
         }
 
-        public AudioClip GetAudioClip()
-        {
-            return AudioClip.FromWav(System.IO.Path.GetFileNameWithoutExtension(url), bytes);
-        }
-
-        public AudioClip GetAudioClip(bool threeD)
-        {
-            return GetAudioClip();
-        }
-
-        public AudioClip GetAudioClip(bool threeD, bool stream)
-        {
-            return GetAudioClip();
-        }
-
-        public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType)
-        {
-            return GetAudioClip();
-        }
+        public AudioClip GetAudioClip(bool threeD = true) => AudioClip.FromWav(Path.GetFileNameWithoutExtension(url), bytes);
 
         public void Dispose()
         {
@@ -846,35 +472,9 @@ namespace UnityEngine
             }
         }
 
-        public static WWW LoadFromCacheOrDownload(string url, int version)
-        {
-            return new WWW(url);
-        }
-
-        public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
-        {
-            return new WWW(url);
-        }
-
-        public static string EscapeURL(string s)
-        {
-            return WebUtility.UrlEncode(s ?? "");
-        }
-
-        public static string EscapeURL(string s, Encoding e)
-        {
-            return EscapeURL(s);
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return WebUtility.UrlDecode(s ?? "");
-        }
-
-        public static string UnEscapeURL(string s, Encoding e)
-        {
-            return UnEscapeURL(s);
-        }
+        public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
+        public static string EscapeURL(string s) => WebUtility.UrlEncode(s ?? "");
+        public static string UnEscapeURL(string s) => WebUtility.UrlDecode(s ?? "");
     }
 }
 
@@ -900,19 +500,7 @@ namespace UnityEngine
         }
 
         public string ip { get; private set; }
-
-        public bool isDone
-        {
-            get { return m_Time >= 0; }
-        }
-
-        public int time
-        {
-            get { return m_Time; }
-        }
-
-        public void DestroyPing()
-        {
-        }
+        public bool isDone => m_Time >= 0;
+        public int time => m_Time;
     }
 }

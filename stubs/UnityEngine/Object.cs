@@ -34,17 +34,18 @@ namespace UnityEngine
             Networking.StubRouting.Ensure();
         }
 
+        /// <summary>A component's name is its GameObject's.</summary>
         public string name
         {
             get
             {
                 GameObject go = (this as Component)?.m_GameObject;
-                return go != null ? go.name : m_Name;
+                return !ReferenceEquals(go, null) ? go.name : m_Name;
             }
             set
             {
                 GameObject go = (this as Component)?.m_GameObject;
-                if (go != null)
+                if (!ReferenceEquals(go, null))
                 {
                     go.name = value;
                 }
@@ -65,86 +66,31 @@ namespace UnityEngine
             return o;
         }
 
-        public int GetInstanceID()
-        {
-            return m_InstanceId;
-        }
+        public int GetInstanceID() => m_InstanceId;
+        public override int GetHashCode() => m_InstanceId;
+        public override bool Equals(object other) => (other == null || other is Object) && this == (Object)other;
+        public override string ToString() => name + " (" + GetType().FullName + ")";
+        static bool IsNull(Object o) => ReferenceEquals(o, null) || o.m_Destroyed;
 
-        public override int GetHashCode()
-        {
-            return m_InstanceId;
-        }
+        // Unity's rule: a destroyed object compares equal to null.
+        public static bool operator ==(Object a, Object b) => ReferenceEquals(a, b) || (IsNull(a) && IsNull(b));
+        public static bool operator !=(Object a, Object b) => !(a == b);
+        public static implicit operator bool(Object o) => !IsNull(o);
 
-        public override bool Equals(object other)
+        public static void Destroy(Object obj, float t = 0f)
         {
-            Object o = other as Object;
-            if (other != null && o == null)
+            if (!IsNull(obj))
             {
-                return false;
+                StubEngine.QueueDestroy(obj, t);
             }
-            return this == o;
         }
 
-        public override string ToString()
+        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets = false)
         {
-            return name + " (" + GetType().FullName + ")";
-        }
-
-        static bool IsNull(Object o)
-        {
-            return ReferenceEquals(o, null) || o.m_Destroyed;
-        }
-
-        public static bool operator ==(Object a, Object b)
-        {
-            if (ReferenceEquals(a, b))
+            if (!IsNull(obj))
             {
-                return true;
+                StubEngine.DestroyNow(obj);
             }
-            bool an = IsNull(a), bn = IsNull(b);
-            if (an || bn)
-            {
-                return an && bn;
-            }
-            return false;
-        }
-
-        public static bool operator !=(Object a, Object b)
-        {
-            return !(a == b);
-        }
-
-        public static implicit operator bool(Object o)
-        {
-            return !IsNull(o);
-        }
-
-        public static void Destroy(Object obj)
-        {
-            Destroy(obj, 0f);
-        }
-
-        public static void Destroy(Object obj, float t)
-        {
-            if (IsNull(obj))
-            {
-                return;
-            }
-            StubEngine.QueueDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            DestroyImmediate(obj, false);
-        }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            if (IsNull(obj))
-            {
-                return;
-            }
-            StubEngine.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -156,70 +102,10 @@ namespace UnityEngine
             }
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)StubEngine.Clone(original, null, false, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)StubEngine.Clone(original, parent, false, null);
-        }
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)StubEngine.Clone(original, parent, worldPositionStays, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)StubEngine.Clone(original, null, false, Tuple.Create(position, rotation));
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)StubEngine.Clone(original, parent, false, Tuple.Create(position, rotation));
-        }
-
-        public static Object Instantiate(Object original)
-        {
-            return StubEngine.Clone(original, null, false, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return StubEngine.Clone(original, parent, false, null);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return StubEngine.Clone(original, parent, instantiateInWorldSpace, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return StubEngine.Clone(original, null, false, Tuple.Create(position, rotation));
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            return StubEngine.Clone(original, parent, false, Tuple.Create(position, rotation));
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> list = new List<T>();
-            foreach (Object o in StubEngine.FindAll(typeof(T)))
-            {
-                list.Add((T)o);
-            }
-            return list.ToArray();
-        }
+        public static T Instantiate<T>(T original) where T : Object => (T)StubEngine.Clone(original, null, false, null);
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object => (T)StubEngine.Clone(original, parent, worldPositionStays, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object => (T)StubEngine.Clone(original, parent, false, Tuple.Create(position, rotation));
+        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 
         public static Object FindObjectOfType(Type type)
         {
@@ -230,23 +116,7 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return new List<Object>(StubEngine.FindAll(type)).ToArray();
-        }
-    }
-
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)Activator.CreateInstance(typeof(T), true);
-        }
-
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            return (ScriptableObject)Activator.CreateInstance(type, true);
-        }
+        public static T[] FindObjectsOfType<T>() where T : Object => new List<Object>(StubEngine.FindAll(typeof(T))).ConvertAll(o => (T)o).ToArray();
     }
 
     [AttributeUsage(AttributeTargets.Field)]
@@ -254,79 +124,13 @@ namespace UnityEngine
     {
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class HeaderAttribute : Attribute
-    {
-        public HeaderAttribute(string header)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TooltipAttribute : Attribute
-    {
-        public TooltipAttribute(string tooltip)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class RangeAttribute : Attribute
-    {
-        public RangeAttribute(float min, float max)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public class SpaceAttribute : Attribute
-    {
-        public SpaceAttribute()
-        {
-        }
-
-        public SpaceAttribute(float height)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TextAreaAttribute : Attribute
-    {
-        public TextAreaAttribute()
-        {
-        }
-
-        public TextAreaAttribute(int minLines, int maxLines)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class MultilineAttribute : Attribute
-    {
-        public MultilineAttribute()
-        {
-        }
-    }
-
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
     public sealed class RequireComponent : Attribute
     {
-        public Type m_Type0;
-        public Type m_Type1;
+        internal readonly Type m_Type0;
+        internal readonly Type m_Type1;
 
-        public RequireComponent(Type requiredComponent)
-        {
-            m_Type0 = requiredComponent;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
+        public RequireComponent(Type requiredComponent, Type requiredComponent2 = null)
         {
             m_Type0 = requiredComponent;
             m_Type1 = requiredComponent2;
@@ -335,49 +139,6 @@ namespace UnityEngine
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class DisallowMultipleComponent : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ExecuteInEditMode : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ExecuteAlways : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class AddComponentMenu : Attribute
-    {
-        public AddComponentMenu(string menuName)
-        {
-        }
-
-        public AddComponentMenu(string menuName, int order)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class CreateAssetMenuAttribute : Attribute
-    {
-        public string fileName { get; set; }
-        public string menuName { get; set; }
-        public int order { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Method)]
-    public sealed class ContextMenu : Attribute
-    {
-        public ContextMenu(string itemName)
-        {
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Method)]
-    public sealed class RuntimeInitializeOnLoadMethodAttribute : Attribute
     {
     }
 }
@@ -389,9 +150,6 @@ namespace UnityEngine.Serialization
     {
         public FormerlySerializedAsAttribute(string oldName)
         {
-            this.oldName = oldName;
         }
-
-        public string oldName { get; }
     }
 }

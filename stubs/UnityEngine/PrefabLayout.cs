@@ -104,41 +104,64 @@ namespace UnityEngine
             return root;
         }
 
+        /// <summary>A component type by full or short name, in the engine first, then the loaded assemblies and
+        /// (if not found there) the assemblies they reference.</summary>
         internal static Type FindType(string name)
         {
             lock (s_Types)
             {
                 Type found;
-                if (s_Types.TryGetValue(name, out found))
+                if (!s_Types.TryGetValue(name, out found))
                 {
-                    return found;
-                }
-                List<Assembly> assemblies = new List<Assembly> { typeof(Object).Assembly };
-                assemblies.AddRange(AppDomain.CurrentDomain.GetAssemblies());
-                foreach (bool full in new[] { true, false })
-                {
-                    foreach (Assembly a in assemblies)
+                    found = Search(name);
+                    if (found == null)
                     {
-                        Type[] types;
-                        try
+                        foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
                         {
-                            types = a.GetTypes();
-                        }
-                        catch (ReflectionTypeLoadException e)
-                        {
-                            types = e.Types;
-                        }
-                        foreach (Type t in types)
-                        {
-                            if (t != null && typeof(Component).IsAssignableFrom(t) && !t.IsAbstract && (full ? t.FullName == name : t.Name == name))
+                            foreach (AssemblyName r in a.GetReferencedAssemblies())
                             {
-                                return s_Types[name] = t;
+                                try
+                                {
+                                    Assembly.Load(r);
+                                }
+                                catch (Exception)
+                                {
+                                }
                             }
                         }
+                        found = Search(name);
+                    }
+                    s_Types[name] = found;
+                }
+                return found;
+            }
+        }
+
+        static Type Search(string name)
+        {
+            List<Assembly> assemblies = new List<Assembly> { typeof(Object).Assembly };
+            assemblies.AddRange(AppDomain.CurrentDomain.GetAssemblies());
+            foreach (bool full in new[] { true, false })
+            {
+                foreach (Assembly a in assemblies)
+                {
+                    Type[] types;
+                    try
+                    {
+                        types = a.GetTypes();
+                    }
+                    catch (ReflectionTypeLoadException e)
+                    {
+                        types = e.Types;
+                    }
+                    Type t = Array.Find(types, x => x != null && typeof(Component).IsAssignableFrom(x) && !x.IsAbstract && (full ? x.FullName == name : x.Name == name));
+                    if (t != null)
+                    {
+                        return t;
                     }
                 }
-                return null;
             }
+            return null;
         }
 
         static void SetMember(GameObject go, string assignment, string source, int lineNo, Func<string, Type, Object> resolve)
@@ -232,18 +255,6 @@ namespace UnityEngine
             {
                 return new Vector3(n[0], n[1], n.Length > 2 ? n[2] : 0f);
             }
-            if (type == typeof(Vector4))
-            {
-                return new Vector4(n[0], n[1], n[2], n[3]);
-            }
-            if (type == typeof(Rect))
-            {
-                return new Rect(n[0], n[1], n[2], n[3]);
-            }
-            if (type == typeof(RectOffset))
-            {
-                return new RectOffset((int)n[0], (int)n[1], (int)n[2], (int)n[3]);
-            }
             throw new ArgumentException("Layout: cannot set a value of type " + type.Name);
         }
 
@@ -335,21 +346,19 @@ namespace UnityEngine
                         items.Add(item);
                     }
                 }
-                if (ft.IsArray)
+                IList list = ft.IsArray ? Array.CreateInstance(element, items.Count) : (IList)(current ?? Activator.CreateInstance(ft));
+                for (int i = 0; i < items.Count; i++)
                 {
-                    Array arr = Array.CreateInstance(element, items.Count);
-                    for (int i = 0; i < items.Count; i++)
+                    if (ft.IsArray)
                     {
-                        arr.SetValue(items[i], i);
+                        list[i] = items[i];
                     }
-                    f.SetValue(c, arr);
+                    else
+                    {
+                        list.Add(items[i]);
+                    }
                 }
-                else
-                {
-                    IList list = (IList)(current ?? Activator.CreateInstance(ft));
-                    items.ForEach(i => list.Add(i));
-                    f.SetValue(c, list);
-                }
+                f.SetValue(c, list);
                 return;
             }
             if (!IsBindable(ft) || (current as Object) != null)
@@ -363,10 +372,7 @@ namespace UnityEngine
             }
         }
 
-        static bool IsBindable(Type t)
-        {
-            return t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
-        }
+        static bool IsBindable(Type t) => t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t);
 
         static GameObject FindDescendant(GameObject root, string name, bool ignoreCase, Type component)
         {

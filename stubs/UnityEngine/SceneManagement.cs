@@ -14,62 +14,8 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         internal string m_Name;
-        internal int m_Handle;
 
-        public string name
-        {
-            get { return m_Name; }
-        }
-
-        public string path
-        {
-            get { return "Assets/Scenes/" + m_Name + ".unity"; }
-        }
-
-        public int buildIndex
-        {
-            get { return -1; }
-        }
-
-        public bool isLoaded
-        {
-            get { return m_Handle == SceneManager.s_Active.m_Handle; }
-        }
-
-        public int rootCount
-        {
-            get { return GetRootGameObjects().Length; }
-        }
-
-        public bool IsValid()
-        {
-            return m_Handle != 0;
-        }
-
-        public GameObject[] GetRootGameObjects()
-        {
-            return isLoaded ? StubEngine.Roots().ToArray() : new GameObject[0];
-        }
-
-        public static bool operator ==(Scene a, Scene b)
-        {
-            return a.m_Handle == b.m_Handle;
-        }
-
-        public static bool operator !=(Scene a, Scene b)
-        {
-            return a.m_Handle != b.m_Handle;
-        }
-
-        public override bool Equals(object other)
-        {
-            return other is Scene && (Scene)other == this;
-        }
-
-        public override int GetHashCode()
-        {
-            return m_Handle;
-        }
+        public string name => m_Name;
     }
 
     internal sealed class SceneLoadOperation : AsyncOperation
@@ -81,77 +27,23 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         const string FirstScene = "Splish";
-        internal static Scene s_Active = new Scene { m_Name = FirstScene, m_Handle = 1 };
-        internal static float s_LoadTime;
-        static int s_NextHandle = 1;
+        static Scene s_Active = new Scene { m_Name = FirstScene };
         static string s_Pending;
         static readonly List<SceneLoadOperation> s_Async = new List<SceneLoadOperation>();
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static event UnityAction<Scene> sceneUnloaded;
-        public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount
-        {
-            get { return 1; }
-        }
-
-        public static int sceneCountInBuildSettings
-        {
-            get { return 1; }
-        }
-
-        public static Scene GetActiveScene()
-        {
-            return s_Active;
-        }
-
-        public static Scene GetSceneByName(string name)
-        {
-            return s_Active.name == name ? s_Active : new Scene();
-        }
-
-        public static bool SetActiveScene(Scene scene)
-        {
-            return scene == s_Active;
-        }
+        public static Scene GetActiveScene() => s_Active;
 
         /// <summary>The switch completes at the end of the current frame, as in Unity.</summary>
-        public static void LoadScene(string sceneName)
-        {
-            LoadScene(sceneName, LoadSceneMode.Single);
-        }
+        public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => s_Pending = sceneName;
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
-        {
-            s_Pending = sceneName;
-        }
-
-        public static void LoadScene(int sceneBuildIndex)
-        {
-            LoadScene("Scene" + sceneBuildIndex);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName)
-        {
-            return LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        }
-
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
+        /// <summary>Progress reaches 0.9 after a frame; the switch follows while allowSceneActivation is true.</summary>
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode = LoadSceneMode.Single)
         {
             SceneLoadOperation op = new SceneLoadOperation { m_Scene = sceneName };
             s_Async.Add(op);
             return op;
-        }
-
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex)
-        {
-            return LoadSceneAsync("Scene" + sceneBuildIndex);
-        }
-
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            return new AsyncOperation { m_Done = true };
         }
 
         // Called by the frame loop at the end of each frame.
@@ -178,7 +70,6 @@ namespace UnityEngine.SceneManagement
 
         static void Switch(string name)
         {
-            Scene old = s_Active;
             foreach (GameObject go in StubEngine.Roots())
             {
                 if (!go.m_DontDestroy && !go.m_Destroyed)
@@ -186,19 +77,15 @@ namespace UnityEngine.SceneManagement
                     StubEngine.DestroyNow(go);
                 }
             }
-            s_Active = new Scene { m_Name = name, m_Handle = ++s_NextHandle };
-            s_LoadTime = Time.time;
-            sceneUnloaded?.Invoke(old);
+            s_Active = new Scene { m_Name = name };
             sceneLoaded?.Invoke(s_Active, LoadSceneMode.Single);
-            activeSceneChanged?.Invoke(old, s_Active);
         }
 
         internal static void ResetState()
         {
             s_Pending = null;
             s_Async.Clear();
-            s_Active = new Scene { m_Name = FirstScene, m_Handle = ++s_NextHandle };
-            s_LoadTime = 0f;
+            s_Active = new Scene { m_Name = FirstScene };
         }
     }
 }

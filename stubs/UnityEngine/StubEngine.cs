@@ -11,14 +11,10 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    /// <summary>Public entry for plugin stand-ins: run an action on the engine's main thread.</summary>
+    /// <summary>For plugin stand-ins: runs an action on the engine's main thread during the next frame (any thread may call).</summary>
     public static class StubMainThread
     {
-        /// <summary>Queues an action; the next frame runs it on the main thread (any thread may call).</summary>
-        public static void Post(Action action)
-        {
-            StubEngine.s_MainQueue.Enqueue(action);
-        }
+        public static void Post(Action action) => StubEngine.s_MainQueue.Enqueue(action);
     }
 
     internal sealed class InvokeEntry
@@ -38,24 +34,19 @@ namespace UnityEngine
         internal static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         internal static readonly List<Object> s_DestroyQueue = new List<Object>();
         internal static readonly List<KeyValuePair<float, Object>> s_TimedDestroys = new List<KeyValuePair<float, Object>>();
-        internal static readonly List<KeyValuePair<Func<bool>, Action>> s_Watches = new List<KeyValuePair<Func<bool>, Action>>();
         internal static readonly ConcurrentQueue<Action> s_MainQueue = new ConcurrentQueue<Action>();
         internal static bool s_BuildingAsset;
         static int s_Suspend;
-        static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
 
-        // Time, read by UnityEngine.Time.
-        internal static readonly Stopwatch s_Clock = Stopwatch.StartNew();
-        internal static double s_Skipped;
-        internal static double s_LastFrameReal = -1;
+        // Time, read by UnityEngine.Time: real time plus what Skip added.
+        static readonly Stopwatch s_Clock = Stopwatch.StartNew();
+        static double s_Skipped;
+        static double s_LastFrame = -1;
         internal static float s_Time, s_UnscaledTime, s_DeltaTime, s_UnscaledDeltaTime;
         internal static int s_FrameCount;
-        internal static int s_MainThreadId = -1;
 
-        internal static float Realtime
-        {
-            get { return (float)(s_Clock.Elapsed.TotalSeconds + s_Skipped); }
-        }
+        internal static float Realtime => (float)(s_Clock.Elapsed.TotalSeconds + s_Skipped);
 
         // ---- host API ----
 
@@ -63,52 +54,46 @@ namespace UnityEngine
         /// end-of-frame coroutines, destruction, a pending scene load.</summary>
         internal static void RunFrame()
         {
-            s_MainThreadId = Thread.CurrentThread.ManagedThreadId;
             double now = Realtime;
-            float dt = s_LastFrameReal < 0 ? 0f : (float)(now - s_LastFrameReal);
-            s_LastFrameReal = now;
+            float dt = s_LastFrame < 0 ? 0f : (float)(now - s_LastFrame);
+            s_LastFrame = now;
             s_FrameCount++;
             s_UnscaledDeltaTime = dt;
             s_UnscaledTime += dt;
             s_DeltaTime = Math.Min(dt, Time.maximumDeltaTime) * Time.timeScale;
             s_Time += s_DeltaTime;
             Input.BeginFrame();
-
             Action a;
-            int n = s_MainQueue.Count;
-            while (n-- > 0 && s_MainQueue.TryDequeue(out a))
+            for (int n = s_MainQueue.Count; n > 0 && s_MainQueue.TryDequeue(out a); n--)
             {
                 Guard(a);
             }
             RunStarts();
-            ForEachLive(b => Call(b, "FixedUpdate"));
-            RunStarts();
-            ForEachLive(b => Call(b, "Update"));
+            ForEachLive("FixedUpdate");
+            ForEachLive("Update");
             RunInvokes();
             StepCoroutines(false);
-            RunWatches();
-            ForEachLive(b => Call(b, "LateUpdate"));
+            ForEachLive("LateUpdate");
             StepCoroutines(true);
-            for (int i = s_TimedDestroys.Count - 1; i >= 0; i--)
+            foreach (var d in s_TimedDestroys.FindAll(d => d.Key <= s_Time))
             {
-                if (s_TimedDestroys[i].Key <= s_Time)
-                {
-                    QueueDestroy(s_TimedDestroys[i].Value, 0f);
-                    s_TimedDestroys.RemoveAt(i);
-                }
+                s_TimedDestroys.Remove(d);
+                QueueDestroy(d.Value, 0f);
             }
-            FlushDestroys();
+            while (s_DestroyQueue.Count > 0)
+            {
+                Object o = s_DestroyQueue[0];
+                s_DestroyQueue.RemoveAt(0);
+                Guard(() => DestroyNow(o));
+            }
             SceneManager.FinishPendingLoad();
         }
 
         /// <summary>Runs frames in real time (~30 fps) for the given seconds.</summary>
-        internal static void RunFor(float seconds)
-        {
-            RunUntil(() => false, seconds);
-        }
+        internal static void RunFor(float seconds) => RunUntil(() => false, seconds);
 
-        /// <summary>Runs frames in real time (~30 fps) until the condition holds (checked after each frame)
-        /// or the timeout passes; answers whether the condition held.</summary>
+        /// <summary>Runs frames in real time (~30 fps) until the condition holds (checked after each frame) or the
+        /// timeout passes; answers whether the condition held.</summary>
         internal static bool RunUntil(Func<bool> condition, float timeoutSeconds)
         {
             Stopwatch sw = Stopwatch.StartNew();
@@ -123,51 +108,26 @@ namespace UnityEngine
                 {
                     return false;
                 }
-                int target = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30;
-                Thread.Sleep(Math.Max(1, 1000 / Math.Min(target, 60)));
+                Thread.Sleep(33);
             }
         }
 
         /// <summary>Moves the engine clock (Time.time, realtimeSinceStartup) forward without waiting.</summary>
-        internal static void Skip(float seconds)
-        {
-            s_Skipped += seconds;
-        }
+        internal static void Skip(float seconds) => s_Skipped += seconds;
 
         /// <summary>Queues an action for the next frame on the main thread.</summary>
-        internal static void Post(Action action)
-        {
-            s_MainQueue.Enqueue(action);
-        }
+        internal static void Post(Action action) => s_MainQueue.Enqueue(action);
 
         /// <summary>The scene's root objects (not assets), in creation order.</summary>
-        internal static List<GameObject> Roots()
-        {
-            List<GameObject> list = new List<GameObject>();
-            foreach (GameObject go in s_Objects)
-            {
-                if (!go.m_Destroyed && go.m_Transform.m_Parent == null)
-                {
-                    list.Add(go);
-                }
-            }
-            return list;
-        }
+        internal static List<GameObject> Roots() => s_Objects.FindAll(go => !go.m_Destroyed && go.m_Transform.m_Parent == null);
 
         /// <summary>Destroys every object (DontDestroyOnLoad ones too) and clears queues, coroutines, invokes,
-        /// PlayerPrefs' cache, input, scene and time, so a test starts from a fresh engine.</summary>
+        /// PlayerPrefs' cache, input, scene, resources and time, so a test starts from a fresh engine.</summary>
         internal static void Reset()
         {
             foreach (GameObject go in Roots())
             {
-                try
-                {
-                    DestroyNow(go);
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
+                Guard(() => DestroyNow(go));
             }
             s_Objects.Clear();
             s_Behaviours.Clear();
@@ -175,95 +135,40 @@ namespace UnityEngine
             s_Invokes.Clear();
             s_DestroyQueue.Clear();
             s_TimedDestroys.Clear();
-            s_Watches.Clear();
             Action a;
             while (s_MainQueue.TryDequeue(out a))
             {
             }
             s_Skipped = 0;
             s_Clock.Restart();
-            s_LastFrameReal = -1;
+            s_LastFrame = -1;
             s_Time = s_UnscaledTime = s_DeltaTime = s_UnscaledDeltaTime = 0f;
             s_FrameCount = 0;
             Time.timeScale = 1f;
             PlayerPrefs.ResetCache();
             Input.ResetState();
+            Screen.s_Orientation = ScreenOrientation.Portrait;
+            Application.s_QuitRequested = false;
             SceneManager.ResetState();
             Resources.ResetCache();
         }
 
-        // ---- messages ----
+        /// <summary>Sends OnApplicationQuit to every awoken behaviour, as the player does when it closes.</summary>
+        internal static void Quit() => s_Behaviours.ToArray().Each(b => b.m_Awoken && !b.m_Destroyed, b => Call(b, "OnApplicationQuit"));
 
-        internal static MethodInfo FindMethod(Type type, string name, int paramCount)
+        static void Each<T>(this T[] items, Predicate<T> which, Action<T> action)
         {
-            string key = type.AssemblyQualifiedName + ":" + name + ":" + paramCount;
-            MethodInfo found;
-            lock (s_Methods)
+            foreach (T item in items)
             {
-                if (s_Methods.TryGetValue(key, out found))
+                if (which(item))
                 {
-                    return found;
+                    action(item);
                 }
             }
-            for (Type t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
-            {
-                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (m.Name == name && m.GetParameters().Length == paramCount && !m.IsGenericMethodDefinition)
-                    {
-                        found = m;
-                        break;
-                    }
-                }
-            }
-            lock (s_Methods)
-            {
-                s_Methods[key] = found;
-            }
-            return found;
         }
 
-        internal static object Call(MonoBehaviour b, string message)
-        {
-            MethodInfo m = FindMethod(b.GetType(), message, 0);
-            if (m == null)
-            {
-                return null;
-            }
-            object r = null;
-            try
-            {
-                r = m.Invoke(b, null);
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.LogException(e.InnerException ?? e);
-            }
-            IEnumerator routine = r as IEnumerator;
-            if (routine != null && !b.m_Destroyed && b.gameObject.activeInHierarchy)
-            {
-                StartCoroutine(b, routine, null);
-            }
-            return r;
-        }
-
-        internal static bool SendMessageTo(MonoBehaviour b, string name, object value)
-        {
-            MethodInfo m = FindMethod(b.GetType(), name, 1) ?? FindMethod(b.GetType(), name, 0);
-            if (m == null)
-            {
-                return false;
-            }
-            try
-            {
-                m.Invoke(b, m.GetParameters().Length == 1 ? new[] { value } : null);
-            }
-            catch (TargetInvocationException e)
-            {
-                Debug.LogException(e.InnerException ?? e);
-            }
-            return true;
-        }
+        // Destroyed objects compare equal to each other (Unity's rule), so lists drop them by reference.
+        static void Unlink<T>(List<T> list, T item) where T : class => list.RemoveAll(x => ReferenceEquals(x, item));
 
         static void Guard(Action a)
         {
@@ -277,16 +182,51 @@ namespace UnityEngine
             }
         }
 
-        static void ForEachLive(Action<MonoBehaviour> action)
+        // ---- messages: found by reflection, private ones too, as Unity does ----
+
+        internal static MethodInfo FindMethod(Type type, string name, int paramCount)
         {
-            foreach (MonoBehaviour b in s_Behaviours.ToArray())
+            var key = (type, name, paramCount);
+            MethodInfo found;
+            lock (s_Methods)
             {
-                if (b.m_Live && b.m_Started && !b.m_Destroyed)
+                if (s_Methods.TryGetValue(key, out found))
                 {
-                    action(b);
+                    return found;
                 }
             }
+            for (Type t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
+            {
+                found = Array.Find(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly),
+                    m => m.Name == name && m.GetParameters().Length == paramCount && !m.IsGenericMethodDefinition);
+            }
+            lock (s_Methods)
+            {
+                s_Methods[key] = found;
+            }
+            return found;
         }
+
+        /// <summary>Calls a message; an exception is logged, as Unity does; a returned IEnumerator runs as a coroutine.</summary>
+        internal static void Call(MonoBehaviour b, string message)
+        {
+            MethodInfo m = FindMethod(b.GetType(), message, 0);
+            object r = null;
+            try
+            {
+                r = m?.Invoke(b, null);
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException ?? e);
+            }
+            if (r is IEnumerator && !b.m_Destroyed && b.gameObject.activeInHierarchy)
+            {
+                StartCoroutine(b, (IEnumerator)r, null);
+            }
+        }
+
+        static void ForEachLive(string message) => s_Behaviours.ToArray().Each(b => b.m_Live && b.m_Started && !b.m_Destroyed, b => Call(b, message));
 
         static void RunStarts()
         {
@@ -324,10 +264,10 @@ namespace UnityEngine
         static void Enable(MonoBehaviour b)
         {
             b.m_Live = true;
-            b.EngineEnable();
             Call(b, "OnEnable");
         }
 
+        // Deactivating the object also stops the behaviour's coroutines; disabling the behaviour does not.
         static void Disable(MonoBehaviour b, bool stopCoroutines)
         {
             b.m_Live = false;
@@ -336,7 +276,6 @@ namespace UnityEngine
                 StopCoroutines(b, c => true);
             }
             Call(b, "OnDisable");
-            b.EngineDisable();
         }
 
         internal static void EnabledChanged(Behaviour beh)
@@ -358,25 +297,21 @@ namespace UnityEngine
 
         internal static void ActivationChanged(GameObject go, bool was)
         {
-            if (go.m_IsAsset || s_Suspend > 0 || go.m_Destroyed)
+            if (go.m_IsAsset || s_Suspend > 0 || go.m_Destroyed || was == go.activeInHierarchy)
             {
                 return;
             }
-            bool now = go.activeInHierarchy;
-            if (was == now)
-            {
-                return;
-            }
-            if (now)
-            {
-                Activate(go);
-            }
-            else
+            if (was)
             {
                 Deactivate(go);
             }
+            else
+            {
+                Activate(go);
+            }
         }
 
+        // Awake, then OnEnable, component by component, then the children (skipping inactive ones).
         static void Activate(GameObject go)
         {
             if (!go.activeInHierarchy || go.m_Destroyed)
@@ -424,22 +359,14 @@ namespace UnityEngine
 
         internal static RectTransform EnsureRectTransform(GameObject go)
         {
-            RectTransform rt = go.m_Transform as RectTransform;
-            if (rt != null)
-            {
-                return rt;
-            }
             Transform old = go.m_Transform;
-            rt = new RectTransform();
-            rt.m_GameObject = go;
-            rt.m_Parent = old.m_Parent;
-            rt.m_LocalRotation = old.m_LocalRotation;
-            rt.m_LocalScale = old.m_LocalScale;
-            rt.m_Children.AddRange(old.m_Children);
-            foreach (Transform c in old.m_Children)
+            if (old is RectTransform)
             {
-                c.m_Parent = rt;
+                return (RectTransform)old;
             }
+            RectTransform rt = new RectTransform { m_GameObject = go, m_Parent = old.m_Parent, m_LocalRotation = old.m_LocalRotation, m_LocalScale = old.m_LocalScale };
+            rt.m_Children.AddRange(old.m_Children);
+            old.m_Children.ForEach(c => c.m_Parent = rt);
             if (old.m_Parent != null)
             {
                 List<Transform> siblings = old.m_Parent.m_Children;
@@ -459,22 +386,13 @@ namespace UnityEngine
             {
                 s_TimedDestroys.Add(new KeyValuePair<float, Object>(s_Time + t, obj));
             }
-            else if (!s_DestroyQueue.Contains(obj))
+            else if (!s_DestroyQueue.Exists(o => ReferenceEquals(o, obj)))
             {
                 s_DestroyQueue.Add(obj);
             }
         }
 
-        static void FlushDestroys()
-        {
-            while (s_DestroyQueue.Count > 0)
-            {
-                Object o = s_DestroyQueue[0];
-                s_DestroyQueue.RemoveAt(0);
-                Guard(() => DestroyNow(o));
-            }
-        }
-
+        /// <summary>OnDisable (if live), then OnDestroy (if awoken) on the whole tree; the objects then compare equal to null.</summary>
         internal static void DestroyNow(Object obj)
         {
             if (obj.m_Destroyed)
@@ -482,27 +400,24 @@ namespace UnityEngine
                 return;
             }
             GameObject go = obj as GameObject;
+            Component c = obj as Component;
             if (go != null)
             {
                 if (go.activeInHierarchy && !go.m_IsAsset)
                 {
                     Deactivate(go);
                 }
-                Transform p = go.m_Transform.m_Parent;
                 DestroyTree(go);
-                if (p != null)
+                if (go.m_Transform.m_Parent != null)
                 {
-                    p.m_Children.Remove(go.m_Transform);
+                    Unlink(go.m_Transform.m_Parent.m_Children, go.m_Transform);
                 }
-                return;
             }
-            Component c = obj as Component;
-            if (c is Transform)
+            else if (c is Transform)
             {
                 Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
-                return;
             }
-            if (c != null)
+            else if (c != null)
             {
                 MonoBehaviour b = c as MonoBehaviour;
                 if (b != null && b.m_Live)
@@ -510,24 +425,20 @@ namespace UnityEngine
                     Disable(b, true);
                 }
                 DestroyComponent(c);
-                c.m_GameObject.m_Components.Remove(c);
-                return;
+                Unlink(c.m_GameObject.m_Components, c);
             }
-            obj.m_Destroyed = true;
+            else
+            {
+                obj.m_Destroyed = true;
+            }
         }
 
         static void DestroyTree(GameObject go)
         {
-            foreach (Component c in go.m_Components.ToArray())
-            {
-                DestroyComponent(c);
-            }
-            foreach (Transform child in go.m_Transform.m_Children.ToArray())
-            {
-                DestroyTree(child.m_GameObject);
-            }
+            go.m_Components.ToArray().Each(c => true, DestroyComponent);
+            go.m_Transform.m_Children.ToArray().Each(t => true, t => DestroyTree(t.m_GameObject));
             go.m_Destroyed = true;
-            s_Objects.Remove(go);
+            Unlink(s_Objects, go);
         }
 
         static void DestroyComponent(Component c)
@@ -536,21 +447,22 @@ namespace UnityEngine
             if (b != null)
             {
                 StopCoroutines(b, x => true);
-                s_Invokes.RemoveAll(i => i.m_Owner == b);
+                s_Invokes.RemoveAll(i => ReferenceEquals(i.m_Owner, b));
                 if (b.m_Awoken)
                 {
                     Call(b, "OnDestroy");
                 }
-                s_Behaviours.Remove(b);
+                Unlink(s_Behaviours, b);
             }
             c.m_Destroyed = true;
         }
 
         // ---- coroutines ----
 
+        /// <summary>Runs the routine at once up to its first yield, as Unity does.</summary>
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
-            if (!owner.m_GameObject.activeInHierarchy || owner.m_Destroyed)
+            if (owner.m_Destroyed || !owner.m_GameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
@@ -563,13 +475,7 @@ namespace UnityEngine
 
         internal static void StopCoroutines(MonoBehaviour owner, Predicate<Coroutine> which)
         {
-            foreach (Coroutine c in s_Coroutines.ToArray())
-            {
-                if (c.m_Owner == owner && !c.m_Done && which(c))
-                {
-                    Stop(c);
-                }
-            }
+            s_Coroutines.ToArray().Each(c => ReferenceEquals(c.m_Owner, owner) && !c.m_Done && which(c), Stop);
         }
 
         static void Stop(Coroutine c)
@@ -584,13 +490,13 @@ namespace UnityEngine
 
         static void Step(Coroutine c)
         {
-            if (c.m_Done)
-            {
-                return;
-            }
             object current;
             try
             {
+                if (c.m_Done)
+                {
+                    return;
+                }
                 if (!c.m_Routine.MoveNext())
                 {
                     Finish(c);
@@ -604,13 +510,10 @@ namespace UnityEngine
                 Finish(c);
                 return;
             }
-            if (c.m_Done)
-            {
-                return;
-            }
             c.m_WaitFrame = s_FrameCount;
             c.m_Child = null;
             c.m_Poll = null;
+            c.m_Wait = Coroutine.Wait.NextFrame;
             if (current is WaitForSeconds)
             {
                 c.m_Wait = Coroutine.Wait.Seconds;
@@ -644,21 +547,16 @@ namespace UnityEngine
                 c.m_Child = child;
                 Step(child);
             }
-            else
-            {
-                c.m_Wait = Coroutine.Wait.NextFrame;
-            }
         }
 
+        // A coroutine waiting for another resumes as soon as that one finishes.
         static void WaitFor(Coroutine c, Coroutine other)
         {
-            if (other.m_Done)
+            if (!other.m_Done)
             {
-                c.m_Wait = Coroutine.Wait.NextFrame;
-                return;
+                c.m_Wait = Coroutine.Wait.Other;
+                other.m_Waiters.Add(c);
             }
-            c.m_Wait = Coroutine.Wait.Other;
-            other.m_Waiters.Add(c);
         }
 
         static void Finish(Coroutine c)
@@ -669,7 +567,6 @@ namespace UnityEngine
             {
                 if (!w.m_Done && w.m_Wait == Coroutine.Wait.Other)
                 {
-                    w.m_Child = null;
                     Step(w);
                 }
             }
@@ -689,29 +586,10 @@ namespace UnityEngine
                     Stop(c);
                     continue;
                 }
-                bool ready;
-                if (endOfFrame)
-                {
-                    ready = c.m_Wait == Coroutine.Wait.EndOfFrame;
-                }
-                else
-                {
-                    switch (c.m_Wait)
-                    {
-                        case Coroutine.Wait.NextFrame:
-                            ready = c.m_WaitFrame < s_FrameCount;
-                            break;
-                        case Coroutine.Wait.Seconds:
-                            ready = s_Time >= c.m_WaitUntil;
-                            break;
-                        case Coroutine.Wait.Poll:
-                            ready = PollSafe(c);
-                            break;
-                        default:
-                            ready = false;
-                            break;
-                    }
-                }
+                bool ready = endOfFrame ? c.m_Wait == Coroutine.Wait.EndOfFrame
+                    : c.m_Wait == Coroutine.Wait.NextFrame ? c.m_WaitFrame < s_FrameCount
+                    : c.m_Wait == Coroutine.Wait.Seconds ? s_Time >= c.m_WaitUntil
+                    : c.m_Wait == Coroutine.Wait.Poll && Poll(c);
                 if (ready)
                 {
                     Step(c);
@@ -719,7 +597,7 @@ namespace UnityEngine
             }
         }
 
-        static bool PollSafe(Coroutine c)
+        static bool Poll(Coroutine c)
         {
             try
             {
@@ -730,23 +608,6 @@ namespace UnityEngine
                 Debug.LogException(e);
                 Stop(c);
                 return false;
-            }
-        }
-
-        internal static void WhenDone(Func<bool> condition, Action then)
-        {
-            s_Watches.Add(new KeyValuePair<Func<bool>, Action>(condition, then));
-        }
-
-        static void RunWatches()
-        {
-            foreach (var w in s_Watches.ToArray())
-            {
-                if (w.Key())
-                {
-                    s_Watches.Remove(w);
-                    Guard(w.Value);
-                }
             }
         }
 
@@ -765,11 +626,6 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (i.m_Owner.m_Destroyed)
-                {
-                    s_Invokes.Remove(i);
-                    continue;
-                }
                 if (i.m_Rate > 0f)
                 {
                     i.m_Time += i.m_Rate;
@@ -778,15 +634,13 @@ namespace UnityEngine
                 {
                     s_Invokes.Remove(i);
                 }
-                if (i.m_Owner.isActiveAndEnabled || i.m_Rate <= 0f)
-                {
-                    Call(i.m_Owner, i.m_Method);
-                }
+                Call(i.m_Owner, i.m_Method);
             }
         }
 
         // ---- finding ----
 
+        /// <summary>Active scene objects of the type, or active objects' components of it.</summary>
         internal static IEnumerable<Object> FindAll(Type type)
         {
             foreach (GameObject go in s_Objects.ToArray())
@@ -798,7 +652,6 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(go))
                 {
                     yield return go;
-                    continue;
                 }
                 foreach (Component c in go.m_Components.ToArray())
                 {
@@ -810,6 +663,7 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>GameObject.Find: an active object by name, or by path "a/b" ("/a/b" from a root).</summary>
         internal static GameObject FindGameObject(string name)
         {
             bool rooted = name.StartsWith("/");
@@ -820,22 +674,13 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (parts.Length == 1)
-                {
-                    return go;
-                }
-                Transform t = go.m_Transform.Find(parts[1]);
+                Transform t = parts.Length == 1 ? go.m_Transform : go.m_Transform.Find(parts[1]);
                 if (t != null && t.gameObject.activeInHierarchy)
                 {
                     return t.gameObject;
                 }
             }
             return null;
-        }
-
-        internal static int RootIndex(GameObject go)
-        {
-            return Roots().IndexOf(go);
         }
 
         internal static IEnumerable<Component> ComponentsInChildren(GameObject go, Type type, bool includeInactive)
@@ -862,6 +707,9 @@ namespace UnityEngine
 
         // ---- Instantiate ----
 
+        /// <summary>Clones the whole hierarchy: its components' serialized fields are copied (all fields of the engine's
+        /// own components), references into the original hierarchy point into the clone, and the clone's active
+        /// objects get Awake and OnEnable, as in Unity.</summary>
         internal static Object Clone(Object original, Transform parent, bool worldPositionStays, Tuple<Vector3, Quaternion> posRot)
         {
             if (original == null)
@@ -897,7 +745,6 @@ namespace UnityEngine
                     if (worldPositionStays)
                     {
                         rt.position = srcGo.m_Transform.position;
-                        rt.rotation = srcGo.m_Transform.rotation;
                     }
                 }
                 if (posRot != null)
@@ -910,19 +757,13 @@ namespace UnityEngine
             {
                 s_Suspend--;
             }
-            if (!root.m_IsAsset && root.activeInHierarchy)
-            {
-                Activate(root);
-            }
+            Activate(root);
             return original is GameObject ? root : map[original];
         }
 
         static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
         {
-            GameObject go = new GameObject(src.name);
-            go.m_ActiveSelf = src.m_ActiveSelf;
-            go.tag = src.tag;
-            go.layer = src.layer;
+            GameObject go = new GameObject(src.name) { m_ActiveSelf = src.m_ActiveSelf, tag = src.tag, layer = src.layer };
             if (src.m_Transform is RectTransform)
             {
                 EnsureRectTransform(go);
@@ -931,15 +772,14 @@ namespace UnityEngine
             map[src.m_Transform] = go.m_Transform;
             foreach (Component c in src.m_Components)
             {
-                if (c is Transform || c.m_Destroyed)
+                if (!(c is Transform) && !c.m_Destroyed)
                 {
-                    continue;
+                    Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
+                    copy.m_GameObject = go;
+                    go.m_Components.Add(copy);
+                    map[c] = copy;
+                    ComponentAdded(copy);
                 }
-                Component copy = (Component)Activator.CreateInstance(c.GetType(), true);
-                copy.m_GameObject = go;
-                go.m_Components.Add(copy);
-                map[c] = copy;
-                ComponentAdded(copy);
             }
             foreach (Transform child in src.m_Transform.m_Children)
             {
@@ -952,32 +792,26 @@ namespace UnityEngine
 
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
         {
-            Behaviour sb = src as Behaviour;
-            if (sb != null)
+            if (src is Behaviour)
             {
-                ((Behaviour)dst).m_Enabled = sb.m_Enabled;
+                ((Behaviour)dst).m_Enabled = ((Behaviour)src).m_Enabled;
             }
-            Assembly engine = typeof(Object).Assembly;
-            for (Type t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+            for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
             {
-                bool engineType = t.Assembly == engine;
+                bool engineType = t.Assembly == typeof(Object).Assembly;
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || (!engineType && !IsSerialized(f)))
+                    if (!f.IsInitOnly && (engineType ? f.Name != "m_Parent" : IsSerialized(f)))
                     {
-                        continue;
+                        f.SetValue(dst, Remap(f.GetValue(src), map, 0));
                     }
-                    f.SetValue(dst, Remap(f.GetValue(src), map, 0));
                 }
             }
         }
 
-        internal static bool IsSerialized(FieldInfo f)
-        {
-            return !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized
-                && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))
-                && IsSerializableType(f.FieldType);
-        }
+        /// <summary>Unity's serialized fields: public or [SerializeField], of a type Unity serializes.</summary>
+        internal static bool IsSerialized(FieldInfo f) => !f.IsStatic && !f.IsInitOnly && !f.IsNotSerialized
+            && (f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && IsSerializableType(f.FieldType);
 
         static bool IsSerializableType(Type t)
         {
@@ -997,6 +831,8 @@ namespace UnityEngine
             return t.IsSerializable && !t.IsAbstract && !typeof(Delegate).IsAssignableFrom(t);
         }
 
+        // Objects are mapped into the clone; lists and arrays are copied; an event starts with no listeners (only
+        // persistent ones would be copied); [Serializable] classes are copied field by field.
         static object Remap(object value, Dictionary<Object, Object> map, int depth)
         {
             if (value == null || value is string || value.GetType().IsValueType)
@@ -1009,21 +845,21 @@ namespace UnityEngine
                 Object mapped;
                 return map.TryGetValue(o, out mapped) ? mapped : o;
             }
+            Type type = value.GetType();
             if (value is Events.UnityEventBase)
             {
-                return Activator.CreateInstance(value.GetType(), true);
+                return Activator.CreateInstance(type, true);
             }
             Array arr = value as Array;
             if (arr != null)
             {
-                Array copy = Array.CreateInstance(arr.GetType().GetElementType(), arr.Length);
+                Array copy = Array.CreateInstance(type.GetElementType(), arr.Length);
                 for (int i = 0; i < arr.Length; i++)
                 {
                     copy.SetValue(Remap(arr.GetValue(i), map, depth + 1), i);
                 }
                 return copy;
             }
-            Type type = value.GetType();
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
                 IList list = (IList)Activator.CreateInstance(type);
@@ -1038,10 +874,7 @@ namespace UnityEngine
                 object copy = Activator.CreateInstance(type);
                 foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    if (!f.IsInitOnly)
-                    {
-                        f.SetValue(copy, IsSerialized(f) ? Remap(f.GetValue(value), map, depth + 1) : f.GetValue(value));
-                    }
+                    f.SetValue(copy, IsSerialized(f) ? Remap(f.GetValue(value), map, depth + 1) : f.GetValue(value));
                 }
                 return copy;
             }

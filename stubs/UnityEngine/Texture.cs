@@ -1,5 +1,5 @@
 // Stand-in for Unity's asset types: Texture, Texture2D (decoded and encoded with System.Drawing), Sprite,
-// RenderTexture, TextAsset, AudioClip (length from the WAV header), Material, Shader, Font (engine stand-in, not the real engine).
+// TextAsset, AudioClip (length from the WAV header) (engine stand-in, not the real engine).
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -11,32 +11,9 @@ namespace UnityEngine
 {
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        ARGB4444 = 2,
         RGB24 = 3,
         RGBA32 = 4,
-        ARGB32 = 5,
-        RGB565 = 7,
-        DXT1 = 10,
-        DXT5 = 12,
-        BGRA32 = 14,
-        ETC_RGB4 = 34,
-        ETC2_RGBA8 = 47
-    }
-
-    public enum FilterMode
-    {
-        Point,
-        Bilinear,
-        Trilinear
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat,
-        Clamp,
-        Mirror,
-        MirrorOnce
+        ARGB32 = 5
     }
 
     public class Texture : Object
@@ -44,27 +21,8 @@ namespace UnityEngine
         internal int m_Width;
         internal int m_Height;
 
-        public virtual int width
-        {
-            get { return m_Width; }
-            set { m_Width = value; }
-        }
-
-        public virtual int height
-        {
-            get { return m_Height; }
-            set { m_Height = value; }
-        }
-
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
-
-        public Vector2 texelSize
-        {
-            get { return new Vector2(1f / Math.Max(1, m_Width), 1f / Math.Max(1, m_Height)); }
-        }
+        public virtual int width => m_Width;
+        public virtual int height => m_Height;
     }
 
     /// <summary>Pixels kept bottom row first, as Unity does.</summary>
@@ -76,11 +34,7 @@ namespace UnityEngine
         {
         }
 
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height, textureFormat, mipChain, false)
-        {
-        }
-
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear)
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
             format = textureFormat;
             Init(width, height);
@@ -99,26 +53,6 @@ namespace UnityEngine
 
         public TextureFormat format { get; private set; }
 
-        public bool isReadable
-        {
-            get { return true; }
-        }
-
-        public int mipmapCount
-        {
-            get { return 1; }
-        }
-
-        public static Texture2D whiteTexture
-        {
-            get { return Filled(new Color32(255, 255, 255, 255)); }
-        }
-
-        public static Texture2D blackTexture
-        {
-            get { return Filled(new Color32(0, 0, 0, 255)); }
-        }
-
         internal static Texture2D Filled(Color32 c)
         {
             Texture2D t = new Texture2D(4, 4);
@@ -136,10 +70,7 @@ namespace UnityEngine
             return t;
         }
 
-        public bool LoadImage(byte[] data)
-        {
-            return LoadImage(data, false);
-        }
+        public bool LoadImage(byte[] data) => LoadImage(data, false);
 
         public bool LoadImage(byte[] data, bool markNonReadable)
         {
@@ -231,10 +162,7 @@ namespace UnityEngine
             }
         }
 
-        public byte[] EncodeToJPG()
-        {
-            return EncodeToJPG(75);
-        }
+        public byte[] EncodeToJPG() => EncodeToJPG(75);
 
         public byte[] EncodeToJPG(int quality)
         {
@@ -269,11 +197,6 @@ namespace UnityEngine
             }
         }
 
-        public Color GetPixelBilinear(float u, float v)
-        {
-            return GetPixel((int)(u * (m_Width - 1) + 0.5f), (int)(v * (m_Height - 1) + 0.5f));
-        }
-
         public Color[] GetPixels()
         {
             return GetPixels(0, 0, m_Width, m_Height);
@@ -296,11 +219,6 @@ namespace UnityEngine
             return r;
         }
 
-        public Color32[] GetPixels32()
-        {
-            return (Color32[])m_Pixels.Clone();
-        }
-
         public void SetPixels(Color[] colors)
         {
             SetPixels(0, 0, m_Width, m_Height, colors);
@@ -321,33 +239,7 @@ namespace UnityEngine
             }
         }
 
-        public void SetPixels32(Color32[] colors)
-        {
-            if (colors == null || colors.Length < m_Pixels.Length)
-            {
-                throw new ArgumentException("Array size must be at least width*height");
-            }
-            Array.Copy(colors, m_Pixels, m_Pixels.Length);
-        }
-
-        public byte[] GetRawTextureData()
-        {
-            byte[] b = new byte[m_Pixels.Length * 4];
-            for (int i = 0; i < m_Pixels.Length; i++)
-            {
-                b[i * 4] = m_Pixels[i].r;
-                b[i * 4 + 1] = m_Pixels[i].g;
-                b[i * 4 + 2] = m_Pixels[i].b;
-                b[i * 4 + 3] = m_Pixels[i].a;
-            }
-            return b;
-        }
-
-        public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false)
+        public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false)
         {
         }
 
@@ -357,59 +249,6 @@ namespace UnityEngine
             return true;
         }
 
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-        {
-            this.format = format;
-            return Resize(width, height);
-        }
-
-        public void ReadPixels(Rect source, int destX, int destY)
-        {
-        }
-
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
-        {
-        }
-
-        public void Compress(bool highQuality)
-        {
-        }
-    }
-
-    public class RenderTexture : Texture
-    {
-        public RenderTexture(int width, int height, int depth)
-        {
-            m_Width = width;
-            m_Height = height;
-            this.depth = depth;
-        }
-
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth)
-        {
-        }
-
-        public int depth { get; set; }
-        public static RenderTexture active { get; set; }
-
-        public bool Create() { return true; }
-        public void Release() { }
-        public bool IsCreated() { return true; }
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0) { return new RenderTexture(width, height, depthBuffer); }
-        public static void ReleaseTemporary(RenderTexture temp) { }
-    }
-
-    public enum RenderTextureFormat
-    {
-        ARGB32 = 0,
-        Depth = 1,
-        Default = 7
-    }
-
-    public enum SpriteMeshType
-    {
-        FullRect,
-        Tight
     }
 
     public sealed class Sprite : Object
@@ -418,37 +257,12 @@ namespace UnityEngine
 
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect { get { return rect; } }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
-        public Vector4 border { get; private set; }
 
-        public Bounds bounds
-        {
-            get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); }
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return Create(texture, rect, pivot, 100f);
-        }
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
-        {
-            return Create(texture, rect, pivot, pixelsPerUnit, 0, SpriteMeshType.Tight, Vector4.zero);
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude)
-        {
-            return Create(texture, rect, pivot, pixelsPerUnit, extrude, SpriteMeshType.Tight, Vector4.zero);
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType)
-        {
-            return Create(texture, rect, pivot, pixelsPerUnit, extrude, meshType, Vector4.zero);
-        }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
         {
             if (texture == null)
             {
@@ -459,13 +273,10 @@ namespace UnityEngine
                 Debug.LogError("Could not create sprite (" + rect.x + ", " + rect.y + ", " + rect.width + ", " + rect.height + ") from a " + texture.width + "x" + texture.height + " texture.");
                 return null;
             }
-            return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, border = border, name = texture.name };
+            return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture.name };
         }
 
-        internal static Sprite FromTexture(Texture2D t)
-        {
-            return Create(t, new Rect(0f, 0f, t.width, t.height), new Vector2(0.5f, 0.5f));
-        }
+        internal static Sprite FromTexture(Texture2D t) => Create(t, new Rect(0f, 0f, t.width, t.height), new Vector2(0.5f, 0.5f));
 
         /// <summary>The shared blank placeholder that layouts name with `blank`.</summary>
         internal static Sprite Blank
@@ -480,27 +291,6 @@ namespace UnityEngine
                 }
                 return s_Blank;
             }
-        }
-    }
-
-    public struct Bounds
-    {
-        public Bounds(Vector3 center, Vector3 size)
-        {
-            this.center = center;
-            this.size = size;
-        }
-
-        public Vector3 center { get; set; }
-        public Vector3 size { get; set; }
-        public Vector3 extents { get { return size * 0.5f; } }
-        public Vector3 min { get { return center - extents; } }
-        public Vector3 max { get { return center + extents; } }
-
-        public bool Contains(Vector3 p)
-        {
-            Vector3 a = min, b = max;
-            return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z;
         }
     }
 
@@ -522,10 +312,7 @@ namespace UnityEngine
             m_Bytes = bytes;
         }
 
-        public byte[] bytes
-        {
-            get { return m_Bytes; }
-        }
+        public byte[] bytes => m_Bytes;
 
         public string text
         {
@@ -536,63 +323,26 @@ namespace UnityEngine
             }
         }
 
-        public override string ToString()
-        {
-            return text;
-        }
-    }
-
-    public enum AudioDataLoadState
-    {
-        Unloaded,
-        Loading,
-        Loaded,
-        Failed
-    }
-
-    public enum AudioType
-    {
-        UNKNOWN = 0,
-        MPEG = 13,
-        OGGVORBIS = 14,
-        WAV = 20
+        public override string ToString() => text;
     }
 
     public sealed class AudioClip : Object
     {
-        internal byte[] m_Data;
-
         public float length { get; private set; }
         public int samples { get; private set; }
         public int frequency { get; private set; } = 44100;
         public int channels { get; private set; } = 1;
 
-        public AudioDataLoadState loadState
-        {
-            get { return AudioDataLoadState.Loaded; }
-        }
-
-        public bool LoadAudioData() { return true; }
-        public bool UnloadAudioData() { return true; }
-
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-        {
-            return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
-        }
-
-        public bool SetData(float[] data, int offsetSamples) { return true; }
-        public bool GetData(float[] data, int offsetSamples) { return true; }
-
         /// <summary>A clip from a RIFF/WAVE file: the length comes from its fmt and data chunks.</summary>
         internal static AudioClip FromWav(string name, byte[] data)
         {
-            AudioClip clip = new AudioClip { name = name, m_Data = data };
+            AudioClip clip = new AudioClip { name = name };
             if (data == null || data.Length < 12 || Encoding.ASCII.GetString(data, 0, 4) != "RIFF" || Encoding.ASCII.GetString(data, 8, 4) != "WAVE")
             {
                 Debug.LogWarning("AudioClip " + name + ": not a WAV file");
                 return clip;
             }
-            int pos = 12, bits = 16, dataSize = -1;
+            int pos = 12, bits = 16;
             while (pos + 8 <= data.Length)
             {
                 string id = Encoding.ASCII.GetString(data, pos, 4);
@@ -605,70 +355,15 @@ namespace UnityEngine
                 }
                 else if (id == "data")
                 {
-                    dataSize = Math.Min(size < 0 ? int.MaxValue : size, data.Length - pos - 8);
+                    int bytes = Math.Min(size < 0 ? int.MaxValue : size, data.Length - pos - 8);
+                    clip.samples = bytes / (clip.channels * bits / 8);
+                    clip.length = clip.frequency > 0 ? (float)clip.samples / clip.frequency : 0f;
                     break;
                 }
                 pos += 8 + size + (size & 1);
             }
-            if (dataSize >= 0 && clip.frequency > 0)
-            {
-                clip.samples = dataSize / (clip.channels * bits / 8);
-                clip.length = (float)clip.samples / clip.frequency;
-            }
             return clip;
         }
-    }
-
-    public class Shader : Object
-    {
-        public static Shader Find(string name)
-        {
-            return new Shader { name = name };
-        }
-
-        public static int PropertyToID(string name)
-        {
-            return name.GetHashCode();
-        }
-    }
-
-    public class Material : Object
-    {
-        public Material(Shader shader)
-        {
-            this.shader = shader;
-        }
-
-        public Material(Material source)
-        {
-            shader = source?.shader;
-            color = source != null ? source.color : Color.white;
-        }
-
-        public Shader shader { get; set; }
-        public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
-        public int renderQueue { get; set; }
-
-        public void SetColor(string name, Color value) { if (name == "_Color") { color = value; } }
-        public Color GetColor(string name) { return color; }
-        public void SetFloat(string name, float value) { }
-        public float GetFloat(string name) { return 0f; }
-        public void SetInt(string name, int value) { }
-        public void SetTexture(string name, Texture value) { mainTexture = value; }
-        public Texture GetTexture(string name) { return mainTexture; }
-        public void SetVector(string name, Vector4 value) { }
-        public bool HasProperty(string name) { return false; }
-        public void EnableKeyword(string keyword) { }
-        public void DisableKeyword(string keyword) { }
-    }
-
-    public enum FontStyle
-    {
-        Normal,
-        Bold,
-        Italic,
-        BoldAndItalic
     }
 
     public enum TextAnchor
@@ -682,37 +377,5 @@ namespace UnityEngine
         LowerLeft,
         LowerCenter,
         LowerRight
-    }
-
-    public enum HorizontalWrapMode
-    {
-        Wrap,
-        Overflow
-    }
-
-    public enum VerticalWrapMode
-    {
-        Truncate,
-        Overflow
-    }
-
-    public sealed class Font : Object
-    {
-        public Font()
-        {
-        }
-
-        public Font(string name)
-        {
-            this.name = name;
-        }
-
-        public int fontSize { get { return 14; } }
-        public bool dynamic { get { return true; } }
-
-        public static Font CreateDynamicFontFromOSFont(string fontname, int size)
-        {
-            return new Font(fontname);
-        }
     }
 }

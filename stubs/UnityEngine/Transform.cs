@@ -5,12 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum Space
-    {
-        World,
-        Self
-    }
-
     public class Transform : Component, IEnumerable
     {
         internal Transform m_Parent;
@@ -23,12 +17,10 @@ namespace UnityEngine
         {
         }
 
-        public bool hasChanged { get; set; }
-
         public Transform parent
         {
-            get { return m_Parent; }
-            set { SetParent(value, true); }
+            get => m_Parent;
+            set => SetParent(value, true);
         }
 
         public Transform root
@@ -44,82 +36,56 @@ namespace UnityEngine
             }
         }
 
-        public int childCount
-        {
-            get { return m_Children.Count; }
-        }
+        public int childCount => m_Children.Count;
 
         public virtual Vector3 localPosition
         {
-            get { return m_LocalPosition; }
-            set { m_LocalPosition = value; }
+            get => m_LocalPosition;
+            set => m_LocalPosition = value;
         }
 
         public Quaternion localRotation
         {
-            get { return m_LocalRotation; }
-            set { m_LocalRotation = value; }
+            get => m_LocalRotation;
+            set => m_LocalRotation = value;
         }
 
         public virtual Vector3 localScale
         {
-            get { return m_LocalScale; }
-            set { m_LocalScale = value; }
+            get => m_LocalScale;
+            set => m_LocalScale = value;
         }
 
         public Vector3 localEulerAngles
         {
-            get { return m_LocalRotation.eulerAngles; }
-            set { m_LocalRotation = Quaternion.Euler(value); }
+            get => m_LocalRotation.eulerAngles;
+            set => m_LocalRotation = Quaternion.Euler(value);
         }
 
         public Vector3 position
         {
-            get { return m_Parent == null ? localPosition : m_Parent.TransformPoint(localPosition); }
-            set { localPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value); }
+            get => m_Parent == null ? localPosition : m_Parent.TransformPoint(localPosition);
+            set => localPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value);
         }
 
         public Quaternion rotation
         {
-            get { return m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation; }
-            set { m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value; }
+            get => m_Parent == null ? m_LocalRotation : m_Parent.rotation * m_LocalRotation;
+            set => m_LocalRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
         }
 
         public Vector3 eulerAngles
         {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
+            get => rotation.eulerAngles;
+            set => rotation = Quaternion.Euler(value);
         }
 
-        public Vector3 lossyScale
-        {
-            get { return m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale); }
-        }
-
-        public Vector3 right
-        {
-            get { return rotation * Vector3.right; }
-        }
-
-        public Vector3 up
-        {
-            get { return rotation * Vector3.up; }
-        }
-
-        public Vector3 forward
-        {
-            get { return rotation * Vector3.forward; }
-        }
+        public Vector3 lossyScale => m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale);
 
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 v = localPosition + m_LocalRotation * Vector3.Scale(localScale, p);
             return m_Parent == null ? v : m_Parent.TransformPoint(v);
-        }
-
-        public Vector3 TransformPoint(float x, float y, float z)
-        {
-            return TransformPoint(new Vector3(x, y, z));
         }
 
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -130,82 +96,7 @@ namespace UnityEngine
             return new Vector3(s.x == 0f ? 0f : v.x / s.x, s.y == 0f ? 0f : v.y / s.y, s.z == 0f ? 0f : v.z / s.z);
         }
 
-        public Vector3 TransformDirection(Vector3 d)
-        {
-            return rotation * d;
-        }
-
-        public Vector3 InverseTransformDirection(Vector3 d)
-        {
-            return Quaternion.Inverse(rotation) * d;
-        }
-
-        public Vector3 TransformVector(Vector3 v)
-        {
-            return TransformPoint(v) - TransformPoint(Vector3.zero);
-        }
-
-        public void Translate(Vector3 translation)
-        {
-            Translate(translation, Space.Self);
-        }
-
-        public void Translate(Vector3 translation, Space relativeTo)
-        {
-            position += relativeTo == Space.World ? translation : TransformDirection(translation);
-        }
-
-        public void Translate(float x, float y, float z)
-        {
-            Translate(new Vector3(x, y, z));
-        }
-
-        public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
-        {
-            Quaternion q = Quaternion.Euler(eulers);
-            if (relativeTo == Space.Self)
-            {
-                m_LocalRotation = m_LocalRotation * q;
-            }
-            else
-            {
-                rotation = q * rotation;
-            }
-        }
-
-        public void Rotate(float x, float y, float z)
-        {
-            Rotate(new Vector3(x, y, z));
-        }
-
-        public void Rotate(Vector3 axis, float angle)
-        {
-            m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
-        }
-
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-
-        public void LookAt(Transform target)
-        {
-            LookAt(target.position);
-        }
-
-        public void LookAt(Vector3 worldPosition)
-        {
-            rotation = Quaternion.LookRotation(worldPosition - position);
-        }
-
-        public void SetParent(Transform p)
-        {
-            SetParent(p, true);
-        }
-
-        public void SetParent(Transform p, bool worldPositionStays)
+        public void SetParent(Transform p, bool worldPositionStays = true)
         {
             if (p == m_Parent && m_Parent != null)
             {
@@ -239,12 +130,6 @@ namespace UnityEngine
                 localScale = new Vector3(ps.x == 0f ? scale.x : scale.x / ps.x, ps.y == 0f ? scale.y : scale.y / ps.y, ps.z == 0f ? scale.z : scale.z / ps.z);
             }
             StubEngine.ActivationChanged(gameObject, was);
-        }
-
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
         }
 
         public Transform GetChild(int index)
@@ -283,14 +168,9 @@ namespace UnityEngine
             return t;
         }
 
-        public Transform FindChild(string n)
-        {
-            return Find(n);
-        }
-
         public int GetSiblingIndex()
         {
-            return m_Parent == null ? StubEngine.RootIndex(gameObject) : m_Parent.m_Children.IndexOf(this);
+            return m_Parent == null ? StubEngine.Roots().IndexOf(gameObject) : m_Parent.m_Children.IndexOf(this);
         }
 
         public void SetSiblingIndex(int index)
@@ -304,15 +184,8 @@ namespace UnityEngine
             list.Insert(Mathf.Clamp(index, 0, list.Count), this);
         }
 
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
-        }
+        public void SetAsFirstSibling() => SetSiblingIndex(0);
+        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
         public bool IsChildOf(Transform p)
         {
@@ -326,36 +199,11 @@ namespace UnityEngine
             return false;
         }
 
-        public void DetachChildren()
-        {
-            foreach (Transform c in m_Children.ToArray())
-            {
-                c.SetParent(null, true);
-            }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return m_Children.ToArray().GetEnumerator();
-        }
+        public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
     }
 
     public sealed class RectTransform : Transform
     {
-        public enum Edge
-        {
-            Left,
-            Right,
-            Top,
-            Bottom
-        }
-
-        public enum Axis
-        {
-            Horizontal,
-            Vertical
-        }
-
         internal Vector2 m_AnchoredPosition;
         internal Vector2 m_SizeDelta = new Vector2(100f, 100f);
         internal Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
@@ -448,47 +296,37 @@ namespace UnityEngine
 
         public Vector2 anchoredPosition
         {
-            get { return m_AnchoredPosition; }
-            set { m_AnchoredPosition = value; }
-        }
-
-        public Vector3 anchoredPosition3D
-        {
-            get { return new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, m_LocalPosition.z); }
-            set
-            {
-                m_AnchoredPosition = value;
-                m_LocalPosition.z = value.z;
-            }
+            get => m_AnchoredPosition;
+            set => m_AnchoredPosition = value;
         }
 
         public Vector2 sizeDelta
         {
-            get { return m_SizeDelta; }
-            set { m_SizeDelta = value; }
+            get => m_SizeDelta;
+            set => m_SizeDelta = value;
         }
 
         public Vector2 anchorMin
         {
-            get { return m_AnchorMin; }
-            set { m_AnchorMin = value; }
+            get => m_AnchorMin;
+            set => m_AnchorMin = value;
         }
 
         public Vector2 anchorMax
         {
-            get { return m_AnchorMax; }
-            set { m_AnchorMax = value; }
+            get => m_AnchorMax;
+            set => m_AnchorMax = value;
         }
 
         public Vector2 pivot
         {
-            get { return m_Pivot; }
-            set { m_Pivot = value; }
+            get => m_Pivot;
+            set => m_Pivot = value;
         }
 
         public Vector2 offsetMin
         {
-            get { return m_AnchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot); }
+            get => m_AnchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot);
             set
             {
                 Vector2 offset = value - offsetMin;
@@ -499,7 +337,7 @@ namespace UnityEngine
 
         public Vector2 offsetMax
         {
-            get { return m_AnchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot); }
+            get => m_AnchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot);
             set
             {
                 Vector2 offset = value - offsetMax;
@@ -508,52 +346,14 @@ namespace UnityEngine
             }
         }
 
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            int i = (int)axis;
-            Vector2 d = m_SizeDelta;
-            d[i] = size - ParentRect.size[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
-            m_SizeDelta = d;
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            int axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            Vector2 a = m_AnchorMin;
-            a[axis] = end ? 1f : 0f;
-            m_AnchorMin = a;
-            a = m_AnchorMax;
-            a[axis] = end ? 1f : 0f;
-            m_AnchorMax = a;
-            Vector2 s = m_SizeDelta;
-            s[axis] = size;
-            m_SizeDelta = s;
-            Vector2 p = m_AnchoredPosition;
-            p[axis] = end ? -inset - size * (1f - m_Pivot[axis]) : inset + size * m_Pivot[axis];
-            m_AnchoredPosition = p;
-        }
-
-        public void GetLocalCorners(Vector3[] corners)
-        {
-            Rect r = rect;
-            corners[0] = new Vector3(r.xMin, r.yMin, 0f);
-            corners[1] = new Vector3(r.xMin, r.yMax, 0f);
-            corners[2] = new Vector3(r.xMax, r.yMax, 0f);
-            corners[3] = new Vector3(r.xMax, r.yMin, 0f);
-        }
-
+        /// <summary>Bottom-left, top-left, top-right, bottom-right, in world space.</summary>
         public void GetWorldCorners(Vector3[] corners)
         {
-            GetLocalCorners(corners);
-            for (int i = 0; i < 4; i++)
-            {
-                corners[i] = TransformPoint(corners[i]);
-            }
-        }
-
-        public void ForceUpdateRectTransforms()
-        {
+            Rect r = rect;
+            corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0f));
+            corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0f));
+            corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0f));
+            corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0f));
         }
     }
 
@@ -571,26 +371,7 @@ namespace UnityEngine
             return true;
         }
 
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint)
-        {
-            return RectangleContainsScreenPoint(rect, screenPoint, null);
-        }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-        {
-            Vector2 local;
-            ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out local);
-            return rect.rect.Contains(local);
-        }
-
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint)
-        {
-            return cam == null ? (Vector2)worldPoint : (Vector2)cam.WorldToScreenPoint(worldPoint);
-        }
-
-        static Vector3 ScreenToWorld(Vector2 p, Camera cam)
-        {
-            return cam == null ? (Vector3)p : cam.ScreenToWorldPoint(p);
-        }
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => cam == null ? (Vector2)worldPoint : (Vector2)cam.WorldToScreenPoint(worldPoint);
+        static Vector3 ScreenToWorld(Vector2 p, Camera cam) => cam == null ? (Vector3)p : cam.ScreenToWorldPoint(p);
     }
 }

@@ -14,6 +14,8 @@ namespace XLua
     internal static class Interop
     {
         private const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+        // xunit may start envs on several threads: the shared caches below are guarded.
+        private static readonly object sync = new object();
         private static bool ready;
         private static Dictionary<string, Type> typesByName;
         private static int assemblyCount;
@@ -30,45 +32,48 @@ namespace XLua
         /// </summary>
         internal static void Init()
         {
-            if (ready)
+            lock (sync)
             {
-                return;
-            }
-            ready = true;
-            // MoonSharp's static set-up takes the engine stand-in for Unity and reports that it
-            // cannot use Unity's script loader; LuaEnv uses its own loader, so that report is muted.
-            System.IO.TextWriter output = Console.Out;
-            Console.SetOut(System.IO.TextWriter.Null);
-            try
-            {
-                System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Script).TypeHandle);
-            }
-            finally
-            {
-                Console.SetOut(output);
-            }
-            UserData.RegistrationPolicy = new Policy();
-            Assembly app = typeof(LuaEnv).Assembly;
-            walked.Add(app);
-            foreach (AssemblyName name in app.GetReferencedAssemblies())
-            {
+                if (ready)
+                {
+                    return;
+                }
+                ready = true;
+                // MoonSharp's static set-up takes the engine stand-in for Unity and reports that it
+                // cannot use Unity's script loader; LuaEnv uses its own loader, so that report is muted.
+                System.IO.TextWriter output = Console.Out;
+                Console.SetOut(System.IO.TextWriter.Null);
                 try
                 {
-                    Assembly a = Assembly.Load(name);
-                    if (name.Name == "UnityEngine" || a.GetReferencedAssemblies().Any(r => r.Name == "UnityEngine"))
+                    System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Script).TypeHandle);
+                }
+                finally
+                {
+                    Console.SetOut(output);
+                }
+                UserData.RegistrationPolicy = new Policy();
+                Assembly app = typeof(LuaEnv).Assembly;
+                walked.Add(app);
+                foreach (AssemblyName name in app.GetReferencedAssemblies())
+                {
+                    try
                     {
-                        walked.Add(a);
+                        Assembly a = Assembly.Load(name);
+                        if (name.Name == "UnityEngine" || a.GetReferencedAssemblies().Any(r => r.Name == "UnityEngine"))
+                        {
+                            walked.Add(a);
+                        }
+                    }
+                    catch (System.IO.IOException)
+                    {
                     }
                 }
-                catch (System.IO.IOException)
+                foreach (Assembly a in walked.ToArray())
                 {
-                }
-            }
-            foreach (Assembly a in walked.ToArray())
-            {
-                foreach (Type t in a.GetExportedTypes())
-                {
-                    Visit(t);
+                    foreach (Type t in a.GetExportedTypes())
+                    {
+                        Visit(t);
+                    }
                 }
             }
         }
@@ -141,38 +146,41 @@ namespace XLua
 
         private static Type FindType(string fullName)
         {
-            Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
-            if (typesByName == null || assemblies.Length != assemblyCount)
+            lock (sync)
             {
-                assemblyCount = assemblies.Length;
-                typesByName = new Dictionary<string, Type>();
-                foreach (Assembly a in assemblies)
+                Assembly[] assemblies = AppDomain.CurrentDomain.GetAssemblies();
+                if (typesByName == null || assemblies.Length != assemblyCount)
                 {
-                    Type[] types;
-                    try
+                    assemblyCount = assemblies.Length;
+                    typesByName = new Dictionary<string, Type>();
+                    foreach (Assembly a in assemblies)
                     {
-                        types = a.GetTypes();
-                    }
-                    catch (ReflectionTypeLoadException e)
-                    {
-                        types = e.Types;
-                    }
-                    catch (Exception)
-                    {
-                        continue;
-                    }
-                    foreach (Type t in types)
-                    {
-                        if (t != null && t.FullName != null && !t.IsGenericTypeDefinition && !typesByName.ContainsKey(t.FullName.Replace('+', '.')))
+                        Type[] types;
+                        try
                         {
-                            typesByName.Add(t.FullName.Replace('+', '.'), t);
+                            types = a.GetTypes();
+                        }
+                        catch (ReflectionTypeLoadException e)
+                        {
+                            types = e.Types;
+                        }
+                        catch (Exception)
+                        {
+                            continue;
+                        }
+                        foreach (Type t in types)
+                        {
+                            if (t != null && t.FullName != null && !t.IsGenericTypeDefinition && !typesByName.ContainsKey(t.FullName.Replace('+', '.')))
+                            {
+                                typesByName.Add(t.FullName.Replace('+', '.'), t);
+                            }
                         }
                     }
                 }
+                Type found;
+                typesByName.TryGetValue(fullName, out found);
+                return found;
             }
-            Type found;
-            typesByName.TryGetValue(fullName, out found);
-            return found;
         }
 
         private static Type TypeOf(DynValue v)
@@ -210,34 +218,37 @@ namespace XLua
         /// <summary>xlua.private_accessible: the type's non-public members (and its bases') become reachable from Lua.</summary>
         private static void PrivateAccessible(Type type)
         {
-            DispatchingUserDataDescriptor d = UserData.RegisterType(type) as DispatchingUserDataDescriptor;
-            if (!opened.Add(type))
+            lock (sync)
             {
-                return;
-            }
-            for (Type t = type; d != null && t != null && t != typeof(object); t = t.BaseType)
-            {
-                foreach (MemberInfo m in t.GetMembers(All | BindingFlags.DeclaredOnly))
+                DispatchingUserDataDescriptor d = UserData.RegisterType(type) as DispatchingUserDataDescriptor;
+                if (!opened.Add(type))
                 {
-                    if (m.Name.Contains("<"))
+                    return;
+                }
+                for (Type t = type; d != null && t != null && t != typeof(object); t = t.BaseType)
+                {
+                    foreach (MemberInfo m in t.GetMembers(All | BindingFlags.DeclaredOnly))
                     {
-                        continue;
-                    }
-                    FieldInfo f = m as FieldInfo;
-                    PropertyInfo p = m as PropertyInfo;
-                    MethodInfo mi = m as MethodInfo;
-                    if (f != null && !d.HasMember(m.Name))
-                    {
-                        d.AddMember(m.Name, new FieldMemberDescriptor(f, InteropAccessMode.Reflection));
-                    }
-                    else if (p != null && !d.HasMember(m.Name) && p.GetIndexParameters().Length == 0)
-                    {
-                        d.AddMember(m.Name, new PropertyMemberDescriptor(p, InteropAccessMode.Reflection, p.GetGetMethod(true), p.GetSetMethod(true)));
-                    }
-                    else if (mi != null && !mi.IsPublic && !mi.IsSpecialName && MethodMemberDescriptor.CheckMethodIsCompatible(mi, false)
-                        && (!d.HasMember(m.Name) || d.Members.First(x => x.Key == m.Name).Value is IOverloadableMemberDescriptor))
-                    {
-                        d.AddMember(m.Name, new MethodMemberDescriptor(mi, InteropAccessMode.Reflection));
+                        if (m.Name.Contains("<"))
+                        {
+                            continue;
+                        }
+                        FieldInfo f = m as FieldInfo;
+                        PropertyInfo p = m as PropertyInfo;
+                        MethodInfo mi = m as MethodInfo;
+                        if (f != null && !d.HasMember(m.Name))
+                        {
+                            d.AddMember(m.Name, new FieldMemberDescriptor(f, InteropAccessMode.Reflection));
+                        }
+                        else if (p != null && !d.HasMember(m.Name) && p.GetIndexParameters().Length == 0)
+                        {
+                            d.AddMember(m.Name, new PropertyMemberDescriptor(p, InteropAccessMode.Reflection, p.GetGetMethod(true), p.GetSetMethod(true)));
+                        }
+                        else if (mi != null && !mi.IsPublic && !mi.IsSpecialName && MethodMemberDescriptor.CheckMethodIsCompatible(mi, false)
+                            && (!d.HasMember(m.Name) || d.Members.First(x => x.Key == m.Name).Value is IOverloadableMemberDescriptor))
+                        {
+                            d.AddMember(m.Name, new MethodMemberDescriptor(mi, InteropAccessMode.Reflection));
+                        }
                     }
                 }
             }
@@ -246,23 +257,26 @@ namespace XLua
         /// <summary>A delegate of the given type whose body calls the bridge's Lua function.</summary>
         internal static Delegate MakeDelegate(Type type, DelegateBridge bridge)
         {
-            Func<DelegateBridge, Delegate> factory;
-            if (!factories.TryGetValue(type, out factory))
+            lock (sync)
             {
-                MethodInfo invoke = type.GetMethod("Invoke");
-                ParameterExpression b = Expression.Parameter(typeof(DelegateBridge), "bridge");
-                ParameterExpression[] ps = invoke.GetParameters().Select(p => Expression.Parameter(p.ParameterType, p.Name)).ToArray();
-                Expression body = Expression.Call(b, typeof(DelegateBridge).GetMethod("Invoke", All),
-                    Expression.Constant(invoke.ReturnType, typeof(Type)),
-                    Expression.NewArrayInit(typeof(object), ps.Select(p => Expression.Convert(p, typeof(object)))));
-                if (invoke.ReturnType != typeof(void))
+                Func<DelegateBridge, Delegate> factory;
+                if (!factories.TryGetValue(type, out factory))
                 {
-                    body = Expression.Convert(body, invoke.ReturnType);
+                    MethodInfo invoke = type.GetMethod("Invoke");
+                    ParameterExpression b = Expression.Parameter(typeof(DelegateBridge), "bridge");
+                    ParameterExpression[] ps = invoke.GetParameters().Select(p => Expression.Parameter(p.ParameterType, p.Name)).ToArray();
+                    Expression body = Expression.Call(b, typeof(DelegateBridge).GetMethod("Invoke", All),
+                        Expression.Constant(invoke.ReturnType, typeof(Type)),
+                        Expression.NewArrayInit(typeof(object), ps.Select(p => Expression.Convert(p, typeof(object)))));
+                    if (invoke.ReturnType != typeof(void))
+                    {
+                        body = Expression.Convert(body, invoke.ReturnType);
+                    }
+                    factory = Expression.Lambda<Func<DelegateBridge, Delegate>>(Expression.Lambda(type, body, ps), b).Compile();
+                    factories.Add(type, factory);
                 }
-                factory = Expression.Lambda<Func<DelegateBridge, Delegate>>(Expression.Lambda(type, body, ps), b).Compile();
-                factories.Add(type, factory);
+                return factory(bridge);
             }
-            return factory(bridge);
         }
 
         /// <summary>Registers the Lua-function converter for each delegate type found in the type's members.</summary>
@@ -331,33 +345,36 @@ namespace XLua
 
             public IUserDataDescriptor HandleRegistration(IUserDataDescriptor newDescriptor, IUserDataDescriptor oldDescriptor)
             {
-                IUserDataDescriptor d = automatic.HandleRegistration(newDescriptor, oldDescriptor);
-                DispatchingUserDataDescriptor dd = d as DispatchingUserDataDescriptor;
-                if (dd == null || d == oldDescriptor)
+                lock (sync)
                 {
-                    return d;
-                }
-                Visit(dd.Type, true);
-                string callee = typeof(Delegate).IsAssignableFrom(dd.Type) ? "Invoke" : "__new";
-                if (dd.HasMember(callee) && !dd.HasMetaMember("__call"))
-                {
-                    dd.AddMetaMember("__call", new ObjectCallbackMemberDescriptor("__call", (obj, c, a) =>
+                    IUserDataDescriptor d = automatic.HandleRegistration(newDescriptor, oldDescriptor);
+                    DispatchingUserDataDescriptor dd = d as DispatchingUserDataDescriptor;
+                    if (dd == null || d == oldDescriptor)
                     {
-                        DynValue f = dd.Index(c.GetScript(), obj, DynValue.NewString(callee), true);
-                        return f.Callback.Invoke(c, a.GetArray(1));
-                    }));
-                }
-                for (Type b = dd.Type.BaseType; b != null && b != typeof(object); b = b.BaseType)
-                {
-                    foreach (MethodInfo mi in b.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly))
+                        return d;
+                    }
+                    Visit(dd.Type, true);
+                    string callee = typeof(Delegate).IsAssignableFrom(dd.Type) ? "Invoke" : "__new";
+                    if (dd.HasMember(callee) && !dd.HasMetaMember("__call"))
                     {
-                        if (!mi.IsSpecialName && !dd.HasMember(mi.Name) && MethodMemberDescriptor.CheckMethodIsCompatible(mi, false))
+                        dd.AddMetaMember("__call", new ObjectCallbackMemberDescriptor("__call", (obj, c, a) =>
                         {
-                            dd.AddMember(mi.Name, new MethodMemberDescriptor(mi, InteropAccessMode.Reflection));
+                            DynValue f = dd.Index(c.GetScript(), obj, DynValue.NewString(callee), true);
+                            return f.Callback.Invoke(c, a.GetArray(1));
+                        }));
+                    }
+                    for (Type b = dd.Type.BaseType; b != null && b != typeof(object); b = b.BaseType)
+                    {
+                        foreach (MethodInfo mi in b.GetMethods(BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly))
+                        {
+                            if (!mi.IsSpecialName && !dd.HasMember(mi.Name) && MethodMemberDescriptor.CheckMethodIsCompatible(mi, false))
+                            {
+                                dd.AddMember(mi.Name, new MethodMemberDescriptor(mi, InteropAccessMode.Reflection));
+                            }
                         }
                     }
+                    return d;
                 }
-                return d;
             }
         }
     }

@@ -265,13 +265,6 @@ namespace XLua
             DynValue[] kv = env.ToLua(new object[] { key, value });
             table.Set(kv[0], kv[1]);
         }
-
-        public int Length => table.Length;
-
-        public override string ToString()
-        {
-            return "table :" + table.GetHashCode();
-        }
     }
 
     public class LuaFunction : LuaBase
@@ -288,16 +281,6 @@ namespace XLua
         public object[] Call(params object[] args)
         {
             return env.ToClr(env.Guard(() => env.script.Call(function, env.ToLua(args))));
-        }
-
-        public void Action<T>(T a)
-        {
-            Call(a);
-        }
-
-        public TResult Func<T, TResult>(T a)
-        {
-            return (TResult)env.ToClr(env.Guard(() => env.script.Call(function, env.ToLua(new object[] { a }))), typeof(TResult));
         }
     }
 }

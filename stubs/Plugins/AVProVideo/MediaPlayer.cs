@@ -112,7 +112,8 @@ namespace RenderHeads.Media.AVProVideo
         {
             if (m_AutoOpen && !loading && !loaded && !string.IsNullOrEmpty(m_VideoPath))
             {
-                OpenVideoFromFile(m_VideoLocation, m_VideoPath, m_AutoStart);
+                // A Play asked for before this (a form's Display runs before Start) still counts.
+                OpenVideoFromFile(m_VideoLocation, m_VideoPath, m_AutoStart || playWhenLoaded);
             }
         }
 

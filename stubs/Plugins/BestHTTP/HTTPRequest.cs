@@ -17,6 +17,7 @@ namespace BestHTTP
         readonly object sync = new object();
         WebRequest webRequest;
         bool done;
+        bool aborted;
 
         public HTTPRequest(Uri uri, OnRequestFinishedDelegate callback)
             : this(uri, HTTPMethods.Get, callback)
@@ -114,6 +115,7 @@ namespace BestHTTP
                     return;
                 }
                 done = true;
+                aborted = true;
                 running = webRequest;
             }
             if (running != null)
@@ -125,6 +127,11 @@ namespace BestHTTP
 
         void Deliver(HTTPRequestStates state, HTTPResponse response, Exception exception)
         {
+            if (aborted && state != HTTPRequestStates.Aborted)
+            {
+                // Fragments queued before the abort are dropped with the request.
+                return;
+            }
             State = state;
             if (state == HTTPRequestStates.Finished && UseStreaming)
             {

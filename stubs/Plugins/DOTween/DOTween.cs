@@ -49,7 +49,8 @@ namespace DG.Tweening
             {
                 return;
             }
-            if (complete)
+            active = false;
+            if (complete && !(hasTarget && target == null))
             {
                 if (!started)
                 {
@@ -57,10 +58,8 @@ namespace DG.Tweening
                     Begin();
                 }
                 Apply(1f);
-                active = false;
                 onComplete?.Invoke();
             }
-            active = false;
         }
 
         float Eased(float t)
@@ -189,6 +188,7 @@ namespace DG.Tweening
 
         internal static Tweener Add(Tweener tween, UnityEngine.Object target)
         {
+            DOTweenComponent.Ensure();
             tween.target = target;
             tween.hasTarget = !ReferenceEquals(target, null);
             s_Tweens.Add(tween);

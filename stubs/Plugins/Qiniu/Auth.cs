@@ -50,11 +50,6 @@ namespace Qiniu.Util
             return Convert.ToBase64String(data).Replace('+', '-').Replace('/', '_');
         }
 
-        public static string UrlSafeBase64Encode(string text)
-        {
-            return UrlSafeBase64Encode(Encoding.UTF8.GetBytes(text));
-        }
-
         public static byte[] UrlsafeBase64Decode(string text)
         {
             return Convert.FromBase64String(text.Replace('-', '+').Replace('_', '/'));

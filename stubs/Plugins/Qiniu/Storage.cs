@@ -13,7 +13,7 @@ namespace Qiniu.Common
     /// <summary>The service hosts (the code's URLs stay as written; the routing sends them to the local server).</summary>
     public class Config
     {
-        public static string UploadHost = "https://upload.qiniu.example";
+        public static string UploadHost = "https://up.qiniu.example";
         public static string RsHost = "https://rs.qiniu.example";
     }
 }
@@ -245,7 +245,7 @@ namespace Qiniu.RS
         /// <summary>POST {RsHost}/delete/base64url(bucket:key), signed "QBox accessKey:sign" over the path and a newline.</summary>
         public HttpResult Delete(string bucket, string key)
         {
-            string path = "/delete/" + Base64.UrlSafeBase64Encode(bucket + ":" + key);
+            string path = "/delete/" + Base64.UrlSafeBase64Encode(Encoding.UTF8.GetBytes(bucket + ":" + key));
             Dictionary<string, string> headers = new Dictionary<string, string>();
             headers["Authorization"] = "QBox " + mac.Sign(Encoding.UTF8.GetBytes(path + "\n"));
             return HttpResult.From(PluginHttp.Send("POST", new Uri(Common.Config.RsHost + path), "application/x-www-form-urlencoded", new byte[0], headers, 30000));

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using PluginStubs;
 
 namespace cn.sharesdk.unity3d
 {
@@ -100,7 +99,7 @@ namespace cn.sharesdk.unity3d
             user["province"] = part(4);
             user["city"] = part(5);
             user["language"] = "zh_CN";
-            user["headimgurl"] = "http://test001.assetcdn.example/avatar/" + Uri.EscapeDataString(unionid) + ".png";
+            user["headimgurl"] = "http://test001.assetcdn.example/avatar/wx_" + Uri.EscapeDataString(unionid) + ".png";
             user["privilege"] = new ArrayList();
             return user;
         }
