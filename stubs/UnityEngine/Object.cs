@@ -105,6 +105,10 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)StubEngine.Clone(original, null, false, null);
         public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object => (T)StubEngine.Clone(original, parent, worldPositionStays, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object => (T)StubEngine.Clone(original, parent, false, Tuple.Create(position, rotation));
+        // Non-generic forms, for Lua scripts (reflection cannot call the generic ones).
+        public static Object Instantiate(Object original) => StubEngine.Clone(original, null, false, null);
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace = false) => StubEngine.Clone(original, parent, instantiateInWorldSpace, null);
+        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent = null) => StubEngine.Clone(original, parent, false, Tuple.Create(position, rotation));
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 
         public static Object FindObjectOfType(Type type)

@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Core;
+using StubPlayer;
+using UnityEngine;
+
+namespace Tests
+{
+    /// <summary>
+    /// The app as a user runs it: a fresh engine, the local server in-process and the Player's
+    /// commands, with a fresh data folder. Dispose stops the server and clears the engine.
+    /// </summary>
+    public sealed class App : IDisposable
+    {
+        public const string Url = "http://127.0.0.1:5181/";
+        public readonly StubServer.Server Server = new StubServer.Server();
+        public readonly Commands Player = new Commands();
+        public readonly string DataDir;
+
+        public App(bool boot = true, string dataDir = null)
+        {
+            foreach (var name in new[] { "STUB_OFFLINE", "STUB_WECHAT_USER", "STUB_SCREEN", "STUB_PICK_IMAGE", "STUB_VIDEO_SECONDS" })
+            {
+                Environment.SetEnvironmentVariable(name, null);
+            }
+            DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "app-test-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("STUB_SERVER", Url.TrimEnd('/'));
+            Environment.SetEnvironmentVariable("STUB_DATA", DataDir);
+            Restart();
+            Server.Start(Url);
+            if (boot)
+            {
+                Player.Boot();
+            }
+        }
+
+        /// <summary>
+        /// Clears the engine and the app's singletons, as a new start of the app does.
+        /// </summary>
+        public static void Restart()
+        {
+            StubEngine.Reset();
+            foreach (var type in typeof(Singleton<>).MakeGenericType(typeof(Notification)).Assembly.GetTypes())
+            {
+                var singleton = type.BaseType;
+                if (singleton != null && singleton.IsGenericType && singleton.GetGenericTypeDefinition() == typeof(Singleton<>))
+                {
+                    singleton.GetField("mSingleton", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+                }
+            }
+        }
+
+        public string Do(string command)
+        {
+            return Player.Execute(command);
+        }
+
+        public string Screen()
+        {
+            return Commands.Screen();
+        }
+
+        /// <summary>
+        /// Runs frames until the screen shows the text.
+        /// </summary>
+        public bool WaitFor(string text, float seconds = 10)
+        {
+            return StubEngine.RunUntil(() => Screen().Contains(text), seconds);
+        }
+
+        public bool RunUntil(Func<bool> condition, float seconds = 10)
+        {
+            return StubEngine.RunUntil(condition, seconds);
+        }
+
+        public void Dispose()
+        {
+            Server.Stop();
+            StubEngine.Reset();
+        }
+    }
+}
