@@ -328,7 +328,7 @@ namespace ApplicationManager
                         releaseActionList.Add(() =>
                         {
                             Debug.Log("LuaHelper.DisposeLua(name)  " + assetName);
-                            Core.Singleton<Tool.LuaHelper>.getSingleton().DisposeLua(assetName);
+                            Core.Singleton<Tool.LuaHelper>.getSingleton().DisposeLua(assetName.Replace(".lua", string.Empty));
                         });
                     }else
                     {

@@ -57,7 +57,8 @@ namespace Logic
                     this.InitMobPushSDK();
                     launchAction = () =>
                     {
-                        UIManager.GetInstance().ShowUIForms(UIConstant.WeChatLoginPage);
+                        // The iOS review version logs in on the trial page instead of WeChat.
+                        UIManager.GetInstance().ShowUIForms(Singleton<LoginUserManager>.getSingleton().iosFakeVersion ? UIConstant.TrialLoginPage : UIConstant.WeChatLoginPage);
                     };
                     // A user with a saved account skips the intro pages and goes to login at once.
                     if(Singleton<LoginUserManager>.getSingleton().CheckUserAccount())

@@ -173,6 +173,11 @@ namespace Logic
         {
             HttpWrapper.getSingleton().GetWeChatCode(DeviceHelper.GetDeviceUniqueId(), (loginCode, QRUrl) =>
             {
+                if (loginCode == null)
+                {
+                    MessageManager.getSingleton().ShowMessageWindow("登录失败,请稍后再试");
+                    return;
+                }
                 coroutine = StartCoroutine(CheckQRCodeLogin(loginCode));
                 HttpTextureHelper.DownloadImages(QRUrl, QRCode.rectTransform.rect.size, (tex) =>
                 {

@@ -170,9 +170,9 @@ namespace Tool
 
         public void SetDisposeStr(string key, byte[] str)
         {
-            // Every "Dispose" is removed from the key, so "BagDispose" is stored as "Bag" to match
-            // the env it cleans up.
-            string fileName = key.Replace("Dispose", string.Empty);
+            // Every "Dispose" and ".lua" is removed from the key, so "BagDispose.lua" is stored as
+            // "Bag" to match the env that LoadLuaByLoader keeps for "Bag.lua".
+            string fileName = key.Replace("Dispose", string.Empty).Replace(".lua", string.Empty);
             if (disposeDic.ContainsKey(fileName))
             {
                 disposeDic[fileName] = str;

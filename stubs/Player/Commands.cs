@@ -283,16 +283,17 @@ namespace StubPlayer
             {
                 return error;
             }
+            GameObject handler = ExecuteEvents.GetEventHandler<IPointerClickHandler>(go);
+            Selectable s = handler != null ? handler.GetComponent<Selectable>() : null;
+            if (s != null && !s.IsInteractable())
+            {
+                return path + " is not interactable\n";
+            }
             PointerEventData data = Pointer(ScreenPoint(go));
             data.pointerPress = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
             GameObject clicked = ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerClickHandler);
-            if (clicked == null && data.pointerPress == null)
-            {
-                return path + " has no Button, Toggle or click handler\n";
-            }
-            Selectable s = clicked != null ? clicked.GetComponent<Selectable>() : null;
-            return s != null && !s.IsInteractable() ? path + " is not interactable\n" : "";
+            return clicked == null && data.pointerPress == null ? path + " has no Button, Toggle or click handler\n" : "";
         }
 
         string Type(string rest)

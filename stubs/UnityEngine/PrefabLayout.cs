@@ -236,6 +236,23 @@ namespace UnityEngine
             {
                 return type == typeof(Sprite) ? (object)Sprite.Blank : Sprite.Blank.texture;
             }
+            Type item = type.IsArray ? type.GetElementType()
+                : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+            if (item != null)
+            {
+                IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(item));
+                foreach (string part in value.Split(','))
+                {
+                    list.Add(Convert(part.Trim(), item, resolve));
+                }
+                if (!type.IsArray)
+                {
+                    return list;
+                }
+                Array array = Array.CreateInstance(item, list.Count);
+                list.CopyTo(array, 0);
+                return array;
+            }
             if (typeof(Object).IsAssignableFrom(type))
             {
                 Object o = resolve(value, type);
