@@ -1,12 +1,14 @@
 using UnityEngine;
 
 /// <summary>
-/// 窗体类型：Normal 为整页，打开时隐藏下面的窗体；PopUp 为弹窗，打开时冻结下面的窗体。
+/// 窗体类型：Normal 为整页，打开时隐藏下面的窗体；PopUp 为弹窗，打开时冻结下面的窗体；
+/// Window 为提示窗，显示在上面而不改变下面的窗体。前两种关闭时重新显示下面的窗体。
 /// </summary>
 public enum UIFormType
 {
     Normal,
-    PopUp
+    PopUp,
+    Window
 }
 
 /// <summary>

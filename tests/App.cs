@@ -19,17 +19,29 @@ namespace Tests
         public readonly Commands Player = new Commands();
         public readonly string DataDir;
 
-        public App(bool boot = true, string dataDir = null)
+        public App(bool boot = true)
         {
             foreach (var name in new[] { "STUB_OFFLINE", "STUB_WECHAT_USER", "STUB_SCREEN", "STUB_PICK_IMAGE", "STUB_VIDEO_SECONDS" })
             {
                 Environment.SetEnvironmentVariable(name, null);
             }
-            DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "app-test-" + Guid.NewGuid().ToString("N"));
+            DataDir = Path.Combine(Path.GetTempPath(), "app-test-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("STUB_SERVER", Url.TrimEnd('/'));
             Environment.SetEnvironmentVariable("STUB_DATA", DataDir);
             Restart();
             Server.Start(Url);
+            if (boot)
+            {
+                Player.Boot();
+            }
+        }
+
+        /// <summary>
+        /// Starts the app again on the same data folder and server.
+        /// </summary>
+        public void Reboot(bool boot = true)
+        {
+            Restart();
             if (boot)
             {
                 Player.Boot();

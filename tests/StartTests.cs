@@ -89,10 +89,10 @@ namespace Tests
                 var page = UIManager.GetInstance().ShowAndGetUIForm(UIConstant.LauncherPage);
                 var group = page.GetComponent<CanvasGroup>();
                 Assert.True(group.interactable);
-                MessageManager.getSingleton().ShowMessageWindow("over the page");
+                UIManager.GetInstance().ShowUIForms(UIConstant.SMSRegisterPage);
                 Assert.True(page.gameObject.activeSelf);
                 Assert.False(group.interactable);
-                MessageManager.getSingleton().CloseMessageWindow();
+                UIManager.GetInstance().CloseOrReturnUIForms(UIConstant.SMSRegisterPage);
                 Assert.True(group.interactable);
                 UIManager.GetInstance().ShowUIForms(UIConstant.WeChatLoginPage);
                 Assert.False(page.gameObject.activeSelf);

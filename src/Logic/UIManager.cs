@@ -7,7 +7,8 @@ namespace Logic
     /// <summary>
     /// 窗体管理：按 UIConstant 的键打开窗体。窗体来自资源包登记的预制体（AddFormToALLDic），
     /// 否则来自 Resources/Prefabs/UI/&lt;键&gt;；每个窗体只加载一次，挂在常驻的 "Canvas" 下。
-    /// 打开的窗体按顺序入栈：弹窗冻结下面的窗体，整页隐藏下面的窗体；关闭栈顶后重新显示下面的窗体。
+    /// 打开的窗体按顺序入栈：弹窗冻结下面的窗体，整页隐藏下面的窗体，提示窗不改变下面的窗体；
+    /// 关闭栈顶的整页或弹窗后重新显示下面的窗体。
     /// </summary>
     public class UIManager
     {
@@ -102,13 +103,13 @@ namespace Logic
                     formStack[formStack.Count - 1].Freeze();
                 }
             }
-            else
+            else if (form.FormType == UIFormType.Normal)
             {
-                // 整页：隐藏当前可见的窗体（栈顶及其下被冻结的窗体）
+                // 整页：隐藏当前可见的窗体（栈顶直到上一个整页）
                 for (int i = formStack.Count - 1; i >= 0; i--)
                 {
                     formStack[i].Hiding();
-                    if (formStack[i].FormType != UIFormType.PopUp)
+                    if (formStack[i].FormType == UIFormType.Normal)
                     {
                         break;
                     }
@@ -137,12 +138,20 @@ namespace Logic
             }
             formStack.RemoveAt(index);
             form.Hiding();
-            if (index == formStack.Count && index > 0)
+            if (index == formStack.Count && index > 0 && form.FormType != UIFormType.Window)
             {
+                // 重新显示下面可见的窗体：弹窗下面的冻结，提示窗下面的显示，直到上一个整页
                 formStack[index - 1].Redisplay();
-                for (int i = index - 1; i > 0 && formStack[i].FormType == UIFormType.PopUp; i--)
+                for (int i = index - 1; i > 0 && formStack[i].FormType != UIFormType.Normal; i--)
                 {
-                    formStack[i - 1].Freeze();
+                    if (formStack[i].FormType == UIFormType.PopUp)
+                    {
+                        formStack[i - 1].Freeze();
+                    }
+                    else
+                    {
+                        formStack[i - 1].Redisplay();
+                    }
                 }
             }
         }

@@ -78,16 +78,20 @@ namespace Logic
             if (LoginUserManager.getSingleton().CheckUserAccount() && LoginUserManager.getSingleton().CheckUserToken())
             {
                 Debug.Log("User Exist, goto get user info" + LoginUserManager.getSingleton().GetUserAccount());
-                if (!LoginUserManager.getSingleton().CheckExpiried())
+                // The expiry is measured against the server time, so that time is fetched first.
+                HttpWrapper.getSingleton().GetTimeSpan(timeSpan =>
                 {
-                    Debug.Log("UserData Exist& not Expiried");
-                    UpdateLocalUserInfo();
-                }
-                else
-                {
-                    Debug.Log("User Expiried");
-                    GoToLoginWeChat();
-                }
+                    if (!LoginUserManager.getSingleton().CheckExpiried())
+                    {
+                        Debug.Log("UserData Exist& not Expiried");
+                        UpdateLocalUserInfo();
+                    }
+                    else
+                    {
+                        Debug.Log("User Expiried");
+                        GoToLoginWeChat();
+                    }
+                }, err => GoToLoginWeChat());
             }
             else
             {
