@@ -243,6 +243,7 @@ namespace Logic
                     // Inside the last two minutes the remaining seconds are shown as minutes and
                     // seconds, despite the field names. Example: 95 seconds gives "01" and "35".
                     LastSeconds = (int)deltaTime.TotalSeconds;
+                    Timebar.SetActive(true);
                     EnterBtn.gameObject.SetActive(true);
                     if (LastSeconds > 0)
                     {
@@ -253,10 +254,9 @@ namespace Logic
                 }
                 else
                 {
-                    // Once the start time has passed, a fast check stops early only when the text
-                    // reads "开始上课". The text set below is "进入教室", so this branch runs again on
-                    // each fast check.
-                    if (fastCheck && PosterInfo.text == "开始上课" && curData.BookType!=100)
+                    // Once the start time has passed, a fast check stops early when the text already
+                    // reads "进入教室", the text set below.
+                    if (fastCheck && PosterInfo.text == "进入教室" && curData.BookType!=100)
                     {
                         return;
                     }
@@ -353,6 +353,12 @@ namespace Logic
                         true,
                         () => {
                             HttpWrapper.getSingleton().CanelReservationCourse(curData.CourseId, curData.ProductID, (m) => {
+                                // A refused cancel keeps the booking: only its message is shown.
+                                if (m.code != "200")
+                                {
+                                    MessageManager.getSingleton().ShowMessageWindow(m.msg, 3);
+                                    return;
+                                }
                                 // The home page is told to refresh so every card is rebuilt from
                                 // the updated booking data.
                                 Notification.getSingleton().Post(GameConstant.HOME_PAGE_REFRESH, 1);
@@ -377,6 +383,11 @@ namespace Logic
                         true,
                         () => {
                             HttpWrapper.getSingleton().CanelReservationCourse(curData.CourseId, curData.ProductID, (m) => {
+                                if (m.code != "200")
+                                {
+                                    MessageManager.getSingleton().ShowMessageWindow(m.msg, 3);
+                                    return;
+                                }
                                 Notification.getSingleton().Post(GameConstant.HOME_PAGE_REFRESH, 1);
                                 ((SingleCourseReservationSuccessPage)UIManager.GetInstance().ShowAndGetUIForm(UIConstant.SingleCourseReservationSuccessPage)).CancleReservationSuccess(m.result, curData.IsFixed);
                             });

@@ -66,6 +66,11 @@ namespace Logic
 
         public override void Display()
         {
+            base.Display();
+            HomeInit();
+            UpdateUserInfo();
+            AddObserver();
+            coroutine = StartCoroutine(UpdateWebTime(1f));
         }
 
         //初始化
@@ -174,6 +179,9 @@ namespace Logic
         // 开始
         private void ContentStartMove(Vector2 startPos)
         {
+            startFingerPos = startPos;
+            // Only a pull that starts with the content at its top refreshes the page.
+            mainContentMove = !Loading && MainContent.anchoredPosition.y <= 0;
         }
 
         public void OnMainScrollValueChanged(Vector2 delta)
@@ -183,11 +191,28 @@ namespace Logic
         // 移动中
         private void ContentMoving(Vector2 curPos)
         {
+            nowFingerPos = curPos;
+            delta = nowFingerPos - startFingerPos;
+            if (mainContentMove && delta.y < 0)
+            {
+                if (!Moving)
+                {
+                    Moving = true;
+                    StartMovingAction();
+                }
+                MoveingAction(delta);
+            }
         }
 
         // 移动结束
         private void ContentEndMove()
         {
+            if (Moving)
+            {
+                Moving = false;
+                EndMovingAction();
+            }
+            mainContentMove = false;
         }
 
         /// <summary>
@@ -195,6 +220,7 @@ namespace Logic
         /// </summary>
         void StartMovingAction()
         {
+            VerticlePanelPos = MainContent.anchoredPosition;
         }
 
         /// <summary>
@@ -202,6 +228,9 @@ namespace Logic
         /// </summary>
         void MoveingAction(Vector2 delta)
         {
+            // The content follows the finger down, at most the flash text's height.
+            movingDis = Mathf.Max(delta.y, FlashDis);
+            MainContent.anchoredPosition = new Vector2(VerticlePanelPos.x, movingDis);
         }
 
         /// <summary>
@@ -209,6 +238,16 @@ namespace Logic
         /// </summary>
         void EndMovingAction()
         {
+            // A pull down the whole flash height refreshes; a shorter one springs back.
+            if (movingDis <= FlashDis)
+            {
+                StartRefresh();
+                ResetHomePage(null);
+            }
+            else
+            {
+                MainContent.DOAnchorPosY(0, 0.3f);
+            }
         }
 
         //刷新
@@ -224,6 +263,92 @@ namespace Logic
 
         void ResetHomePage(object o)
         {
+            HttpWrapper.getSingleton().GetHomePageCourse(msg =>
+            {
+                if (msg.code == "200")
+                {
+                    var datas = new DataManager.CourseDatas(msg.result);
+                    List<HomeCourseItem> items = GetComponentInChildren<HomeScrollRect>(true).itemsList;
+                    for (int i = 0; i < items.Count; i++)
+                    {
+                        HomeCourseItem item = items[i];
+                        if (i < datas.dataList.Count)
+                        {
+                            // A user who owns no lesson yet (class_count 0) is asked to buy every card.
+                            item.UpdateItem(datas.dataList[i], i, datas.Count == 0);
+                            LoadTextureOneByOne("HomePage", datas.dataList[i].PictureUrl, tex => item.Poster.texture = tex);
+                        }
+                        else
+                        {
+                            item.Hide();
+                        }
+                    }
+                }
+                if (Loading)
+                {
+                    CloseLoadingPopPanel();
+                }
+            }, err =>
+            {
+                if (Loading)
+                {
+                    CloseLoadingPopPanel();
+                }
+            });
+            HttpWrapper.getSingleton().GetHomeBanner(msg =>
+            {
+                if (msg.code == "200")
+                {
+                    var banners = new DataManager.CourseBanner(msg.result);
+                    BannerItem[] items = GetComponentsInChildren<BannerItem>(true);
+                    for (int i = 0; i < items.Length; i++)
+                    {
+                        BannerItem item = items[i];
+                        if (i < banners.dataList.Count)
+                        {
+                            item.UpdateItem(banners.dataList[i]);
+                            LoadTextureOneByOne("HomePage", banners.dataList[i].PictureUrl, tex => item.Poster.texture = tex);
+                        }
+                        else
+                        {
+                            item.Hide();
+                        }
+                    }
+                }
+            }, null);
+            HttpWrapper.getSingleton().GetPastCourse(msg =>
+            {
+                if (msg.code == "200")
+                {
+                    var pasts = new DataManager.PastCourseDatas(msg.result);
+                    PastItem[] items = GetComponentsInChildren<PastItem>(true);
+                    for (int i = 0; i < items.Length; i++)
+                    {
+                        PastItem item = items[i];
+                        if (i < pasts.Count)
+                        {
+                            item.UpdateItem(pasts.dataList[i]);
+                            LoadTextureOneByOne("HomePage", pasts.dataList[i].PictureUrl, tex => item.Poster.texture = tex);
+                        }
+                        else
+                        {
+                            item.Hide();
+                        }
+                    }
+                }
+            }, null);
+            HttpWrapper.getSingleton().GetHomeInfo(msg =>
+            {
+                if (msg.code == "200")
+                {
+                    var info = new DataManager.HomeInfoData(msg.result);
+                    // Type 0 means no pop-up.
+                    if (info.PopWindowType != 0)
+                    {
+                        ((HomePopWindow)UIManager.GetInstance().ShowAndGetUIForm(UIConstant.HomePopWindow)).ShowNSwitchMsg(info.PopWindowType, info.PopWindowTimes, info.PopUrl);
+                    }
+                }
+            }, null);
         }
 
         void OnHeadImgChanged(object o)
@@ -256,6 +381,17 @@ namespace Logic
         /// </summary>
         void GetWebTimeSpan()
         {
+            HttpWrapper.getSingleton().GetTimeSpan(timeSpan =>
+            {
+                // The cards' count-downs follow the server time.
+                foreach (HomeCourseItem item in GetComponentInChildren<HomeScrollRect>(true).itemsList)
+                {
+                    if (item.gameObject.activeSelf)
+                    {
+                        item.UpdateTime(true);
+                    }
+                }
+            });
         }
 
         void OpenUserCenterPage()
@@ -264,7 +400,20 @@ namespace Logic
         }
 
         void RecycleItems()
-        { }
+        {
+            foreach (HomeCourseItem item in GetComponentInChildren<HomeScrollRect>(true).itemsList)
+            {
+                item.Hide();
+            }
+            foreach (BannerItem item in GetComponentsInChildren<BannerItem>(true))
+            {
+                item.Hide();
+            }
+            foreach (PastItem item in GetComponentsInChildren<PastItem>(true))
+            {
+                item.Hide();
+            }
+        }
 
         /// <summary>
         /// 加载图片，加载之前检查缓存，存在直接返回，不存在创建加载缓存入栈等待加载

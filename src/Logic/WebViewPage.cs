@@ -304,6 +304,7 @@ namespace Logic
             if (success)
             {
                 webView.Show();
+                OnLoadComplete();
             }
             else
             {

@@ -343,6 +343,9 @@ namespace StubPlayer
             Vector2 start = ScreenPoint(go);
             PointerEventData data = Pointer(start);
             data.pointerDrag = handler;
+            // The finger is on the screen for the whole drag, one frame a step, so Input's touch
+            // sees Began, Moved and Ended as on a phone.
+            Finger(TouchPhase.Began, start, Vector2.zero);
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerDownHandler);
             ExecuteEvents.Execute(handler, data, ExecuteEvents.initializePotentialDrag);
             const int steps = 10;
@@ -357,7 +360,10 @@ namespace StubPlayer
                     ExecuteEvents.Execute(handler, data, ExecuteEvents.beginDragHandler);
                 }
                 ExecuteEvents.Execute(handler, data, ExecuteEvents.dragHandler);
+                Finger(TouchPhase.Moved, data.position, step);
             }
+            Finger(TouchPhase.Ended, data.position, Vector2.zero);
+            Input.s_Touches.Clear();
             data.eligibleForClick = false;
             ExecuteEvents.ExecuteHierarchy(go, data, ExecuteEvents.pointerUpHandler);
             GameObject under = RaycastUI(data.position, handler);
@@ -368,6 +374,13 @@ namespace StubPlayer
             ExecuteEvents.Execute(handler, data, ExecuteEvents.endDragHandler);
             data.dragging = false;
             return "";
+        }
+
+        static void Finger(TouchPhase phase, Vector2 position, Vector2 delta)
+        {
+            Input.s_Touches.Clear();
+            Input.s_Touches.Add(new Touch { fingerId = 0, phase = phase, position = position, deltaPosition = delta });
+            StubEngine.RunFrame();
         }
 
         // The top-most raycast-target graphic under a screen point (later in the hierarchy draws on top).

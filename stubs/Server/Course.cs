@@ -59,7 +59,8 @@ namespace StubServer
                     "class_fix", c != null && c.Fixed ? 1 : 0,
                     "buy_url", owns ? "" : State.Web + "/purchase.html?uid=" + u.Id + "&pid=" + p.Id));
             }
-            return Obj("class_count", list.Count, "show_count", list.Count, "class_list", list);
+            // class_count: the lessons the user owns (0 asks a new user to buy every card).
+            return Obj("class_count", State.Products.Count(p => State.Owns(u, p)), "show_count", list.Count, "class_list", list);
         }
 
         JsonData Past(Req r)
