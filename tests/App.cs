@@ -64,6 +64,32 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// A new user's start on the trial login page (the iOS review switch on).
+        /// </summary>
+        public void OpenTrialLogin()
+        {
+            ApplicationManager.LoginUserManager.getSingleton().iosFakeVersion = true;
+            Player.Boot();
+            Xunit.Assert.True(WaitFor("Page1"));
+            Do("drag dragScroll -500 0");
+            Do("drag dragScroll -500 0");
+            Xunit.Assert.True(WaitFor("LoginBtn"));
+        }
+
+        /// <summary>
+        /// Logs the seeded user in on the trial page and waits for the home page.
+        /// </summary>
+        public void LogIn(string mobile = "13900000000", string password = "123456")
+        {
+            OpenTrialLogin();
+            Do("type MobileInput " + mobile);
+            Do("type PasswordInput " + password);
+            Do("tap UserAgreement");
+            Do("tap LoginBtn");
+            Xunit.Assert.True(WaitFor("UserName", 15));
+        }
+
         public string Do(string command)
         {
             return Player.Execute(command);

@@ -23,17 +23,6 @@ namespace Tests
             Assert.True(app.WaitFor("WechatBtn [button]"));
         }
 
-        private static void OpenTrialLogin(App app)
-        {
-            LoginUserManager.getSingleton().iosFakeVersion = true;
-            app.Player.Boot();
-            Assert.True(app.WaitFor("Page1"));
-            app.Do("drag dragScroll -500 0");
-            app.RunUntil(() => false, 0.5f);
-            app.Do("drag dragScroll -500 0");
-            Assert.True(app.WaitFor("LoginBtn"));
-        }
-
         private static bool AtHome(App app)
         {
             return app.WaitFor("HomePage", 15);
@@ -100,12 +89,7 @@ namespace Tests
         {
             using (var app = new App(boot: false))
             {
-                OpenTrialLogin(app);
-                app.Do("type MobileInput 13900000000");
-                app.Do("type PasswordInput 123456");
-                app.Do("tap UserAgreement");
-                app.Do("tap LoginBtn");
-                Assert.True(AtHome(app));
+                app.LogIn();
                 app.Reboot();
                 Assert.True(AtHome(app));
                 Assert.DoesNotContain("Page1", app.Screen());
@@ -121,7 +105,7 @@ namespace Tests
         {
             using (var app = new App(boot: false))
             {
-                OpenTrialLogin(app);
+                app.OpenTrialLogin();
                 app.Do("type MobileInput 13900000000");
                 app.Do("type PasswordInput wrong");
                 Assert.Contains("not interactable", app.Do("tap LoginBtn"));
@@ -140,13 +124,13 @@ namespace Tests
         {
             using (var app = new App(boot: false))
             {
-                OpenTrialLogin(app);
+                app.OpenTrialLogin();
                 app.Do("tap GuestBtn");
                 Assert.True(AtHome(app));
             }
             using (var app = new App(boot: false))
             {
-                OpenTrialLogin(app);
+                app.OpenTrialLogin();
                 app.Do("tap registBtn");
                 Assert.True(app.WaitFor("RegistBtn"));
                 app.Do("type TrialRegistPage/NickInput 小红");
@@ -156,6 +140,29 @@ namespace Tests
                 app.Do("tap RegistBtn");
                 Assert.True(AtHome(app));
                 Assert.Equal("小红", app.Server.FindUser("13700000000").Nick);
+            }
+        }
+
+        [Fact]
+        public void TheHotFixBundleIsFetchedOncePatchesTheBindPageAndIsRemovedByItsDisposeScript()
+        {
+            using (var app = new App(boot: false))
+            {
+                app.LogIn();
+                app.Reboot();
+                Assert.True(AtHome(app));
+                Assert.True(app.RunUntil(() => app.Server.Reports("/api/v1/user/patchDone").Count == 1));
+                Assert.Equal("1.2.1", LoginUserManager.getSingleton().GetLocalVersion());
+                UIManager.GetInstance().ShowUIForms(UIConstant.SMSRegisterPage);
+                Assert.Contains("绑定手机号后即可预约课程 (1.2.1)", app.Screen());
+                UIManager.GetInstance().CloseOrReturnUIForms(UIConstant.SMSRegisterPage);
+
+                app.Reboot();
+                Assert.True(AtHome(app));
+                Assert.Single(app.Server.RequestLog, l => l.Contains("hotfix0611.assetbundle"));
+                Tool.LuaHelper.getSingleton().DisposeLua("Hotfix");
+                UIManager.GetInstance().ShowUIForms(UIConstant.SMSRegisterPage);
+                Assert.DoesNotContain("(1.2.1)", app.Screen());
             }
         }
 

@@ -230,6 +230,9 @@ namespace Logic
                 });
 
                 couldShare = true;
+                // The record may come back after the page has loaded, so the button is shown here
+                // as well as on load complete.
+                ShareBtn.gameObject.SetActive(true);
 
                 return;
 
