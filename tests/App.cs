@@ -90,6 +90,17 @@ namespace Tests
             Xunit.Assert.True(WaitFor("UserName", 15));
         }
 
+        /// <summary>
+        /// The requests the server received so far ("METHOD host path").
+        /// </summary>
+        public string[] Requests()
+        {
+            lock (Server.Sync)
+            {
+                return Server.RequestLog.ToArray();
+            }
+        }
+
         public string Do(string command)
         {
             return Player.Execute(command);

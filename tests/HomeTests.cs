@@ -20,10 +20,9 @@ namespace Tests
             {
                 app.LogIn();
                 Assert.True(app.WaitFor("PosterInfo \"立即购买\""));
-                var screen = app.Screen();
-                Assert.Contains("UserName \"小明,  你好\"", screen);
-                Assert.Contains("Banner2", screen);
-                Assert.DoesNotContain("Past1", screen);
+                Assert.True(app.WaitFor("Banner2"));
+                Assert.Contains("UserName \"小明,  你好\"", app.Screen());
+                Assert.DoesNotContain("Past1", app.Screen());
 
                 app.Server.GiveProduct("13900000000", 101);
                 app.Do("drag MainScrollRect 0 -50");

@@ -159,7 +159,7 @@ namespace Tests
 
                 app.Reboot();
                 Assert.True(AtHome(app));
-                Assert.Single(app.Server.RequestLog, l => l.Contains("hotfix0611.assetbundle"));
+                Assert.Single(app.Requests(), l => l.Contains("hotfix0611.assetbundle"));
                 Tool.LuaHelper.getSingleton().DisposeLua("Hotfix");
                 UIManager.GetInstance().ShowUIForms(UIConstant.SMSRegisterPage);
                 Assert.DoesNotContain("(1.2.1)", app.Screen());
