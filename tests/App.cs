@@ -14,7 +14,7 @@ namespace Tests
     /// </summary>
     public sealed class App : IDisposable
     {
-        public const string Url = "http://127.0.0.1:5181/";
+        public readonly string Url = FreeUrl();
         public readonly StubServer.Server Server = new StubServer.Server();
         public readonly Commands Player = new Commands();
         public readonly string DataDir;
@@ -99,6 +99,15 @@ namespace Tests
             {
                 return Server.RequestLog.ToArray();
             }
+        }
+
+        private static string FreeUrl()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return "http://127.0.0.1:" + port + "/";
         }
 
         public string Do(string command)

@@ -174,9 +174,11 @@ namespace Logic
 
             TomorrowBtn.image.color = UnselectedBgColor;
             TomorrowBtn.GetComponentInChildren<Text>().color = UnSelectedTextColor;
+            TomorrowBtn.transform.Find("Icon").gameObject.SetActive(false);
 
             NextWeekBtn.image.color = UnselectedBgColor;
             NextWeekBtn.GetComponentInChildren<Text>().color = UnSelectedTextColor;
+            NextWeekBtn.transform.Find("Icon").gameObject.SetActive(false);
 
             ChooseDateBg.color = SelectedBgColor;
             var textComp = ChooseDateBtn.GetComponentInChildren<Text>();
@@ -196,16 +198,16 @@ namespace Logic
 			{
 				dateList.Add(todayDate.AddDays(i));
 			}
-			DateScrollRect.InputItemData(dateList, (item, date) => {
-				string showText = ((DateTime)date).ToString("MM月dd日");
-				item.GetComponent<Text>().text = showText;
-			}, null);
-			// Only a drop in the list changes chooseDate; opening the list alone keeps the
-			// previous choice.
+			// Set before the list is filled, which hands the first date to it, so the date shown
+			// is the date submitted; later drops change it.
 			DateScrollRect.OnDropAction = (o) => {
 				chooseDate = (DateTime)o;
                 Debug.Log(chooseDate.ToShortDateString());
 			};
+			DateScrollRect.InputItemData(dateList, (item, date) => {
+				string showText = ((DateTime)date).ToString("MM月dd日");
+				item.GetComponent<Text>().text = showText;
+			}, null);
         }
         #endregion
 

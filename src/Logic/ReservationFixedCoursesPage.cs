@@ -120,6 +120,12 @@ namespace Logic
 
             Debug.Log("Hiding");
 
+            // An open summary gives its rows back to the pools before the lists are cleared.
+            if (SelectedListPanel.parent.gameObject.activeSelf)
+            {
+                OnSelectedBtnClicked();
+            }
+
 			// Clearing the shared list also empties that day's entry; the loop below clears the
 			// others.
 			CurWeekTimesList.Clear();
@@ -314,7 +320,8 @@ namespace Logic
                                 timeSet = GameObject.Instantiate(SelectedItemSetPre, SelectedListPanel);
                             }
 
-                            timeSet.GetComponentInChildren<Text>().text = string.Format("{0}{1}", "每", DateHelper.GetWeekdayWord(i));
+                            // The summary is still switched off here, so inactive children are searched too.
+                            timeSet.GetComponentInChildren<Text>(true).text = string.Format("{0}{1}", "每", DateHelper.GetWeekdayWord(i));
                             groupSetList.Add(timeSet);
 
                             for (int j = 0; j < reservationDic[i].Count; ++j)

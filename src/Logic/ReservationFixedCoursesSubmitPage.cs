@@ -95,7 +95,8 @@ namespace Logic
                     // Pooled rows keep their old sibling position, so each is moved to the end to
                     // keep rows in weekday order.
                     setEle.transform.SetAsLastSibling();
-                    setEle.GetComponentInChildren<Text>().text = "\u6bcf" + Tool.DateHelper.GetWeekdayWord(i);
+                    // The list is switched off while it is filled, so inactive children are searched too.
+                    setEle.GetComponentInChildren<Text>(true).text = "\u6bcf" + Tool.DateHelper.GetWeekdayWord(i);
                     setEle.SetLayoutVertical();
                     groupSetList.Add(setEle);
                     for (int j = 0; j < reservationData.ReservationDic[i].Count; j++)
@@ -139,7 +140,8 @@ namespace Logic
                 Titletext.text = "预约时间确认";
                 BottomBtn1.gameObject.SetActive(false);
                 BottomBtn1.onClick.RemoveAllListeners();
-                BottomBtn2.GetComponentInChildren<Text>().text = "确认预约";
+                // The button may still be switched off from an earlier submit, so inactive children are searched too.
+                BottomBtn2.GetComponentInChildren<Text>(true).text = "确认预约";
                 BottomBtn2.interactable = true;
                 BottomBtn2.gameObject.SetActive(true);
                 BottomBtn2.onClick.RemoveAllListeners();
@@ -182,7 +184,7 @@ namespace Logic
                     // The weekday word is worked out from the server time offset kept by
                     // HttpWrapper, so "today" follows server time rather than the device clock.
                     InfoMsgText.text = string.Format("{0}  {1}  开始", Tool.DateHelper.ConvertDateToCustomWeekDay(Singleton<HttpWrapper>.getSingleton().LastTimeSpan, firstDateTime), firstDateTime.ToString("MM月dd日  HH:mm"));
-                    BottomBtn1.GetComponentInChildren<Text>().text = "我知道了";
+                    BottomBtn1.GetComponentInChildren<Text>(true).text = "我知道了";
                     BottomBtn1.gameObject.SetActive(true);
                     BackBtn.gameObject.SetActive(false);
                     BottomBtn2.gameObject.SetActive(false);

@@ -297,8 +297,8 @@ namespace Logic
 
         void OnTimeSelected(object o) {
             string timeStr = (string)o;
-            // Tapping the selected slot again clears it; tapping another slot moves the selection
-            // and records the current day for it.
+            // Tapping the selected slot again clears it; tapping another slot, or the same slot on
+            // another day, moves the selection and records the current day for it.
             if (TimeItems.ContainsKey(timeStr))
             {
                 if (curSelectedTimeItem != null)
@@ -307,6 +307,10 @@ namespace Logic
                     {
                         curSelectedTimeItem.SetTimeItem(false);
                         curSelectedTimeItem = TimeItems[timeStr];
+                        curSelectTimeDayIndex = curDayIndex;
+                    }
+                    else if (curSelectTimeDayIndex != curDayIndex)
+                    {
                         curSelectTimeDayIndex = curDayIndex;
                     }
                     else

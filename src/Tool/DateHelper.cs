@@ -174,7 +174,8 @@ namespace Tool
         public static string ConvertDateToCustomWeekDay(DateTime curDate, DateTime fromDate)
         {
             var ts =   fromDate - curDate;
-           int  cur= (int)curDate.DayOfWeek;
+            // Sunday is the last day of the week here, so it counts as 7 for today.
+           int  cur= curDate.DayOfWeek == DayOfWeek.Sunday ? 7 : (int)curDate.DayOfWeek;
            int  from = (int)fromDate.DayOfWeek;
             string str = string.Empty;
             // ts.Days truncates, so any time less than 24 hours ahead, or any earlier time, passes
@@ -197,8 +198,9 @@ namespace Tool
                     if (ts.Days < 7)
                     {
                         // Sunday (0) counts as the last day of the current week. Example: from a
-                        // Wednesday, a Monday 5 days ahead is 下周一, and a Sunday is 本周日.
-                        if (cur < from || from == 0)
+                        // Wednesday, a Monday 5 days ahead is 下周一, and a Sunday is 本周日; from a
+                        // Sunday, every later day of the window is in the next week.
+                        if (cur < from || from == 0 && cur < 7)
                         {
                             str = string.Format("{0}{1}", "本", GetWeekdayWord(from));
                         }
