@@ -101,7 +101,8 @@ public class BallChange : CourseModuleBase
 
     public void Init()
     {
-        audioClipManager = new Tool.AudioClipManager();
+        // The shared manager holds the lesson's sounds; a new one each showing would add another listener per code.
+        audioClipManager = Core.Singleton<Tool.AudioClipManager>.getSingleton();
 
         choseTexture = transform.Find("ChoseTexture").gameObject;
         toggleParent = choseTexture.transform.Find("Scroll View/Viewport/Content");

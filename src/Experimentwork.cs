@@ -320,6 +320,7 @@ public class Experimentwork : MonoBehaviour
     private void ExperimentComplete()
     {
         Debug.Log("结束");
+        Logic.CourseManager.GetInstance().OnModuleComplete();
     }
 
     /// <summary>

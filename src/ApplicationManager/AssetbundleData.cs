@@ -124,6 +124,7 @@ namespace ApplicationManager
                      LoginUserManager.getSingleton().SetLocalHotfixFilePercent(url, 1f);
                  }, (string err) =>
                  {
+                     state = AssetBundleState.DownloadError;
                      LoginUserManager.getSingleton().SetLocalHotfixFilePercent(url, 0f);
                      ErrorCallback?.Invoke(err);
                  });
@@ -165,6 +166,7 @@ namespace ApplicationManager
                       LoginUserManager.getSingleton().SetLocalHotfixFilePercent(url, 1f);
                   }, (string err) =>
                   {
+                      state = AssetBundleState.DownloadError;
                       LoginUserManager.getSingleton().SetLocalHotfixFilePercent(url, 0f);
                       ErrorCallback?.Invoke(err);
                   }), false);

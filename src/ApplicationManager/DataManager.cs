@@ -570,7 +570,7 @@ namespace ApplicationManager
                 avatar_nick = jsonData["avatar_nick"].ToString();
                 answer_count = int.Parse(jsonData["answer_count"].ToString());
                 correct_count = int.Parse(jsonData["correct_count"].ToString());
-                status = int.Parse(jsonData["id"].ToString());
+                status = int.Parse(jsonData["status"].ToString());
                 avatar_url = jsonData["avatar_url"].ToString();
                 create_time = jsonData["create_time"].ToString();
                 update_time = jsonData["update_time"].ToString();

@@ -451,7 +451,13 @@ namespace Logic
                     // to start the next. Modules with no resource URL call it at once, so they
                     // never block the queue.
                     Singleton<PoolManager>.getSingleton().AddActions("CourseAbDownload", DownloadActionList);
-                    StartCourseModule();
+                    // A lesson entered before its start time counts down on the loading page first.
+                    loadingPage.gameObject.SetActive(true);
+                    loadingPage.ShowLoadingPage(courseData, () =>
+                    {
+                        loadingPage.Hiding();
+                        StartCourseModule();
+                    });
                 }
                 else
                 {
@@ -555,7 +561,9 @@ namespace Logic
                     Debug.Log("开始下载模块" + module.step);
                     DownloadAssetbundle(module, err =>
                     {
+                        // The queue goes on to the next module; this step's wait reports the error.
                         Debug.LogError("PreloadAction DownloadAssetbundle :" + err);
+                        cb?.Invoke();
                     }, () =>
                     {
                         Debug.Log("模块下载结束" + module.step);
@@ -721,7 +729,7 @@ namespace Logic
                 Debug.Log(callbackState + "第" + key + "步骤ab包状态：" + data.state + "进度:" + data.process);
                 // Error states end the loop after one error callback and hide the loading bar so
                 // it does not stay on screen.
-                if (data.state == AssetBundleState.DownloadError || data.state == AssetBundleState.LoadError)
+                if (data.state == AssetBundleState.DownloadError || data.state == AssetBundleState.LocalLoadError || data.state == AssetBundleState.LoadError)
                 {
                     if (loadingPage.gameObject.activeSelf)//隐藏加载条
                     {

@@ -54,16 +54,19 @@ namespace Logic
         [LuaCallCSharp(GenFlag.No)]
         void GetUserInfo()
         {
-            // With these scores the average is (80 + 90 + 100) / 3 = 90, which gives 9 stars.
-            InterfaceShow(80, 90, 100);
+            // The lesson's scores come back as "law,creative,hand".
+            CourseManager.GetInstance().GetCourseResult(result =>
+            {
+                string[] scores = ((string)result).Split(',');
+                InterfaceShow(int.Parse(scores[0]), int.Parse(scores[1]), int.Parse(scores[2]));
+            });
         }
 
         [LuaCallCSharp(GenFlag.No)]
         public void InterfaceShow(int dis, int cre, int coo)
         {
             StartCoroutine(Change());
-            // This is the GameObject's own name, not a name passed in.
-            userName.text = name;
+            userName.text = CourseManager.GetInstance().GetUserInfo().GetNickName();
             userIcon.sprite = sprite;
             StartCoroutine(ChangeDis(dis / 100f));
             StartCoroutine(ChangeCre(cre / 100f));
@@ -208,6 +211,7 @@ namespace Logic
 
         public void Submit()
         {
+            CourseManager.GetInstance().OnModuleComplete();
         }
     }
 }

@@ -139,6 +139,8 @@ namespace Logic
             if (sameSecondTimes > 100 && CurMSecond > 0)
             {
                 Debug.Log(CurMSecond);
+                // Counted again from here, so one stall reports once and does not cancel the retry.
+                sameSecondTimes = 0;
                 ErrorReceived(mediaPlayer, ErrorCode.None);
             }
         }

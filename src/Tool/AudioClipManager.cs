@@ -231,6 +231,7 @@ namespace Tool
             this.audioPathDic.Clear();
             this.playingAudioDic.Clear();
             this.AudioSourcePool.Clear();
+            base.Destroy();
         }
     }
 }

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.IO;
 using UnityEngine;
 using UnityEngine.Events;
@@ -245,6 +246,14 @@ namespace RenderHeads.Media.AVProVideo
         {
             playing = false;
             playWhenLoaded = false;
+            // A play paused before its start reached the listeners never started.
+            var kept = new List<KeyValuePair<MediaPlayerEvent.EventType, ErrorCode>>(pending);
+            if (kept.RemoveAll(e => e.Key == MediaPlayerEvent.EventType.Started || e.Key == MediaPlayerEvent.EventType.FirstFrameReady) > 0)
+            {
+                firstFrameShown = firstFrameShown && !pending.Any(e => e.Key == MediaPlayerEvent.EventType.FirstFrameReady);
+                pending.Clear();
+                kept.ForEach(pending.Enqueue);
+            }
         }
 
         /// <summary>Stops at the current time (AVPro's Stop does not rewind).</summary>
