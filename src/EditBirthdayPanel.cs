@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Birthday picker built from three stepping scroll lists. The day list is rebuilt whenever the
-/// month changes.
+/// year or the month changes.
 /// </summary>
 public class EditBirthdayPanel : BaseUIForm
 {
@@ -103,6 +103,8 @@ public class EditBirthdayPanel : BaseUIForm
         var value = o.ToString();
         // Labels look like "2015 年", so the first four characters are the year.
         curYear = int.Parse(value.Substring(0, 4));
+        // February has 29 days only in a leap year, so the day list follows the year as well.
+        SetDayList();
     }
     void monthDropCallback(object o)
     {
@@ -110,9 +112,14 @@ public class EditBirthdayPanel : BaseUIForm
         // Labels look like "3 月". Substring(0, 2) includes the trailing space, which int.Parse
         // tolerates.
         curMonth = int.Parse(value.Substring(0, 2));
+        SetDayList();
+    }
+
+    void SetDayList()
+    {
         DayRect.OnDropAction = dayDropCallback;
-        // The day list depends on both year and month so that leap Februaries get 29 days. The
-        // year must be picked before the month for this to hold.
+        // The day list depends on both year and month so that leap Februaries get 29 days; a day
+        // past the month's end selects its last day.
         DayRect.InputItemData(GetDayList(curYear, curMonth), (obj, data) =>
         {
             obj.GetComponent<Text>().text = data.ToString();

@@ -37,9 +37,9 @@ public class EditNickPanel : BaseUIForm
             NickInput.text = string.Empty;
         });
         NickInput.onValueChanged.AddListener(this.OnInputFieldValueChanged);
-        // Reassigning the text after attaching the listener fires it, so Finish's enabled state
-        // and the sanitising are applied to the initial value.
-        NickInput.text = Singleton<LoginUserManager>.getSingleton().User.GetNickName();
+        // Assigning the same text does not fire the listener, so it is called here to apply
+        // Finish's enabled state and the sanitising to the initial value.
+        OnInputFieldValueChanged(NickInput.text);
     }
 
     public override void Hiding()

@@ -91,8 +91,8 @@ public class EditRegionPanel : BaseUIForm
         }
         else
         {
-            // A null drop clears only this level's key. Lower keys are left as they were.
-            this.firstKey = string.Empty;
+            // A null drop (an empty list) clears this level's key and the keys below it.
+            this.firstKey = this.secondKey = this.thirdKey = string.Empty;
         }
     }
 
@@ -119,7 +119,7 @@ public class EditRegionPanel : BaseUIForm
         }
         else
         {
-            this.secondKey = string.Empty;
+            this.secondKey = this.thirdKey = string.Empty;
         }
     }
 

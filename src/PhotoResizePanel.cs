@@ -61,6 +61,8 @@ public class PhotoResizePanel : BaseUIForm
         // Scale at which the short side fills the frame: frame 600, photo 400x300 gives 2. Only a
         // value above 1 enlarges the photo on load.
         minScaleSize=resizeValue / Mathf.Min(width,height);
+        // Each photo starts unzoomed.
+        curScaleValue = 1f;
         Debug.Log("curScaleValue"+curScaleValue);
         if(minScaleSize>1)
         {
@@ -148,8 +150,8 @@ public class PhotoResizePanel : BaseUIForm
     void Submit()
     {
         Debug.Log("resizeValue"+resizeValue);
-        // Crop side in texture pixels: frame 600 at scale 2 gives 300.
-        var newResizeValue= minScaleSize>1?(int)(resizeValue/curScaleValue):resizeValue;
+        // Crop side in texture pixels: frame 600 at scale 2 gives 300, at any zoom.
+        var newResizeValue=(int)(resizeValue/curScaleValue);
         Debug.Log("curScaleValue"+curScaleValue);
         Debug.Log("newResizeValue:"+newResizeValue);
         Debug.Log("minScaleSize;"+minScaleSize);

@@ -56,9 +56,7 @@ public class UserBasicInfoPage : BaseUIForm
         var birthday = LoginUserManager.getSingleton().User.GetBirthday();
         // new DateTime(0) marks an unset birthday; it is shown blank rather than as year 1.
         BirthdayText.text = birthday == new DateTime(0)?string.Empty:birthday.ToString("yyyy-MM-dd");
-        // Age is the difference of years only, so a user whose birthday is still ahead this year
-        // is shown one year older.
-        AgeText.text = birthday == new DateTime(0) ? string.Empty : (DateTime.Now.Year - birthday.Year).ToString();
+        AgeText.text = birthday == new DateTime(0) ? string.Empty : GetAge(birthday).ToString();
         CountryText.text = LoginUserManager.getSingleton().User.GetCountry();
         RegionText.text = LoginUserManager.getSingleton().User.GetRegion();
 
@@ -181,6 +179,15 @@ public class UserBasicInfoPage : BaseUIForm
     {
         var birth = (DateTime)o;
         BirthdayText.text = birth.ToString("yyyy-MM-dd");
-        AgeText.text = (DateTime.Now.Year - birth.Year).ToString();
+        AgeText.text = GetAge(birth).ToString();
+    }
+
+    /// <summary>
+    /// Whole years lived: one less than the difference of years until this year's birthday.
+    /// </summary>
+    private static int GetAge(DateTime birth)
+    {
+        int age = DateTime.Now.Year - birth.Year;
+        return DateTime.Now < birth.AddYears(age) ? age - 1 : age;
     }
 }

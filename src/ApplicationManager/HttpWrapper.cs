@@ -482,7 +482,7 @@ namespace ApplicationManager
             param.Add("province", LoginUserManager.getSingleton().User.Province);
             param.Add("city", LoginUserManager.getSingleton().User.City);
 
-            HttpRequest(CombineUrl("/api/v1/user/hours"), true, true, null, null, param,3);
+            HttpRequest(CombineUrl(StringConstant.userUpdateUrl), true, true, null, null, param,3);
         }
 
         public void GetBasicUserInfo(Action<HttpMsg> Callback = null)
