@@ -159,7 +159,7 @@ private const string officialurl = "https://api.sciencecourse.example";
 	/// <summary>
 	/// 06.15新增，获取是否预约过 Unity
 	/// </summary>
-	public const string getBookTimeUrl = "api/v1/course/getbooked?uid={0}&cid={1}";
+	public const string getBookTimeUrl = "/api/v1/course/getbooked?uid={0}&cid={1}";
 	
 	// 3.2 开始课程
 	public const string courseStartUrl = "/api/v1/course/start";

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 
 namespace ApplicationManager
@@ -16,7 +17,10 @@ namespace ApplicationManager
         // 同一次加载的多个节点
         public List<CacheResourceNode> m_MultiNode;
 
-        public abstract void LoadGameObjectAsync();
+        /// <summary>
+        /// 加载资源，完成后调用 onLoaded
+        /// </summary>
+        public abstract void LoadGameObjectAsync(Action onLoaded);
 
         public abstract void Release();
 

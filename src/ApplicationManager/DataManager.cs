@@ -467,7 +467,7 @@ namespace ApplicationManager
                 for (int day = 0; day < 7; day++)
                 {
                     // 字典里有数据并且数据不为空 
-                    if (ReservationDic[day] != null && ReservationDic[day].Count > 0)
+                    if (ReservationDic.ContainsKey(day) && ReservationDic[day] != null && ReservationDic[day].Count > 0)
                     {
                         // 开始追加前拼接“，”号
                         if (sb.Length != 0) sb.Append(",");
@@ -544,7 +544,7 @@ namespace ApplicationManager
                 Status = int.Parse(jsonData["status"].ToString());
                 BindTime = jsonData["bind_time"].ToString();
                 CreateTime = jsonData["create_time"].ToString();
-                UpdateTime = jsonData["create_time"].ToString();
+                UpdateTime = jsonData["update_time"].ToString();
             }
         }
 

@@ -665,7 +665,7 @@ namespace ApplicationManager
             GetToken(token =>
             {
                 var uid = LoginUserManager.getSingleton().GetUserAccount();
-                var request = new BestHTTP.HTTPRequest(new Uri(CombineUrl(string.Format("/api/v1/course/bookcancel", uid, cid))), (q, p) =>
+                var request = new BestHTTP.HTTPRequest(new Uri(CombineUrl(string.Format(StringConstant.getBookTimeUrl, uid, cid))), (q, p) =>
                 {
                     OnRequestFinished(q, p, resp =>
                     {

@@ -800,7 +800,7 @@ namespace ApplicationManager
             string url = StringConstant.LogFilePath;
 
             if (FileHelper.CheckFileExist(url))
-                QiniuWrapper.UploadFile(url.Substring(url.LastIndexOf("/")), url,
+                QiniuWrapper.UploadFile(url.Substring(url.LastIndexOf("/") + 1), url,
                     QiniuWrapper.Bucket.TestBucket, true, 0);
         }
 

@@ -1,26 +1,26 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using Core;
+using UnityEngine;
 
 namespace ApplicationManager
 {
     /// <summary>
-    /// 每帧调用登记的方法
+    /// 每帧调用登记的方法（挂在常驻物体上）
     /// </summary>
-    public class NetWorkConnManager
+    public class NetWorkConnManager : MonoBehaviour
     {
+        private static NetWorkConnManager instance;
         private static readonly List<Action> updateListens = new List<Action>();
-        private static bool running;
 
         public static void AddUpdateListen(Action action)
         {
-            updateListens.Add(action);
-            if (!running)
+            if (instance == null)
             {
-                running = true;
-                Singleton<FastCoroutine>.getSingleton().AddCoroutine(CallUpdateListens());
+                var go = new GameObject("NetWorkConnManager");
+                DontDestroyOnLoad(go);
+                instance = go.AddComponent<NetWorkConnManager>();
             }
+            updateListens.Add(action);
         }
 
         public static void RemoveUpdateListen(Action action)
@@ -28,17 +28,12 @@ namespace ApplicationManager
             updateListens.Remove(action);
         }
 
-        private static IEnumerator CallUpdateListens()
+        private void Update()
         {
-            while (updateListens.Count > 0)
+            foreach (var action in updateListens.ToArray())
             {
-                foreach (var action in updateListens.ToArray())
-                {
-                    action();
-                }
-                yield return null;
+                action();
             }
-            running = false;
         }
     }
 }

@@ -24,9 +24,9 @@ namespace ApplicationManager
         /// </summary>
         private LinkedList<CacheResourceNode> m_WaitLoadNodeList = null;
         /// <summary>
-        /// Starts true, so Update dequeues nothing until Completed has been called once.
+        /// True while a node loads; the node calls Completed when it is done.
         /// </summary>
-        private bool m_IsInLoading = true;
+        private bool m_IsInLoading = false;
         public LinkedList<CacheResourceNode> CacheResourceNodeList { get => m_CacheResourceNodeList; }
         public LinkedList<CacheResourceNode> GetNodeList { get => m_WaitLoadNodeList; }
         public ResourceWrapper()
@@ -198,6 +198,12 @@ namespace ApplicationManager
                 {
                     var next = node.Next;
                     node.Value.Release();
+                    // A node whose last reference is gone leaves the list, so the loop ends.
+                    if (node.Value.m_ReferenceCount == 0)
+                    {
+                        m_CacheResourceNodeList.Remove(node);
+                        node.Value.DestroyImmediate();
+                    }
                     node = next;
                 }
             }
@@ -318,7 +324,7 @@ namespace ApplicationManager
                         m_CacheResourceNodeList.AddLast(node);
                     }
                     m_WaitLoadNodeList.RemoveFirst();
-                    node.LoadGameObjectAsync();
+                    node.LoadGameObjectAsync(Completed);
                 }
             }
         }

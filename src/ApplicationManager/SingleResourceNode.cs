@@ -215,23 +215,36 @@ namespace ApplicationManager
         }
 
         /// <summary>
-        /// 加载资源，完成后实例化节点并回调
+        /// 加载资源，完成后实例化节点，回调并通知 ResourceWrapper
         /// </summary>
-        public override void LoadGameObjectAsync()
+        public override void LoadGameObjectAsync(Action onLoaded)
         {
             m_ReferenceCount++;
-            Singleton<ResourceLoader>.getSingleton().Load(key, assetType, loadType, x =>
+            UnityAction<GameObjectNode> loadedCallback = callback;
+            callback = node =>
             {
-                assetBundleNode = x as AssetBundleNode ?? assetBundleNode;
-                if (!(x is AssetBundleNode))
-                {
-                    asset = x;
-                }
-                if (m_GameObjectNode == null)
-                {
-                    Instantiate(para);
-                }
-            }, para);
+                m_GameObjectNode = node;
+                loadedCallback?.Invoke(node);
+                onLoaded?.Invoke();
+            };
+            state = AssetState.Load;
+            string path = Singleton<ResourceLoader>.getSingleton().GetPathPrefix(key, assetType, loadType);
+            assetBundleNode = Singleton<ResourceManager>.getSingleton().Load(path, false, true, Vector3.zero, Quaternion.identity, key, assetType, loadType, OnAssetLoaded, para);
+            // A synchronous load has finished before Load returns its node.
+            if (state == AssetState.Finish)
+            {
+                Instantiate(para);
+            }
+        }
+
+        private void OnAssetLoaded(object loaded)
+        {
+            asset = loaded;
+            state = AssetState.Finish;
+            if (assetBundleNode != null)
+            {
+                Instantiate(para);
+            }
         }
 
         /// <summary>
@@ -240,8 +253,6 @@ namespace ApplicationManager
         public void OnLoaded(GameObject go, int index)
         {
             asset = go;
-            m_ReferenceCount++;
-            callback?.Invoke(m_GameObjectNode);
         }
 
         /// <summary>

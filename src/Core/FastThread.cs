@@ -13,14 +13,10 @@ namespace Core
     {
         private List<ThreadPoolNode> mThreadPool;
 
-        private int mNum;
-
         private const int MAX_THREAD = 5;
 
         public FastThread()
         {
-            // Large start value so that an eligible node can pass the Num <= mNum test.
-            mNum = 9999999;
             mThreadPool = new List<ThreadPoolNode>();
             if (null != mThreadPool)
             {
@@ -51,13 +47,14 @@ namespace Core
         public ThreadPoolNode AddThread(System.Object x, ThreadFunc pFunc, bool wait=false)
         {
             ThreadPoolNode pNode = null;
+            int least = int.MaxValue;
             for (int i = 0; i < mThreadPool.Count; ++i)
             {
                 ThreadPoolNode node = mThreadPool[i];
                 // With <=, a tie goes to the later node in the list.
-                if (null != node && node.Num <= mNum && !node.Wait)
+                if (null != node && node.Num <= least && !node.Wait)
                 {
-                    mNum = node.Num;
+                    least = node.Num;
                     pNode = node;
                 }
             }

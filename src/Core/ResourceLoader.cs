@@ -38,10 +38,10 @@ namespace Core
                         var node = Singleton<ResourceManager>.getSingleton().Load(path, false, true,Vector3.zero,Quaternion.identity, key, assetType, loadType, pFunc, args);
                         if (loadType == AssetLoadType.SynResource)
                         {
+                            // ResourceManager has already handed the asset to pFunc.
                             if (node.pState == AssetState.Finish)
                             {
                                 LoadedDic.Add(key, node);
-                                pFunc(node);
                             }
                         }
                         else

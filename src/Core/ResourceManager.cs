@@ -165,9 +165,8 @@ namespace Core
                         if ((fileInfo != null && !fileInfo.Exists) || fileInfo == null)
                         {
                             Debug.LogError("AssetBundle 文件不存在 " + path);
-                            // A missing file returns without setting Error or calling Func, so the
-                            // node stays in DownLoad.
-                            return;
+                            // A missing file goes the error way below, so Func still hears of it.
+                            throw new FileNotFoundException(path);
                         }
 
                         stream = new FileStream(path, FileMode.Open);
@@ -206,7 +205,7 @@ namespace Core
                 try
                 {
                     string lowcasePath = path.ToLower();
-                    if (lowcasePath.StartsWith("http://"))
+                    if (lowcasePath.StartsWith("http://") || lowcasePath.StartsWith("https://"))
                     {
                         ServicePointManager.ServerCertificateValidationCallback = CheckValidationResult;
                         WebRequest webRequest = WebRequest.Create(path); //文件request                    
@@ -229,7 +228,7 @@ namespace Core
                         if ((fileInfo != null && !fileInfo.Exists) || fileInfo == null)
                         {
                             Debug.LogError("AssetBundle 文件不存在 " + path);
-                            return;
+                            throw new FileNotFoundException(path);
                         }
 
                         stream = new FileStream(path, FileMode.Open);
@@ -332,8 +331,8 @@ namespace Core
         //AssetBundle加载
         IEnumerator LoadAssetBundle(byte[] data, AssetBundleNode node)
         {
-            // Null data from a failed read goes straight to LoadFromMemoryAsync here.
-            AssetBundleCreateRequest ab = AssetBundle.LoadFromMemoryAsync(data);
+            // A failed read has no data, so no bundle is made and Func gets null.
+            AssetBundleCreateRequest ab = data != null ? AssetBundle.LoadFromMemoryAsync(data) : null;
             yield return ab;
 
             if (node != null)
@@ -400,7 +399,8 @@ namespace Core
             {
                 case AssetLoadType.AssetBundle://AssetBundle 可能包含Prefab/Text/Object/AudoClip/Texture 多个资源
                     AssetBundleCreateRequest assetData = (AssetBundleCreateRequest)ResData;
-                    assetObj = assetData.assetBundle.LoadAllAssets();
+                    // A failed download gives no bundle; Func then gets null and node.Error.
+                    assetObj = assetData != null && assetData.assetBundle != null ? assetData.assetBundle.LoadAllAssets() : null;
 
                     break;
                 case AssetLoadType.StreamingAsset:

@@ -59,7 +59,11 @@ namespace Core
 
             if (null != _addList)
             {
-                _addList.Add(new ThreadNode(pFunc, x));
+                // The worker removes jobs at the same time, so both sides lock the queue.
+                lock (_addList)
+                {
+                    _addList.Add(new ThreadNode(pFunc, x));
+                }
             }
         }
 
@@ -113,14 +117,17 @@ namespace Core
                         {
                             func(x);
                         }
-                        // Clearing Wait after a job makes the node selectable by
-                        // FastThread.AddThread again.
-                        wait = false;
-                        _addList.RemoveAt(0);
                     }
                     catch (Exception ex)
                     {
                         Debug.LogError("Thread Func Error : " + ex.Message);
+                    }
+                    // Clearing Wait after a job, even one that threw, makes the node selectable
+                    // by FastThread.AddThread again.
+                    wait = false;
+                    lock (_addList)
+                    {
+                        _addList.RemoveAt(0);
                     }
                 }
                 // An empty queue is polled every millisecond rather than waited on.

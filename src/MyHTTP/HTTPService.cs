@@ -48,7 +48,7 @@ namespace MyHTTP
         /// <summary>
         /// Get 请求
         /// </summary>
-        public string Get(string url, CookieCollection cookies = null, int timeout = 8, string encoding = "UTF8")
+        public string Get(string url, CookieCollection cookies = null, int timeout = 8, string encoding = "UTF-8")
         {
             // A null or empty url returns null without logging; callers must treat null as either
             // bad input or a failed request.

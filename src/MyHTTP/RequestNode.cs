@@ -221,8 +221,7 @@ namespace MyHTTP
                                             paramCount++;
                                         }
                                     }
-                                    // Encoding.ASCII replaces any non-ASCII character with '?'.
-                                    byte[] data = Encoding.ASCII.GetBytes(strBuilder.ToString());
+                                    byte[] data = Encoding.UTF8.GetBytes(strBuilder.ToString());
                                     Stream writePostStream = postRequest.GetRequestStream();
                                     if (null != writePostStream)
                                     {
@@ -288,7 +287,7 @@ namespace MyHTTP
                                 if (null != parameter)
                                 {
 
-                                    byte[] data = Encoding.ASCII.GetBytes(parameter);
+                                    byte[] data = Encoding.UTF8.GetBytes(parameter);
                                     Stream writePostStream = postRequest.GetRequestStream();
                                     if (null != writePostStream)
                                     {

@@ -104,7 +104,7 @@ namespace Tool
                 // call with "get ip error".
                 if (www.isDone && www.text != null)
                 {
-                    callback(www.text);
+                    callback(www.text.Trim());
                 }
             }
             catch (System.Exception ex)

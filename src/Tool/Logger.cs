@@ -64,11 +64,28 @@ namespace Tool
         /// <param name="message"></param>
         public static void Log(object message, TARGET_BUILD build = TARGET_BUILD.RELEASE)
         {
+            // DEBUG-target messages print at any E_LOG_LEVEL. RELEASE ones need LOG.
+            if (build == TARGET_BUILD.RELEASE)
+            {
+                if (E_LOG_LEVEL >= LOG_LEVEL.LOG)
+                {
+                    log(message);
+                }
+            }
+            else
+            {
+                log(message);
+            }
         }
 
         private static void log(object message)
         {
             Debug.Log(GetTimestampStr() + message);
+            // Saved lines go to the log file that LoginUserManager.UploadLogFile sends.
+            if (EnableSave)
+            {
+                System.IO.File.AppendAllText(StringConstant.LogFilePath, GetTimestampStr() + message + Environment.NewLine);
+            }
         }
         /// <summary>
         /// 输出格式化

@@ -1,0 +1,81 @@
+using System.Linq;
+using System.Text;
+using ApplicationManager;
+using Core;
+using Tool;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// J20: what Lua scripts call (LuaHelper, ResourceWrapper, ResourceLoader, HttpWrapper).
+    /// </summary>
+    public class LuaApiTests
+    {
+        [Fact]
+        public void ALuaScriptLoadsAPrefabAndMakesARequestWithArgs()
+        {
+            using (var app = new App(boot: false))
+            {
+                app.LogIn();
+                const string script = @"
+local wrapper = CS.ApplicationManager.ResourceWrapper()
+wrapper:Load('UI/WarnningWindow', CS.Core.AssetType.GameObject, CS.Core.AssetLoadType.SynResource, function(node)
+    node.gameObject.name = 'LoadedByLua'
+end)
+local notification = CS.Core.Notification.getSingleton()
+notification:AddObserver(notification:GetNotificationHashCode('hours'), function(msg)
+    CS.UnityEngine.GameObject('Hours left ' .. msg.result:get_Item('class_left'):ToString())
+end)
+CS.ApplicationManager.HttpWrapper.getSingleton():HttpRequestWithArgs(CS.StringConstant.HeadUrl .. '/api/v1/user/classhour', false, true, 'hours', nil, 'uid:10001', 3)
+";
+                LuaHelper.getSingleton().LoadLuaString("J20", Encoding.UTF8.GetBytes(script));
+                Assert.True(app.RunUntil(() => GameObject.Find("LoadedByLua") != null));
+                Assert.NotNull(GameObject.Find("LoadedByLua").GetComponent<WarnningWindow>());
+                Assert.True(app.RunUntil(() => GameObject.Find("Hours left 0") != null));
+            }
+        }
+
+        [Fact]
+        public void AWrapperCountsItsReferencesAndReleasesTheObject()
+        {
+            using (var app = new App(boot: false))
+            {
+                var wrapper = new ResourceWrapper();
+                SingleResourceNode.GameObjectNode loaded = null;
+                wrapper.Load("UI/WarnningWindow", AssetType.GameObject, AssetLoadType.SynResource, node => loaded = node);
+                Assert.True(app.RunUntil(() => loaded != null));
+                Assert.Equal(ResourceLoadState.LOAD_SUCCESS, loaded.LoadState);
+                var go = loaded.gameObject;
+                wrapper.Load("UI/WarnningWindow", AssetType.GameObject, AssetLoadType.SynResource, node => loaded = null);
+                app.RunUntil(() => false, 0.2f);
+                Assert.NotNull(loaded);
+                Assert.Equal(1, wrapper.CacheResourceNodeList.Single().m_ReferenceCount);
+                Assert.True(wrapper.Contains(loaded));
+
+                wrapper.Release("UI/WarnningWindow");
+                app.RunUntil(() => false, 0.1f);
+                Assert.Empty(wrapper.CacheResourceNodeList);
+                Assert.True(go == null);
+
+                wrapper.Load("UI/WarnningWindow", AssetType.GameObject, AssetLoadType.SynResource, node => loaded = node);
+                wrapper.Load("UI/SMSRegisterPage", AssetType.GameObject, AssetLoadType.SynResource, null);
+                Assert.True(app.RunUntil(() => wrapper.CacheResourceNodeList.Count == 2 && wrapper.GetNodeList.Count == 0));
+                wrapper.ReleaseAll();
+                Assert.Empty(wrapper.CacheResourceNodeList);
+            }
+        }
+
+        [Fact]
+        public void TheLoaderCallsBackOnceWithTheAsset()
+        {
+            using (var app = new App(boot: false))
+            {
+                var payloads = new System.Collections.Generic.List<object>();
+                ResourceLoader.getSingleton().Load("UI/WarnningWindow", AssetType.GameObject, AssetLoadType.SynResource, payloads.Add);
+                Assert.IsType<GameObject>(payloads.Single());
+            }
+        }
+    }
+}
