@@ -125,6 +125,8 @@ namespace Logic
             // Unlike UpdateUserInfo, this does not check for a logged-in user, so it throws if
             // User is null when the page is shown again.
             UserName.text = string.Format("{0},  你好", LoginUserManager.getSingleton().User.GetNickName());
+            // Freeze stopped the server time, so the cards' count-down starts ticking again.
+            coroutine = StartCoroutine(UpdateWebTime(1f));
         }
 
         public override void Freeze()
