@@ -19,7 +19,7 @@ namespace ApplicationManager
             }
 
             /// <summary>
-            /// 路径为 根目录 + 资源名，资源名已带目录时不再加类型目录
+            /// 路径为 根目录 + 资源名（资源名自带目录）
             /// </summary>
             public string GetPath(string pairId, AssetType assetType)
             {
