@@ -80,6 +80,29 @@ namespace Tests
         }
 
         [Fact]
+        public void ALessonEnteredBeforeItsStartCountsDownFirst()
+        {
+            var app = new App(boot: false);
+            using (app)
+            {
+                Environment.SetEnvironmentVariable("STUB_VIDEO_SECONDS", "1");
+                app.Server.GiveProduct("13900000000", 101);
+                app.Server.State.Home["popType"] = 0;
+                lock (app.Server.Sync)
+                {
+                    var user = app.Server.FindUser("13900000000");
+                    app.Server.State.NewClass(user, app.Server.State.Products.First(p => p.Id == 101), DateTime.Now.AddSeconds(8), false);
+                }
+                app.LogIn();
+                Assert.True(app.WaitFor("EnterBtn [button]"));
+                app.Do("tap Card2/EnterBtn");
+                Assert.True(app.WaitFor("TVtext \"00:0", 15));
+                Assert.DoesNotContain(Steps(app), s => s == "1:1");
+                Assert.True(app.RunUntil(() => Steps(app).Contains("1:1"), 15));
+            }
+        }
+
+        [Fact]
         public void AFailedBundleDownloadOffersOnlyTheWayOut()
         {
             using (var app = PracticeAtHome())
