@@ -136,6 +136,8 @@ public class WarnningWindow : BaseUIForm
         if (CloseBtn != null)
         {
             CloseBtn.gameObject.SetActive(ShowCloseBtn);
+            CloseBtn.onClick.RemoveAllListeners();
+            CloseBtn.onClick.AddListener(CloseWarningWindow);
         }
        
     }

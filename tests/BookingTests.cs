@@ -60,6 +60,10 @@ namespace Tests
 
                 app.Do("tap Card2/PosterBtn");
                 Assert.True(app.WaitFor("修改当前预约"));
+                app.Do("tap SelectionWarnningWindow/CloseBtn");
+                Assert.DoesNotContain("修改当前预约", app.Screen());
+                app.Do("tap Card2/PosterBtn");
+                Assert.True(app.WaitFor("修改当前预约"));
                 app.Do("tap SelectionWarnningWindow/btn2");
                 page = Page<ReservationSingleCoursePage>();
                 PickDay(page, 2);

@@ -98,6 +98,16 @@ namespace Tests
                 Assert.False(page.gameObject.activeSelf);
                 UIManager.GetInstance().CloseOrReturnUIForms(UIConstant.WeChatLoginPage);
                 Assert.True(page.gameObject.activeSelf);
+
+                // A message hidden by a full page leaves the stack: shown again, it closes nothing above it.
+                MessageManager.getSingleton().ShowMessageWindow("手机号或密码错误", 3);
+                UIManager.GetInstance().ShowUIForms(UIConstant.WeChatLoginPage);
+                UIManager.GetInstance().ShowUIForms(UIConstant.SMSRegisterPage);
+                MessageManager.getSingleton().ShowMessageWindow("提交成功", 1);
+                Assert.True(app.WaitFor("提交成功"));
+                Assert.True(app.RunUntil(() => !app.Screen().Contains("提交成功"), 3));
+                Assert.Contains("WeChatLoginPage", app.Screen());
+                Assert.Contains("SMSRegisterPage", app.Screen());
             }
         }
     }

@@ -7,7 +7,7 @@ namespace Logic
     /// <summary>
     /// 窗体管理：按 UIConstant 的键打开窗体。窗体来自资源包登记的预制体（AddFormToALLDic），
     /// 否则来自 Resources/Prefabs/UI/&lt;键&gt;；每个窗体只加载一次，挂在常驻的 "Canvas" 下。
-    /// 打开的窗体按顺序入栈：弹窗冻结下面的窗体，整页隐藏下面的窗体，提示窗不改变下面的窗体；
+    /// 打开的窗体按顺序入栈：弹窗冻结下面的窗体，整页隐藏下面的窗体（被隐藏的提示窗出栈），提示窗不改变下面的窗体；
     /// 关闭栈顶的整页或弹窗后重新显示下面的窗体。
     /// </summary>
     public class UIManager
@@ -112,6 +112,11 @@ namespace Logic
                     if (formStack[i].FormType == UIFormType.Normal)
                     {
                         break;
+                    }
+                    if (formStack[i].FormType == UIFormType.Window)
+                    {
+                        // 被整页隐藏的提示窗出栈：再次显示时不会关闭其上的窗体
+                        formStack.RemoveAt(i);
                     }
                 }
             }

@@ -158,22 +158,25 @@ namespace StubPlayer
         // ---- paths ----
 
         /// <summary>PATH is names joined by '/' from a root, or a bare name: the first active object so named
-        /// (breadth first over the roots in order).</summary>
+        /// (breadth first over the roots in order). A segment NAME#N is the n-th active object so named (from 1).</summary>
         public static GameObject Find(string path)
         {
             string[] parts = path.Trim('/').Split('/');
             List<GameObject> roots = StubEngine.Roots();
             GameObject found = null;
+            int n, seen = 0;
+            string name = Name(parts[0], out n);
             if (parts.Length > 1)
             {
                 foreach (GameObject root in roots)
                 {
-                    if (root.name == parts[0] && root.activeInHierarchy && (found = Walk(root, parts, 1)) != null)
+                    if (root.name == name && root.activeInHierarchy && (n == 0 || ++seen == n) && (found = Walk(root, parts, 1)) != null)
                     {
                         return found;
                     }
                 }
             }
+            seen = 0;
             Queue<GameObject> queue = new Queue<GameObject>(roots);
             while (queue.Count > 0)
             {
@@ -182,7 +185,7 @@ namespace StubPlayer
                 {
                     continue;
                 }
-                if (go.name == parts[0] && (found = Walk(go, parts, 1)) != null)
+                if (go.name == name && (n == 0 || ++seen == n) && ((found = Walk(go, parts, 1)) != null || n > 0))
                 {
                     return found;
                 }
@@ -200,18 +203,32 @@ namespace StubPlayer
             {
                 return go;
             }
+            int n, seen = 0;
+            string name = Name(parts[index], out n);
             foreach (Transform child in go.transform)
             {
-                if (child.name == parts[index] && child.gameObject.activeInHierarchy)
+                if (child.name == name && child.gameObject.activeInHierarchy && (n == 0 || ++seen == n))
                 {
                     GameObject found = Walk(child.gameObject, parts, index + 1);
-                    if (found != null)
+                    if (found != null || n > 0)
                     {
                         return found;
                     }
                 }
             }
             return null;
+        }
+
+        /// <summary>A segment's name; n is N of NAME#N, or 0 for a bare name.</summary>
+        static string Name(string segment, out int n)
+        {
+            int hash = segment.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(segment.Substring(hash + 1), NumberStyles.None, CultureInfo.InvariantCulture, out n) && n > 0)
+            {
+                return segment.Substring(0, hash);
+            }
+            n = 0;
+            return segment;
         }
 
         static GameObject Target(string path, out string error)
