@@ -76,6 +76,12 @@ namespace Tests
                 app.Do("tap ShareWechatFriendBtn");
                 Assert.True(app.RunUntil(() => shared != null));
                 Assert.Contains("course.html", shared);
+                app.Do("tap SharePopPanel/BackBtn");
+                app.Do("tap WebViewPage/HeadRect/BackBtn");
+                Assert.True(app.WaitFor("PostBtn [button]"));
+                app.Do("tap Banner1/PostBtn");
+                Assert.True(app.WaitFor("[web \""));
+                Assert.DoesNotContain("ShareBtn", app.Screen());
             }
         }
 

@@ -47,7 +47,6 @@ namespace Tests
                 app.Do("tap UserAgreement");
                 app.Do("tap BindBtn");
                 Assert.True(app.WaitFor("MsgText \"验证码错误或已过期\""));
-                app.Do("type NickNameInput 小明同学");
                 app.Do("type CaptchaInput " + app.Server.LastSmsCode("13800000000"));
                 app.Do("tap BindBtn");
                 Assert.True(AtHome(app));
@@ -160,7 +159,12 @@ namespace Tests
                 app.Reboot();
                 Assert.True(AtHome(app));
                 Assert.Single(app.Requests(), l => l.Contains("hotfix0611.assetbundle"));
-                Tool.LuaHelper.getSingleton().DisposeLua("Hotfix");
+                var errors = new System.Collections.Generic.List<string>();
+                Application.LogCallback onLog = (message, stack, type) => { if (type == LogType.Exception) errors.Add(message); };
+                Application.logMessageReceived += onLog;
+                LoginUserManager.getSingleton().ClearUserInfo();
+                Application.logMessageReceived -= onLog;
+                Assert.Empty(errors);
                 UIManager.GetInstance().ShowUIForms(UIConstant.SMSRegisterPage);
                 Assert.DoesNotContain("(1.2.1)", app.Screen());
             }

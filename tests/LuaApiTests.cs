@@ -48,12 +48,14 @@ CS.ApplicationManager.HttpWrapper.getSingleton():HttpRequestWithArgs(CS.StringCo
                 Assert.True(app.RunUntil(() => loaded != null));
                 Assert.Equal(ResourceLoadState.LOAD_SUCCESS, loaded.LoadState);
                 var go = loaded.gameObject;
-                wrapper.Load("UI/WarnningWindow", AssetType.GameObject, AssetLoadType.SynResource, node => loaded = null);
-                app.RunUntil(() => false, 0.2f);
-                Assert.NotNull(loaded);
-                Assert.Equal(1, wrapper.CacheResourceNodeList.Single().m_ReferenceCount);
+                SingleResourceNode.GameObjectNode again = null;
+                wrapper.Load("UI/WarnningWindow", AssetType.GameObject, AssetLoadType.SynResource, node => again = node);
+                Assert.Same(loaded, again);
+                Assert.Equal(2, wrapper.CacheResourceNodeList.Single().m_ReferenceCount);
                 Assert.True(wrapper.Contains(loaded));
 
+                wrapper.Release("UI/WarnningWindow");
+                Assert.True(go != null);
                 wrapper.Release("UI/WarnningWindow");
                 app.RunUntil(() => false, 0.1f);
                 Assert.Empty(wrapper.CacheResourceNodeList);
@@ -75,6 +77,8 @@ CS.ApplicationManager.HttpWrapper.getSingleton():HttpRequestWithArgs(CS.StringCo
                 var payloads = new System.Collections.Generic.List<object>();
                 ResourceLoader.getSingleton().Load("UI/WarnningWindow", AssetType.GameObject, AssetLoadType.SynResource, payloads.Add);
                 Assert.IsType<GameObject>(payloads.Single());
+                ResourceLoader.getSingleton().Load("UI/WarnningWindow", AssetType.GameObject, AssetLoadType.SynResource, payloads.Add);
+                Assert.Same(payloads[0], payloads[1]);
             }
         }
     }

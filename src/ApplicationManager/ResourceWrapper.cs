@@ -39,7 +39,8 @@ namespace ApplicationManager
         }
 
         /// <summary>
-        /// Queues a new node unless the cache list already holds one with this name. The wait list
+        /// Queues a new node unless the cache list already holds a loaded one with this name; that
+        /// node is counted again and its object handed to the callback at once. The wait list
         /// is not searched, so two calls made before the first load starts queue two nodes. The
         /// resolved path is returned even when nothing is queued.
         /// </summary>
@@ -48,15 +49,16 @@ namespace ApplicationManager
         {
             var cachePath = GetPathPrefix(path, assetType, loadType);
             var node = m_CacheResourceNodeList.Where((x) => path.Equals(x.m_Name)).FirstOrDefault();
-            if (node == null)
+            if (node == null || node.m_GameObjectNode == null)
             {
                 node = new SingleResourceNode(path, assetType, loadType, callback, para);
                 m_WaitLoadNodeList.AddLast(node);
             }
             else
             {
-                // Already cached: no node is queued and the callback is not invoked from here.
                 Debug.LogFormat("ResourceWrapper Load id exit: {0}", path);
+                node.m_ReferenceCount++;
+                callback?.Invoke(node.m_GameObjectNode);
             }
             return cachePath;
         }

@@ -62,7 +62,7 @@ namespace Core
                 }
                 else
                 {
-                    pFunc(LoadedDic[key]);
+                    pFunc(LoadedDic[key].asset);
                 }
             }
 

@@ -453,6 +453,7 @@ namespace Core
                     // Other returns early as {bytes, node}, so a null byte array is not logged as
                     // missing.
                     object[] other = new object[] { ResData, node };
+                    node.asset = other;
                     return other;
                 default:
                     break;
@@ -463,6 +464,7 @@ namespace Core
                 Debug.LogError("The Resource tring to get is null which file path is " + node.pPath);
             }
 
+            node.asset = assetObj;
             return assetObj;
         }
 
@@ -481,6 +483,8 @@ namespace Core
             public object[] pParam;
 
             public AssetBundle assetBundle;
+            // 交给回调的资源，重复加载时再次交出
+            public object asset;
 
             public AssetBundleNode()
             {

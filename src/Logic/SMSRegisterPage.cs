@@ -502,6 +502,7 @@ namespace Logic
                 _c__Hotfix0_OnCaptchaCodeChange.__Gen_Delegate_Imp16(this, code);
                 return;
             }
+            this.MsgText.text = string.Empty;
             this.UpdateBindBtn();
         }
 

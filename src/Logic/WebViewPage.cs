@@ -67,6 +67,7 @@ namespace Logic
                 ShareBtn.onClick.RemoveAllListeners();
                 ShareBtn.gameObject.SetActive(false);
             }
+            couldShare = false;
 
 
             //注册事件

@@ -34,11 +34,10 @@ namespace Tool
         {
             //Clear and dispose lua
             base.Destroy();
-            // DisposeLuaIe waits a second before it removes entries, so these Clear calls run
-            // before that removal.
-            for (int i = 0; i < LuaKeysList.Count; i++)
+            // DisposeLuaIe removes each entry before its wait, so the keys are walked from a copy.
+            foreach (string key in LuaKeysList.ToArray())
             {
-                DisposeLua(LuaKeysList[i]);
+                DisposeLua(key);
             }
             luaEnvDic.Clear();
             disposeDic.Clear();
@@ -193,9 +192,13 @@ namespace Tool
         {
             if (luaEnvDic.ContainsKey(fileName))
             {
-                if (luaEnvDic[fileName] != null)
+                LuaEnv luaEnv = luaEnvDic[fileName];
+                // The entry is removed before the wait, so a second dispose of the key finds
+                // nothing to do, and the key can be loaded again during that second.
+                luaEnvDic.Remove(fileName);
+                LuaKeysList.Remove(fileName);
+                if (luaEnv != null)
                 {
-                    LuaEnv luaEnv = luaEnvDic[fileName];
                     // The cleanup script must run before Dispose, while the env can still execute
                     // code.
                     if (disposeDic.ContainsKey(fileName))
@@ -234,11 +237,6 @@ namespace Tool
                 {
                     Debug.Log("Lua dic 中不存在" + fileName + "Lua文件");
                 }
-
-                // Entries are removed only after the wait, so loading the same key during that
-                // second is rejected as a duplicate by LoadLuaFile and LoadLuaString.
-                luaEnvDic.Remove(fileName);
-                LuaKeysList.Remove(fileName);
             }
             else
             {
