@@ -1,4 +1,3 @@
-using System.IO;
 using Core;
 using UnityEngine;
 
@@ -33,10 +32,5 @@ namespace ApplicationManager
         public static AssetPath m_StreamingAssetPath = new AssetPath(Application.streamingAssetsPath + "/");
         public static AssetPath m_RootAssetPath = new AssetPath(Application.dataPath + "/");
         public static AssetPath m_SceneObjectPath = new AssetPath("SceneObject/");
-
-        public static string GetDataDirPath()
-        {
-            return Application.persistentDataPath;
-        }
     }
 }

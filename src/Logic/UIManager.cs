@@ -47,7 +47,6 @@ namespace Logic
             root.AddComponent<GraphicRaycaster>();
             ((RectTransform)root.transform).sizeDelta = new Vector2(Screen.width, Screen.height);
             var cameraObject = new GameObject("Main Camera");
-            cameraObject.tag = "MainCamera";
             cameraObject.transform.SetParent(root.transform, false);
             mainCamera = cameraObject.AddComponent<Camera>();
         }

@@ -65,8 +65,6 @@ namespace StubPlayer
                     case "quit":
                         Quit = true;
                         return "";
-                    case "help":
-                        return Help + "\n";
                     default:
                         return "unknown command: " + verb + " (" + Help + ")\n";
                 }

@@ -130,7 +130,6 @@ namespace UnityEngine
 
     public class AssetBundleManifest : Object
     {
-        public string[] GetAllAssetBundles() => new string[0];
         public string[] GetAllDependencies(string assetBundleName) => new string[0];
     }
 
@@ -227,12 +226,6 @@ namespace UnityEngine
             return null;
         }
 
-        public AssetBundleRequest LoadAssetAsync(string name, Type type = null)
-        {
-            Object o = LoadAsset(name, type ?? typeof(Object));
-            return new AssetBundleRequest { m_All = o != null ? new[] { o } : new Object[0], m_Done = true };
-        }
-
         public Object[] LoadAllAssets() => LoadAllAssets(typeof(Object));
         public T[] LoadAllAssets<T>() where T : Object => Array.ConvertAll(LoadAllAssets(typeof(T)), o => (T)o);
 
@@ -257,9 +250,6 @@ namespace UnityEngine
         }
 
         public AssetBundleRequest LoadAllAssetsAsync() => new AssetBundleRequest { m_All = LoadAllAssets(typeof(Object)), m_Done = true };
-
-        /// <summary>Entry paths in lower case, as Unity lists asset paths.</summary>
-        public string[] GetAllAssetNames() => m_Order.ConvertAll(e => e.ToLowerInvariant()).ToArray();
 
         /// <summary>With true, the loaded assets are destroyed too (instances made from them stay).</summary>
         public void Unload(bool unloadAllLoadedObjects)

@@ -21,16 +21,6 @@ namespace UnityEngine.Events
             m_Listeners.Clear();
         }
 
-        public int GetPersistentEventCount()
-        {
-            return 0;
-        }
-
-        internal int ListenerCount
-        {
-            get { return m_Listeners.Count; }
-        }
-
         protected void AddDelegate(Delegate d)
         {
             if (d != null)

@@ -218,10 +218,8 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) => StubEngine.StopCoroutines(this, c => c.m_MethodName == methodName);
         public void StopAllCoroutines() => StubEngine.StopCoroutines(this, c => true);
         public void Invoke(string methodName, float time) => StubEngine.AddInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => StubEngine.AddInvoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => StubEngine.s_Invokes.RemoveAll(i => i.m_Owner == this);
         public void CancelInvoke(string methodName) => StubEngine.s_Invokes.RemoveAll(i => i.m_Owner == this && i.m_Method == methodName);
-        public bool IsInvoking(string methodName) => StubEngine.s_Invokes.Exists(i => i.m_Owner == this && i.m_Method == methodName);
         public static void print(object message) => Debug.Log(message);
     }
 }

@@ -14,7 +14,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public float spatialBlend { get; set; }
         public int priority { get; set; } = 128;
         public float minDistance { get; set; } = 1f;
@@ -55,15 +54,6 @@ namespace UnityEngine
                 m_PausedAt = Elapsed;
             }
         }
-
-        public void UnPause()
-        {
-            if (m_PausedAt >= 0f)
-            {
-                m_Start = Time.realtimeSinceStartup - m_PausedAt / Mathf.Max(0.0001f, Mathf.Abs(pitch));
-                m_PausedAt = -1f;
-            }
-        }
     }
 
     /// <summary>Records its calls (m_Calls, e.g. "SetTrigger isMove") and parameters.</summary>
@@ -81,11 +71,9 @@ namespace UnityEngine
         }
 
         public void SetTrigger(string name) => Set("SetTrigger", name, true);
-        public void ResetTrigger(string name) => m_Params.Remove(name);
         public void SetBool(string name, bool value) => Set("SetBool", name, value);
         public void SetInteger(string name, int value) => Set("SetInteger", name, value);
         public void SetFloat(string name, float value) => Set("SetFloat", name, value);
-        public bool GetBool(string name) => m_Params.TryGetValue(name, out object v) && v is bool && (bool)v;
         public void Play(string stateName) => m_Calls.Add("Play " + stateName);
     }
 
@@ -94,8 +82,6 @@ namespace UnityEngine
     {
         public Vector3 velocity { get; set; }
         public bool useGravity { get; set; } = true;
-        public bool isKinematic { get; set; }
-        public float mass { get; set; } = 1f;
     }
 
     public class Collider : Component
@@ -107,7 +93,6 @@ namespace UnityEngine
     public class SphereCollider : Collider
     {
         public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
     }
 
     public class Collider2D : Behaviour
@@ -156,27 +141,6 @@ namespace UnityEngine
     /// <summary>Screen and world coincide (a plain identity mapping).</summary>
     public sealed class Camera : Behaviour
     {
-        /// <summary>The enabled camera tagged MainCamera, else the first enabled one.</summary>
-        public static Camera main
-        {
-            get
-            {
-                Camera first = null;
-                foreach (Object o in StubEngine.FindAll(typeof(Camera)))
-                {
-                    Camera c = (Camera)o;
-                    if (c.enabled && c.CompareTag("MainCamera"))
-                    {
-                        return c;
-                    }
-                    first = first ?? (c.enabled ? c : null);
-                }
-                return first;
-            }
-        }
-
-        public bool orthographic { get; set; }
-        public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
         public Vector3 WorldToScreenPoint(Vector3 position) => position;
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;

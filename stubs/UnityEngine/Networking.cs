@@ -274,40 +274,9 @@ namespace UnityEngine.Networking
         public bool isNetworkError => isDone && m_Job.m_NetworkError;
         public bool isHttpError => isDone && !m_Job.m_NetworkError && m_Job.m_Code >= 400;
         public string error => isNetworkError ? m_Job.m_Error : isHttpError ? "HTTP/1.1 " + m_Job.m_Error : null;
-        public long responseCode => isDone ? m_Job.m_Code : -1;
         public float downloadProgress => m_Job == null ? 0f : m_Job.m_Progress;
 
         public void SetRequestHeader(string name, string value) => m_Headers[name] = value;
-
-        public string GetResponseHeader(string name)
-        {
-            string v;
-            return isDone && m_Job.m_ResponseHeaders.TryGetValue(name.ToUpperInvariant(), out v) ? v : null;
-        }
-
-        public UnityWebRequestAsyncOperation SendWebRequest()
-        {
-            m_Job = new HttpJob { m_Url = url, m_Method = method, m_TimeoutSeconds = timeout, m_Headers = new Dictionary<string, string>(m_Headers) };
-            if (uploadHandler != null)
-            {
-                m_Job.m_Body = uploadHandler.data;
-                if (!m_Headers.ContainsKey("Content-Type"))
-                {
-                    m_Job.m_Headers["Content-Type"] = uploadHandler.contentType ?? "application/octet-stream";
-                }
-            }
-            DownloadHandler dh = downloadHandler;
-            m_Job.m_OnData = job =>
-            {
-                if (dh != null)
-                {
-                    dh.m_Data = job.m_Data;
-                    dh.m_Done = true;
-                }
-            };
-            m_Job.Start();
-            return new UnityWebRequestAsyncOperation { webRequest = this };
-        }
 
         public void Abort() => m_Job?.Abort();
 
@@ -474,7 +443,6 @@ namespace UnityEngine
 
         public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
         public static string EscapeURL(string s) => WebUtility.UrlEncode(s ?? "");
-        public static string UnEscapeURL(string s) => WebUtility.UrlDecode(s ?? "");
     }
 }
 

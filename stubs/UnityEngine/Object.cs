@@ -66,7 +66,6 @@ namespace UnityEngine
             return o;
         }
 
-        public int GetInstanceID() => m_InstanceId;
         public override int GetHashCode() => m_InstanceId;
         public override bool Equals(object other) => (other == null || other is Object) && this == (Object)other;
         public override string ToString() => name + " (" + GetType().FullName + ")";

@@ -88,10 +88,7 @@ namespace UnityEngine
         public static string dataPath => AppFolder + "/Data";
         public static string streamingAssetsPath => AppFolder + "/StreamingAssets";
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static bool isMobilePlatform => true;
-        public static bool isEditor => false;
         public static string version => "1.0.0";
-        public static int targetFrameRate { get; set; } = -1;
 
         /// <summary>NotReachable while STUB_OFFLINE is 1 (read on every call).</summary>
         public static NetworkReachability internetReachability => Environment.GetEnvironmentVariable("STUB_OFFLINE") == "1"
@@ -163,7 +160,6 @@ namespace UnityEngine
         public static float unscaledTime => StubEngine.s_UnscaledTime;
         public static float unscaledDeltaTime => StubEngine.s_UnscaledDeltaTime;
         public static float realtimeSinceStartup => StubEngine.Realtime;
-        public static int frameCount => StubEngine.s_FrameCount;
         public static float timeScale { get; set; } = 1f;
         public static float maximumDeltaTime { get; set; } = 0.3333333f;
     }
@@ -257,15 +253,6 @@ namespace UnityEngine
             }
         }
 
-        public static void DeleteAll()
-        {
-            lock (typeof(PlayerPrefs))
-            {
-                Values.Clear();
-                Save();
-            }
-        }
-
         public static void Save()
         {
             lock (typeof(PlayerPrefs))
@@ -300,8 +287,6 @@ namespace UnityEngine
         }
 
         public static string deviceModel => "StubPhone Model 1";
-        public static string deviceName => "StubPhone";
-        public static string operatingSystem => "Android OS 9 / API-28";
     }
 
     public enum TouchPhase

@@ -44,22 +44,10 @@ namespace UnityEngine
             set => m_LocalPosition = value;
         }
 
-        public Quaternion localRotation
-        {
-            get => m_LocalRotation;
-            set => m_LocalRotation = value;
-        }
-
         public virtual Vector3 localScale
         {
             get => m_LocalScale;
             set => m_LocalScale = value;
-        }
-
-        public Vector3 localEulerAngles
-        {
-            get => m_LocalRotation.eulerAngles;
-            set => m_LocalRotation = Quaternion.Euler(value);
         }
 
         public Vector3 position
@@ -166,11 +154,6 @@ namespace UnityEngine
                 t = next;
             }
             return t;
-        }
-
-        public int GetSiblingIndex()
-        {
-            return m_Parent == null ? StubEngine.Roots().IndexOf(gameObject) : m_Parent.m_Children.IndexOf(this);
         }
 
         public void SetSiblingIndex(int index)

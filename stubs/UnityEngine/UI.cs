@@ -65,12 +65,6 @@ namespace UnityEngine.UI
             set => m_Sprite = value;
         }
 
-        public Sprite overrideSprite
-        {
-            get => m_Sprite;
-            set => m_Sprite = value;
-        }
-
         public Type type
         {
             get => m_Type;
@@ -104,7 +98,6 @@ namespace UnityEngine.UI
             set => m_Texture = value;
         }
 
-        public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
         public override Texture mainTexture => m_Texture;
 
         public override void SetNativeSize()
@@ -126,7 +119,6 @@ namespace UnityEngine.UI
             set => m_Text = value ?? "";
         }
 
-        public int fontSize { get; set; } = 14;
         public TextAnchor alignment { get; set; }
         public float lineSpacing { get; set; } = 1f;
     }
@@ -367,7 +359,6 @@ namespace UnityEngine.UI
         public ContentType contentType { get; set; }
         public TouchScreenKeyboardType keyboardType { get; set; }
         public bool readOnly { get; set; }
-        public int caretPosition { get; set; }
 
         public string text
         {
@@ -436,8 +427,6 @@ namespace UnityEngine.UI
             }
             UpdateLabel();
         }
-
-        public void ForceLabelUpdate() => UpdateLabel();
 
         protected void UpdateLabel()
         {
@@ -516,8 +505,6 @@ namespace UnityEngine.UI
             get => Mathf.InverseLerp(m_MinValue, m_MaxValue, m_Value);
             set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value);
         }
-
-        public void SetValueWithoutNotify(float input) => Set(input, false);
 
         protected virtual void Set(float input, bool sendCallback)
         {

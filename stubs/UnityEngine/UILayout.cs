@@ -20,7 +20,6 @@ namespace UnityEngine
 
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
-        public bool overrideSorting { get; set; }
         public int sortingOrder { get; set; }
 
         /// <summary>From the CanvasScaler on the same object when there is one.</summary>
@@ -273,12 +272,6 @@ namespace UnityEngine.UI
             set => SetNormalizedPosition(value, 0);
         }
 
-        public float verticalNormalizedPosition
-        {
-            get => GetNormalized(1);
-            set => SetNormalizedPosition(value, 1);
-        }
-
         public Vector2 normalizedPosition
         {
             get => new Vector2(GetNormalized(0), GetNormalized(1));
@@ -327,8 +320,6 @@ namespace UnityEngine.UI
                 m_OnValueChanged.Invoke(normalizedPosition);
             }
         }
-
-        public virtual void StopMovement() => m_Velocity = Vector2.zero;
 
         public virtual void OnInitializePotentialDrag(PointerEventData eventData) => m_Velocity = Vector2.zero;
 

@@ -81,11 +81,6 @@ namespace XLua
         {
         }
 
-        public void FullGc()
-        {
-            GC.Collect();
-        }
-
         public void Dispose()
         {
             if (disposed)

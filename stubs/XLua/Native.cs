@@ -113,10 +113,6 @@ namespace XLua
         public const int METHOD_IDX = -3;
         public const int GETTER_IDX = -2;
         public const int SETTER_IDX = -1;
-        public const int CLS_IDX = -4;
-        public const int CLS_META_IDX = -3;
-        public const int CLS_GETTER_IDX = -2;
-        public const int CLS_SETTER_IDX = -1;
 
         public static void BeginObjectRegister(Type type, IntPtr L, ObjectTranslator translator, int metaCount, int methodCount,
             int getterCount, int setterCount, int typeId = -1) => throw LuaDLL.Lua.Native();

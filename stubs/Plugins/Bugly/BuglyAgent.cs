@@ -1,6 +1,5 @@
-// Stand-in for the Bugly crash-report plugin's BuglyAgent: configuration calls are recorded and logged; error logs and exceptions at the report level are logged as reports.
+// Stand-in for the Bugly crash-report plugin's BuglyAgent: configuration calls are logged; error logs and exceptions at the report level are logged as reports.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public enum LogSeverity
@@ -18,20 +17,10 @@ public sealed class BuglyAgent
 {
     public delegate void LogCallbackDelegate(string condition, string stackTrace, LogType type);
 
-    static readonly Dictionary<string, string> s_Config = new Dictionary<string, string>();
     static LogSeverity s_ReportLevel = LogSeverity.LogError;
     static LogCallbackDelegate s_LogCallback;
     static bool s_Handling;
     static bool s_Reporting;
-
-    /// <summary>The configuration calls made so far, by name.</summary>
-    public static IDictionary<string, string> Configuration
-    {
-        get { return s_Config; }
-    }
-
-    /// <summary>How many errors and exceptions have been reported.</summary>
-    public static int ReportCount { get; private set; }
 
     public static void ConfigDebugMode(bool enable)
     {
@@ -80,7 +69,6 @@ public sealed class BuglyAgent
 
     static void Record(string name, string value)
     {
-        s_Config[name] = value;
         Debug.Log("[Bugly] " + name + " = " + value);
     }
 
@@ -105,7 +93,6 @@ public sealed class BuglyAgent
         s_Reporting = true;
         try
         {
-            ReportCount++;
             Debug.Log("[Bugly] report " + severity + ": " + condition);
         }
         finally
