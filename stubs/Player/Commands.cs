@@ -164,17 +164,7 @@ namespace StubPlayer
             GameObject found = null;
             int n, seen = 0;
             string name = Name(parts[0], out n);
-            if (parts.Length > 1)
-            {
-                foreach (GameObject root in roots)
-                {
-                    if (root.name == name && root.activeInHierarchy && (n == 0 || ++seen == n) && (found = Walk(root, parts, 1)) != null)
-                    {
-                        return found;
-                    }
-                }
-            }
-            seen = 0;
+            // Breadth first from the roots, so a root so named is found before any descendant.
             Queue<GameObject> queue = new Queue<GameObject>(roots);
             while (queue.Count > 0)
             {
