@@ -124,7 +124,6 @@ namespace UnityEngine
     {
         internal Object[] m_All = new Object[0];
 
-        public Object asset => m_All.Length > 0 ? m_All[0] : null;
         public Object[] allAssets => m_All;
     }
 
@@ -206,8 +205,6 @@ namespace UnityEngine
                 : AssetFiles.Load(m_Assets, entry, ext, () => m_Entries[entry], type, name + "/" + entry, (v, t) => LoadAsset(v, t) ?? Resources.Load(v, t));
         }
 
-        public bool Contains(string name) => LoadAsset(name) != null;
-        public Object LoadAsset(string name) => LoadAsset(name, typeof(Object));
         public T LoadAsset<T>(string name) where T : Object => LoadAsset(name, typeof(T)) as T;
 
         public Object LoadAsset(string name, Type type)

@@ -32,10 +32,6 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem)
         {
         }
-
-        public bool used { get; private set; }
-
-        public void Use() => used = true;
     }
 
     public class PointerEventData : BaseEventData
@@ -67,16 +63,6 @@ namespace UnityEngine.EventSystems
 
     public interface IEventSystemHandler
     {
-    }
-
-    public interface IPointerEnterHandler : IEventSystemHandler
-    {
-        void OnPointerEnter(PointerEventData eventData);
-    }
-
-    public interface IPointerExitHandler : IEventSystemHandler
-    {
-        void OnPointerExit(PointerEventData eventData);
     }
 
     public interface IPointerDownHandler : IEventSystemHandler
@@ -117,11 +103,6 @@ namespace UnityEngine.EventSystems
     public interface IDropHandler : IEventSystemHandler
     {
         void OnDrop(PointerEventData eventData);
-    }
-
-    public interface IScrollHandler : IEventSystemHandler
-    {
-        void OnScroll(PointerEventData eventData);
     }
 
     public static class ExecuteEvents
@@ -192,8 +173,6 @@ namespace UnityEngine.EventSystems
             set => s_Current = value;
         }
 
-        public GameObject currentSelectedGameObject { get; private set; }
-
         protected override void OnEnable()
         {
             if (s_Current == null)
@@ -209,7 +188,5 @@ namespace UnityEngine.EventSystems
                 s_Current = null;
             }
         }
-
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
     }
 }

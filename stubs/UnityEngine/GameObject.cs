@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -44,7 +43,6 @@ namespace UnityEngine
         public bool activeSelf => m_ActiveSelf;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public Scene scene => SceneManager.GetActiveScene();
 
         public bool activeInHierarchy
         {
@@ -98,17 +96,15 @@ namespace UnityEngine
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
         public Component GetComponent(Type type) => m_Components.Find(c => !c.m_Destroyed && type.IsInstanceOfType(c));
-        public Component GetComponent(string type) => m_Components.Find(c => !c.m_Destroyed && (c.GetType().Name == type || c.GetType().FullName == type));
         public T[] GetComponents<T>() => m_Components.FindAll(c => !c.m_Destroyed && c is T).ConvertAll(c => (T)(object)c).ToArray();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
 
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
+        public T GetComponentInChildren<T>(bool includeInactive = false)
         {
-            foreach (Component c in StubEngine.ComponentsInChildren(this, type, includeInactive))
+            foreach (Component c in StubEngine.ComponentsInChildren(this, typeof(T), includeInactive))
             {
-                return c;
+                return (T)(object)c;
             }
-            return null;
+            return default(T);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -121,22 +117,6 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => new List<Component>(StubEngine.ComponentsInChildren(this, type, includeInactive)).ToArray();
-        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T));
-
-        public Component GetComponentInParent(Type type)
-        {
-            for (Transform t = m_Transform; t != null; t = t.m_Parent)
-            {
-                Component c = t.m_GameObject.activeInHierarchy ? t.m_GameObject.GetComponent(type) : null;
-                if (c != null)
-                {
-                    return c;
-                }
-            }
-            return null;
-        }
-
         public static GameObject Find(string name) => StubEngine.FindGameObject(name);
     }
 
@@ -146,23 +126,11 @@ namespace UnityEngine
 
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject?.m_Transform;
-
-        public string tag
-        {
-            get => m_GameObject.tag;
-            set => m_GameObject.tag = value;
-        }
-
-        public bool CompareTag(string tag) => m_GameObject.tag == tag;
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
         public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public Component GetComponent(string type) => m_GameObject.GetComponent(type);
-        public Component GetComponentInChildren(Type type, bool includeInactive = false) => m_GameObject.GetComponentInChildren(type, includeInactive);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => m_GameObject.GetComponentsInChildren(type, includeInactive);
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
     }
 
     public class Behaviour : Component
@@ -217,9 +185,7 @@ namespace UnityEngine
         public void StopCoroutine(Coroutine routine) => StubEngine.StopCoroutines(this, c => c == routine);
         public void StopCoroutine(string methodName) => StubEngine.StopCoroutines(this, c => c.m_MethodName == methodName);
         public void StopAllCoroutines() => StubEngine.StopCoroutines(this, c => true);
-        public void Invoke(string methodName, float time) => StubEngine.AddInvoke(this, methodName, time, -1f);
+        public void Invoke(string methodName, float time) => StubEngine.AddInvoke(this, methodName, time);
         public void CancelInvoke() => StubEngine.s_Invokes.RemoveAll(i => i.m_Owner == this);
-        public void CancelInvoke(string methodName) => StubEngine.s_Invokes.RemoveAll(i => i.m_Owner == this && i.m_Method == methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 }

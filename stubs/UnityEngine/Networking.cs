@@ -1,5 +1,5 @@
-// Stand-in for Unity's WWW, WWWForm and UnityEngine.Networking (UnityWebRequest and its handlers) (engine
-// stand-in, not the real engine): real HTTP on worker threads, every request routed to STUB_SERVER.
+// Stand-in for Unity's WWW and Ping, with the UnityEngine.Networking namespace (engine stand-in, not the real
+// engine): real HTTP on worker threads, every request routed to STUB_SERVER.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -53,7 +53,7 @@ namespace UnityEngine.Networking
         }
     }
 
-    /// <summary>The transfer both WWW and UnityWebRequest use: runs on a worker thread, results read on the main thread.</summary>
+    /// <summary>The transfer WWW and Ping use: runs on a worker thread, results read on the main thread.</summary>
     internal sealed class HttpJob
     {
         internal string m_Url;
@@ -66,8 +66,6 @@ namespace UnityEngine.Networking
         internal long m_Code;
         internal byte[] m_Data = new byte[0];
         internal string m_Error;
-        internal bool m_NetworkError;
-        internal Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
         internal Action<HttpJob> m_OnData;
         HttpWebRequest m_Request;
         volatile bool m_Aborted;
@@ -117,7 +115,6 @@ namespace UnityEngine.Networking
                     if (!File.Exists(local))
                     {
                         m_Error = "Couldn't open file " + local;
-                        m_NetworkError = true;
                         return;
                     }
                     m_Data = File.ReadAllBytes(local);
@@ -164,10 +161,6 @@ namespace UnityEngine.Networking
                 using (resp)
                 {
                     m_Code = (long)resp.StatusCode;
-                    foreach (string key in resp.Headers.AllKeys)
-                    {
-                        m_ResponseHeaders[key.ToUpperInvariant()] = resp.Headers[key];
-                    }
                     long length = resp.ContentLength;
                     using (Stream s = resp.GetResponseStream())
                     using (MemoryStream ms = new MemoryStream())
@@ -194,7 +187,6 @@ namespace UnityEngine.Networking
             catch (Exception e)
             {
                 m_Error = m_Aborted ? "Request aborted" : (e as WebException)?.Status == WebExceptionStatus.Timeout ? "Request timeout" : "Cannot connect to destination host";
-                m_NetworkError = true;
                 m_Code = 0;
             }
             finally
@@ -204,185 +196,16 @@ namespace UnityEngine.Networking
             }
         }
     }
-
-    public class UploadHandler : IDisposable
-    {
-        internal byte[] m_Data;
-
-        public byte[] data => m_Data;
-        public string contentType { get; set; }
-
-        public void Dispose()
-        {
-        }
-    }
-
-    public sealed class UploadHandlerRaw : UploadHandler
-    {
-        public UploadHandlerRaw(byte[] data)
-        {
-            m_Data = data;
-        }
-    }
-
-    public class DownloadHandler : IDisposable
-    {
-        internal byte[] m_Data;
-        internal bool m_Done;
-
-        public byte[] data => m_Data;
-        public string text => m_Data == null ? null : Encoding.UTF8.GetString(m_Data).TrimStart('\uFEFF');
-
-        public bool isDone => m_Done;
-
-        public void Dispose()
-        {
-        }
-    }
-
-    public sealed class DownloadHandlerBuffer : DownloadHandler
-    {
-    }
-
-    public sealed class UnityWebRequestAsyncOperation : AsyncOperation
-    {
-        public UnityWebRequest webRequest { get; internal set; }
-
-        internal override bool IsDone => webRequest.isDone;
-        internal override float Progress => webRequest.downloadProgress;
-    }
-
-    public class UnityWebRequest : IDisposable
-    {
-        readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>();
-        HttpJob m_Job;
-
-        public UnityWebRequest(string url, string method = "GET", DownloadHandler downloadHandler = null, UploadHandler uploadHandler = null)
-        {
-            this.url = url;
-            this.method = method;
-            this.downloadHandler = downloadHandler;
-            this.uploadHandler = uploadHandler;
-        }
-
-        public string url { get; set; }
-        public string method { get; set; }
-        public int timeout { get; set; }
-        public DownloadHandler downloadHandler { get; set; }
-        public UploadHandler uploadHandler { get; set; }
-        public bool isDone => m_Job != null && m_Job.m_Done;
-        public bool isNetworkError => isDone && m_Job.m_NetworkError;
-        public bool isHttpError => isDone && !m_Job.m_NetworkError && m_Job.m_Code >= 400;
-        public string error => isNetworkError ? m_Job.m_Error : isHttpError ? "HTTP/1.1 " + m_Job.m_Error : null;
-        public float downloadProgress => m_Job == null ? 0f : m_Job.m_Progress;
-
-        public void SetRequestHeader(string name, string value) => m_Headers[name] = value;
-
-        public void Abort() => m_Job?.Abort();
-
-        public void Dispose()
-        {
-        }
-
-        public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, "GET", new DownloadHandlerBuffer());
-        public static UnityWebRequest Put(string uri, byte[] bodyData) => new UnityWebRequest(uri, "PUT", new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
-        public static UnityWebRequest Put(string uri, string bodyData) => Put(uri, Encoding.UTF8.GetBytes(bodyData));
-
-        /// <summary>The string is URL-encoded and sent as a form body, as Unity does.</summary>
-        public static UnityWebRequest Post(string uri, string postData)
-        {
-            UploadHandlerRaw up = new UploadHandlerRaw(Encoding.UTF8.GetBytes(WWW.EscapeURL(postData ?? ""))) { contentType = "application/x-www-form-urlencoded" };
-            return new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), up);
-        }
-
-        public static UnityWebRequest Post(string uri, WWWForm formData)
-        {
-            UnityWebRequest r = new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(formData.data));
-            foreach (KeyValuePair<string, string> h in formData.headers)
-            {
-                r.SetRequestHeader(h.Key, h.Value);
-            }
-            return r;
-        }
-    }
 }
 
 namespace UnityEngine
 {
-    public sealed class WWWForm
-    {
-        readonly List<string> m_Names = new List<string>();
-        readonly List<byte[]> m_Values = new List<byte[]>();
-        readonly List<string> m_FileNames = new List<string>();
-        readonly List<string> m_Types = new List<string>();
-        readonly string m_Boundary = "----StubFormBoundary" + Guid.NewGuid().ToString("N");
-        bool m_Multipart;
-
-        public void AddField(string fieldName, string value) => Add(fieldName, Encoding.UTF8.GetBytes(value ?? ""), null, "text/plain; charset=\"utf-8\"");
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName = null, string mimeType = null)
-        {
-            m_Multipart = true;
-            Add(fieldName, contents ?? new byte[0], fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream");
-        }
-
-        void Add(string name, byte[] value, string fileName, string type)
-        {
-            m_Names.Add(name);
-            m_Values.Add(value);
-            m_FileNames.Add(fileName);
-            m_Types.Add(type);
-        }
-
-        public Dictionary<string, string> headers => new Dictionary<string, string>
-        {
-            { "Content-Type", m_Multipart ? "multipart/form-data; boundary=\"" + m_Boundary + "\"" : "application/x-www-form-urlencoded" }
-        };
-
-        public byte[] data
-        {
-            get
-            {
-                MemoryStream ms = new MemoryStream();
-                Action<string> write = s =>
-                {
-                    byte[] b = Encoding.UTF8.GetBytes(s);
-                    ms.Write(b, 0, b.Length);
-                };
-                for (int i = 0; i < m_Names.Count; i++)
-                {
-                    if (m_Multipart)
-                    {
-                        write("--" + m_Boundary + "\r\nContent-Type: " + m_Types[i] + "\r\nContent-disposition: form-data; name=\"" + m_Names[i] + "\"");
-                        write(m_FileNames[i] != null ? "; filename=\"" + m_FileNames[i] + "\"\r\n\r\n" : "\r\n\r\n");
-                        ms.Write(m_Values[i], 0, m_Values[i].Length);
-                        write("\r\n");
-                    }
-                    else
-                    {
-                        write((i > 0 ? "&" : "") + WWW.EscapeURL(m_Names[i]) + "=" + WWW.EscapeURL(Encoding.UTF8.GetString(m_Values[i])));
-                    }
-                }
-                if (m_Multipart)
-                {
-                    write("--" + m_Boundary + "--\r\n");
-                }
-                return ms.ToArray();
-            }
-        }
-    }
-
     public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly HttpJob m_Job;
         AssetBundle m_Bundle;
 
         public WWW(string url) : this(url, null, null)
-        {
-        }
-
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers)
         {
         }
 
@@ -442,7 +265,6 @@ namespace UnityEngine
         }
 
         public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
-        public static string EscapeURL(string s) => WebUtility.UrlEncode(s ?? "");
     }
 }
 
@@ -456,7 +278,6 @@ namespace UnityEngine
 
         public Ping(string address)
         {
-            ip = address;
             if (Application.internetReachability == NetworkReachability.NotReachable)
             {
                 return;
@@ -467,7 +288,6 @@ namespace UnityEngine
             job.Start();
         }
 
-        public string ip { get; private set; }
         public bool isDone => m_Time >= 0;
         public int time => m_Time;
     }

@@ -11,12 +11,6 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform
-    {
-        IPhonePlayer = 8,
-        Android = 11
-    }
-
     public enum NetworkReachability
     {
         NotReachable,
@@ -61,7 +55,6 @@ namespace UnityEngine
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
-        internal static readonly List<string> s_OpenedUrls = new List<string>();
         internal static bool s_QuitRequested;
 
         public static event LogCallback logMessageReceived;
@@ -87,25 +80,12 @@ namespace UnityEngine
 
         public static string dataPath => AppFolder + "/Data";
         public static string streamingAssetsPath => AppFolder + "/StreamingAssets";
-        public static RuntimePlatform platform => RuntimePlatform.Android;
         public static string version => "1.0.0";
 
         /// <summary>NotReachable while STUB_OFFLINE is 1 (read on every call).</summary>
         public static NetworkReachability internetReachability => Environment.GetEnvironmentVariable("STUB_OFFLINE") == "1"
             ? NetworkReachability.NotReachable
             : NetworkReachability.ReachableViaLocalAreaNetwork;
-
-        public static void Quit()
-        {
-            Debug.Log("Application.Quit");
-            s_QuitRequested = true;
-        }
-
-        public static void OpenURL(string url)
-        {
-            Debug.Log("Application.OpenURL " + url);
-            s_OpenedUrls.Add(url);
-        }
 
         internal static void RaiseLog(string message, LogType type)
         {
@@ -177,11 +157,9 @@ namespace UnityEngine
         }
 
         public static void Log(object message) => Write(LogType.Log, message);
-        public static void Log(object message, Object context) => Write(LogType.Log, message);
         public static void LogFormat(string format, params object[] args) => Write(LogType.Log, string.Format(format, args));
         public static void LogWarning(object message) => Write(LogType.Warning, message);
         public static void LogError(object message) => Write(LogType.Error, message);
-        public static void LogError(object message, Object context) => Write(LogType.Error, message);
         public static void LogException(Exception exception) => Write(LogType.Exception, exception);
     }
 
@@ -392,8 +370,6 @@ namespace UnityEngine
         }
 
         public void Call(string methodName, params object[] args) => Answer<object>(methodName, args);
-        public T Call<T>(string methodName, params object[] args) => Answer<T>(methodName, args);
-        public void CallStatic(string methodName, params object[] args) => Answer<object>(methodName, args);
         public T CallStatic<T>(string methodName, params object[] args) => Answer<T>(methodName, args);
         public T GetStatic<T>(string fieldName) => Answer<T>(fieldName, null);
 
@@ -426,6 +402,5 @@ namespace UnityEngine
     public class TouchScreenKeyboard
     {
         public static bool hideInput { get; set; }
-        public static bool visible => false;
     }
 }

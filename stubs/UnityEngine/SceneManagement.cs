@@ -1,7 +1,6 @@
 // Stand-in for Unity's UnityEngine.SceneManagement (engine stand-in, not the real engine): scenes are not
 // written, so a loaded scene is empty; loading destroys every root object not marked DontDestroyOnLoad.
 using System.Collections.Generic;
-using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
@@ -30,8 +29,6 @@ namespace UnityEngine.SceneManagement
         static Scene s_Active = new Scene { m_Name = FirstScene };
         static string s_Pending;
         static readonly List<SceneLoadOperation> s_Async = new List<SceneLoadOperation>();
-
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetActiveScene() => s_Active;
 
@@ -78,7 +75,6 @@ namespace UnityEngine.SceneManagement
                 }
             }
             s_Active = new Scene { m_Name = name };
-            sceneLoaded?.Invoke(s_Active, LoadSceneMode.Single);
         }
 
         internal static void ResetState()

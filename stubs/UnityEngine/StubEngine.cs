@@ -22,7 +22,6 @@ namespace UnityEngine
         internal MonoBehaviour m_Owner;
         internal string m_Method;
         internal float m_Time;
-        internal float m_Rate;
     }
 
     /// <summary>The player loop and the host API (internal: the Player and the tests use it).</summary>
@@ -39,14 +38,13 @@ namespace UnityEngine
         static int s_Suspend;
         static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
 
-        // Time, read by UnityEngine.Time: real time plus what Skip added.
+        // Time, read by UnityEngine.Time: real time.
         static readonly Stopwatch s_Clock = Stopwatch.StartNew();
-        static double s_Skipped;
         static double s_LastFrame = -1;
         internal static float s_Time, s_UnscaledTime, s_DeltaTime, s_UnscaledDeltaTime;
         internal static int s_FrameCount;
 
-        internal static float Realtime => (float)(s_Clock.Elapsed.TotalSeconds + s_Skipped);
+        internal static float Realtime => (float)s_Clock.Elapsed.TotalSeconds;
 
         // ---- host API ----
 
@@ -112,12 +110,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Moves the engine clock (Time.time, realtimeSinceStartup) forward without waiting.</summary>
-        internal static void Skip(float seconds) => s_Skipped += seconds;
-
-        /// <summary>Queues an action for the next frame on the main thread.</summary>
-        internal static void Post(Action action) => s_MainQueue.Enqueue(action);
-
         /// <summary>The scene's root objects (not assets), in creation order.</summary>
         internal static List<GameObject> Roots() => s_Objects.FindAll(go => !go.m_Destroyed && go.m_Transform.m_Parent == null);
 
@@ -139,7 +131,6 @@ namespace UnityEngine
             while (s_MainQueue.TryDequeue(out a))
             {
             }
-            s_Skipped = 0;
             s_Clock.Restart();
             s_LastFrame = -1;
             s_Time = s_UnscaledTime = s_DeltaTime = s_UnscaledDeltaTime = 0f;
@@ -613,9 +604,9 @@ namespace UnityEngine
 
         // ---- Invoke ----
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float time, float rate)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float time)
         {
-            s_Invokes.Add(new InvokeEntry { m_Owner = owner, m_Method = method, m_Time = s_Time + time, m_Rate = rate });
+            s_Invokes.Add(new InvokeEntry { m_Owner = owner, m_Method = method, m_Time = s_Time + time });
         }
 
         static void RunInvokes()
@@ -626,14 +617,7 @@ namespace UnityEngine
                 {
                     continue;
                 }
-                if (i.m_Rate > 0f)
-                {
-                    i.m_Time += i.m_Rate;
-                }
-                else
-                {
-                    s_Invokes.Remove(i);
-                }
+                s_Invokes.Remove(i);
                 Call(i.m_Owner, i.m_Method);
             }
         }

@@ -10,7 +10,6 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(RectTransform))]
     public abstract class Graphic : UIBehaviour
     {
-        [SerializeField] protected Material m_Material;
         [SerializeField] Color m_Color = Color.white;
         [SerializeField] bool m_RaycastTarget = true;
 
@@ -26,19 +25,7 @@ namespace UnityEngine.UI
             set => m_RaycastTarget = value;
         }
 
-        public virtual Material material
-        {
-            get => m_Material;
-            set => m_Material = value;
-        }
-
-        public virtual Texture mainTexture => null;
         public RectTransform rectTransform => transform as RectTransform;
-        public Canvas canvas => GetComponentInParent<Canvas>();
-
-        public virtual void SetNativeSize()
-        {
-        }
     }
 
     public abstract class MaskableGraphic : Graphic
@@ -76,16 +63,6 @@ namespace UnityEngine.UI
             get => m_FillAmount;
             set => m_FillAmount = Mathf.Clamp01(value);
         }
-
-        public override Texture mainTexture => m_Sprite != null ? m_Sprite.texture : null;
-
-        public override void SetNativeSize()
-        {
-            if (m_Sprite != null)
-            {
-                rectTransform.sizeDelta = m_Sprite.rect.size;
-            }
-        }
     }
 
     public class RawImage : MaskableGraphic
@@ -96,16 +73,6 @@ namespace UnityEngine.UI
         {
             get => m_Texture;
             set => m_Texture = value;
-        }
-
-        public override Texture mainTexture => m_Texture;
-
-        public override void SetNativeSize()
-        {
-            if (m_Texture != null)
-            {
-                rectTransform.sizeDelta = new Vector2(m_Texture.width, m_Texture.height);
-            }
         }
     }
 
@@ -178,11 +145,6 @@ namespace UnityEngine.UI
             }
             return true;
         }
-
-        public virtual void Select()
-        {
-            EventSystem.current?.SetSelectedGameObject(gameObject);
-        }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -216,7 +178,6 @@ namespace UnityEngine.UI
         {
         }
 
-        public Graphic graphic;
         [SerializeField] ToggleGroup m_Group;
         public ToggleEvent onValueChanged = new ToggleEvent();
         [SerializeField] bool m_IsOn;
@@ -372,12 +333,6 @@ namespace UnityEngine.UI
             set => m_TextComponent = value;
         }
 
-        public Graphic placeholder
-        {
-            get => m_Placeholder;
-            set => m_Placeholder = value;
-        }
-
         public int characterLimit
         {
             get => m_CharacterLimit;
@@ -390,12 +345,6 @@ namespace UnityEngine.UI
                     UpdateLabel();
                 }
             }
-        }
-
-        public SubmitEvent onEndEdit
-        {
-            get => m_OnEndEdit;
-            set => m_OnEndEdit = value;
         }
 
         public OnChangeEvent onValueChanged
@@ -475,24 +424,6 @@ namespace UnityEngine.UI
 
         public RectTransform fillRect { get; set; }
         public bool wholeNumbers { get; set; }
-
-        public float minValue
-        {
-            get => m_MinValue;
-            set => m_MinValue = value;
-        }
-
-        public float maxValue
-        {
-            get => m_MaxValue;
-            set => m_MaxValue = value;
-        }
-
-        public SliderEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
 
         public virtual float value
         {

@@ -20,7 +20,6 @@ namespace UnityEngine
 
         public RenderMode renderMode { get; set; }
         public Camera worldCamera { get; set; }
-        public int sortingOrder { get; set; }
 
         /// <summary>From the CanvasScaler on the same object when there is one.</summary>
         public float scaleFactor
@@ -101,21 +100,15 @@ namespace UnityEngine.UI
 
     public abstract class LayoutGroup : UIBehaviour
     {
-        public RectOffset padding { get; set; } = new RectOffset();
         public TextAnchor childAlignment { get; set; }
 
         public virtual void SetLayoutHorizontal()
-        {
-        }
-
-        public virtual void SetLayoutVertical()
         {
         }
     }
 
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
-        public float spacing { get; set; }
     }
 
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
@@ -129,16 +122,11 @@ namespace UnityEngine.UI
     public class GridLayoutGroup : LayoutGroup
     {
         public Vector2 cellSize { get; set; } = new Vector2(100f, 100f);
-        public Vector2 spacing { get; set; }
         public int constraintCount { get; set; } = 2;
     }
 
     public class ContentSizeFitter : UIBehaviour
     {
-        public virtual void SetLayoutHorizontal()
-        {
-        }
-
         public virtual void SetLayoutVertical()
         {
         }
@@ -174,22 +162,10 @@ namespace UnityEngine.UI
             set => m_Content = value;
         }
 
-        public RectTransform viewport
-        {
-            get => m_Viewport;
-            set => m_Viewport = value;
-        }
-
         public ScrollRectEvent onValueChanged
         {
             get => m_OnValueChanged;
             set => m_OnValueChanged = value;
-        }
-
-        public Vector2 velocity
-        {
-            get => m_Velocity;
-            set => m_Velocity = value;
         }
 
         public bool horizontal { get; set; } = true;

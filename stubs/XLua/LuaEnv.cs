@@ -36,8 +36,6 @@ namespace XLua
             new List<KeyValuePair<System.Reflection.FieldInfo, DelegateBridge>>();
         internal bool disposed;
 
-        public LuaTable Global { get; private set; }
-
         public LuaEnv()
         {
             Interop.Init();
@@ -46,7 +44,6 @@ namespace XLua
             script.Options.ScriptLoader = new ModuleLoader(this);
             script.Options.DebugPrint = s => UnityEngine.Debug.Log("LUA: " + s);
             Interop.Install(this);
-            Global = new LuaTable(this, script.Globals);
         }
 
         internal static LuaEnv Of(Script s)
@@ -70,15 +67,6 @@ namespace XLua
             object[] result = ToClr(Guard(() => script.DoString(chunk, env == null ? null : env.table, chunkName)));
             // xLua returns null when the chunk returns nothing.
             return result.Length == 0 ? null : result;
-        }
-
-        public LuaTable NewTable()
-        {
-            return new LuaTable(this, new Table(script));
-        }
-
-        public void Tick()
-        {
         }
 
         public void Dispose()
@@ -244,22 +232,6 @@ namespace XLua
         }
 
         internal override DynValue Value => DynValue.NewTable(table);
-
-        public T Get<T>(string key)
-        {
-            return Get<string, T>(key);
-        }
-
-        public TValue Get<TKey, TValue>(TKey key)
-        {
-            return (TValue)env.ToClr(table.Get(env.ToLua(new object[] { key })[0]), typeof(TValue));
-        }
-
-        public void Set<TKey, TValue>(TKey key, TValue value)
-        {
-            DynValue[] kv = env.ToLua(new object[] { key, value });
-            table.Set(kv[0], kv[1]);
-        }
     }
 
     public class LuaFunction : LuaBase
@@ -272,10 +244,5 @@ namespace XLua
         }
 
         internal override DynValue Value => function;
-
-        public object[] Call(params object[] args)
-        {
-            return env.ToClr(env.Guard(() => env.script.Call(function, env.ToLua(args))));
-        }
     }
 }

@@ -42,14 +42,8 @@ namespace RenderHeads.Media.AVProVideo
     public interface IMediaControl
     {
         void Play();
-        void Pause();
-        void Stop();
-        void Rewind();
         void Seek(float timeMs);
-        void SetLooping(bool looping);
         bool IsPlaying();
-        bool IsPaused();
-        bool IsFinished();
         float GetCurrentTimeMs();
     }
 
@@ -79,7 +73,6 @@ namespace RenderHeads.Media.AVProVideo
         public string m_VideoPath;
         public bool m_AutoOpen = true;
         public bool m_AutoStart = true;
-        public bool m_Loop;
         public int m_ResampleBufferSize = 5;
 
         MediaPlayerEvent events;
@@ -196,17 +189,10 @@ namespace RenderHeads.Media.AVProVideo
                 timeMs += Time.deltaTime * 1000f;
                 if (timeMs >= durationMs)
                 {
-                    if (m_Loop)
-                    {
-                        timeMs = durationMs > 0f ? timeMs % durationMs : 0f;
-                    }
-                    else
-                    {
-                        timeMs = durationMs;
-                        playing = false;
-                        finished = true;
-                        Raise(MediaPlayerEvent.EventType.FinishedPlaying);
-                    }
+                    timeMs = durationMs;
+                    playing = false;
+                    finished = true;
+                    Raise(MediaPlayerEvent.EventType.FinishedPlaying);
                 }
             }
             while (pending.Count > 0)
@@ -262,11 +248,6 @@ namespace RenderHeads.Media.AVProVideo
             Pause();
         }
 
-        public void Rewind()
-        {
-            Seek(0f);
-        }
-
         public void Seek(float timeMs)
         {
             if (!loaded)
@@ -279,24 +260,9 @@ namespace RenderHeads.Media.AVProVideo
             Raise(MediaPlayerEvent.EventType.FinishedSeeking);
         }
 
-        public void SetLooping(bool looping)
-        {
-            m_Loop = looping;
-        }
-
         public bool IsPlaying()
         {
             return playing;
-        }
-
-        public bool IsPaused()
-        {
-            return loaded && !playing && !finished;
-        }
-
-        public bool IsFinished()
-        {
-            return finished;
         }
 
         public float GetCurrentTimeMs()

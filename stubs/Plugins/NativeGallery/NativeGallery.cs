@@ -3,13 +3,9 @@ using UnityEngine;
 
 public static class NativeGallery
 {
-    /// <summary>How many times the settings page was opened.</summary>
-    public static int SettingsOpened { get; private set; }
-
     /// <summary>Opens the app's page in the device settings (where the user grants permissions).</summary>
     public static void OpenSettings()
     {
-        SettingsOpened++;
         Debug.Log("[NativeGallery] open the app's settings page");
     }
 }
