@@ -32,7 +32,7 @@ namespace StubPlayer
             commands.Boot();
             bool echo = Console.IsInputRedirected;
             Stopwatch clock = Stopwatch.StartNew();
-            while (!commands.Quit && !Application.s_QuitRequested)
+            while (!commands.Quit)
             {
                 double frameStart = clock.Elapsed.TotalMilliseconds;
                 StubEngine.RunFrame();

@@ -67,10 +67,8 @@ namespace UnityEngine
         internal bool m_Done;
         internal float m_Progress;
 
-        internal virtual bool IsDone => m_Done;
-        internal virtual float Progress => m_Progress;
-        public bool isDone => IsDone;
-        public float progress => IsDone ? 1f : Progress;
+        public bool isDone => m_Done;
+        public float progress => m_Done ? 1f : m_Progress;
         public bool allowSceneActivation { get; set; } = true;
     }
 }

@@ -35,19 +35,12 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Records its calls (m_Calls, e.g. "SetTrigger isMove") and parameters.</summary>
+    /// <summary>Records its calls (m_Calls, e.g. "SetTrigger isMove").</summary>
     public class Animator : Behaviour
     {
         internal readonly List<string> m_Calls = new List<string>();
-        readonly Dictionary<string, object> m_Params = new Dictionary<string, object>();
 
-        void Set(string call, string name, object value)
-        {
-            m_Calls.Add(call + " " + name + (value is bool && call == "SetTrigger" ? "" : " " + value));
-            m_Params[name] = value;
-        }
-
-        public void SetTrigger(string name) => Set("SetTrigger", name, true);
+        public void SetTrigger(string name) => m_Calls.Add("SetTrigger " + name);
     }
 
     /// <summary>Holds its fields; nothing moves it.</summary>

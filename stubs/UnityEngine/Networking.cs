@@ -1,7 +1,6 @@
 // Stand-in for Unity's WWW and Ping, with the UnityEngine.Networking namespace (engine stand-in, not the real
 // engine): real HTTP on worker threads, every request routed to STUB_SERVER.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -58,12 +57,9 @@ namespace UnityEngine.Networking
     {
         internal string m_Url;
         internal string m_Method = "GET";
-        internal byte[] m_Body;
-        internal Dictionary<string, string> m_Headers = new Dictionary<string, string>();
         internal int m_TimeoutSeconds;
         internal volatile bool m_Done;
         internal volatile float m_Progress;
-        internal long m_Code;
         internal byte[] m_Data = new byte[0];
         internal string m_Error;
         internal Action<HttpJob> m_OnData;
@@ -118,7 +114,6 @@ namespace UnityEngine.Networking
                         return;
                     }
                     m_Data = File.ReadAllBytes(local);
-                    m_Code = 200;
                     m_OnData?.Invoke(this);
                     return;
                 }
@@ -129,25 +124,6 @@ namespace UnityEngine.Networking
                 if (m_TimeoutSeconds > 0)
                 {
                     req.Timeout = req.ReadWriteTimeout = m_TimeoutSeconds * 1000;
-                }
-                foreach (KeyValuePair<string, string> h in m_Headers)
-                {
-                    if (string.Equals(h.Key, "Content-Type", StringComparison.OrdinalIgnoreCase))
-                    {
-                        req.ContentType = h.Value;
-                    }
-                    else if (!WebHeaderCollection.IsRestricted(h.Key))
-                    {
-                        req.Headers[h.Key] = h.Value;
-                    }
-                }
-                if (m_Body != null && m_Method != "GET" && m_Method != "HEAD")
-                {
-                    req.ContentLength = m_Body.Length;
-                    using (Stream s = req.GetRequestStream())
-                    {
-                        s.Write(m_Body, 0, m_Body.Length);
-                    }
                 }
                 HttpWebResponse resp;
                 try
@@ -160,7 +136,6 @@ namespace UnityEngine.Networking
                 }
                 using (resp)
                 {
-                    m_Code = (long)resp.StatusCode;
                     long length = resp.ContentLength;
                     using (Stream s = resp.GetResponseStream())
                     using (MemoryStream ms = new MemoryStream())
@@ -177,9 +152,9 @@ namespace UnityEngine.Networking
                         }
                         m_Data = ms.ToArray();
                     }
-                    if (m_Code >= 400)
+                    if ((int)resp.StatusCode >= 400)
                     {
-                        m_Error = (int)m_Code + " " + resp.StatusDescription;
+                        m_Error = (int)resp.StatusCode + " " + resp.StatusDescription;
                     }
                 }
                 m_OnData?.Invoke(this);
@@ -187,7 +162,6 @@ namespace UnityEngine.Networking
             catch (Exception e)
             {
                 m_Error = m_Aborted ? "Request aborted" : (e as WebException)?.Status == WebExceptionStatus.Timeout ? "Request timeout" : "Cannot connect to destination host";
-                m_Code = 0;
             }
             finally
             {
@@ -205,22 +179,10 @@ namespace UnityEngine
         readonly HttpJob m_Job;
         AssetBundle m_Bundle;
 
-        public WWW(string url) : this(url, null, null)
-        {
-        }
-
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers = null)
+        public WWW(string url)
         {
             this.url = url;
-            m_Job = new HttpJob { m_Url = url, m_Method = postData != null ? "POST" : "GET", m_Body = postData };
-            if (headers != null)
-            {
-                m_Job.m_Headers = new Dictionary<string, string>(headers);
-            }
-            if (postData != null && !m_Job.m_Headers.ContainsKey("Content-Type"))
-            {
-                m_Job.m_Headers["Content-Type"] = "application/x-www-form-urlencoded";
-            }
+            m_Job = new HttpJob { m_Url = url };
             m_Job.Start();
         }
 

@@ -55,8 +55,6 @@ namespace UnityEngine
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
 
-        internal static bool s_QuitRequested;
-
         public static event LogCallback logMessageReceived;
 
         static Application()

@@ -139,7 +139,6 @@ namespace UnityEngine
             PlayerPrefs.ResetCache();
             Input.ResetState();
             Screen.s_Orientation = ScreenOrientation.Portrait;
-            Application.s_QuitRequested = false;
             SceneManager.ResetState();
             Resources.ResetCache();
         }
