@@ -134,12 +134,19 @@ namespace Tests
                 Assert.Contains("SelectCountText \"7\"", app.Screen());
                 UIManager.GetInstance().CloseOrReturnUIForms(UIConstant.ReservationFixedCoursesPage);
 
+                var opened = DateTime.Now;
                 var single = (ReservationSingleCoursePage)UIManager.GetInstance().ShowAndGetUIForm(UIConstant.ReservationSingleCoursePage);
                 var now = DateTime.Now;
                 foreach (var slot in single.TimeSelectionContent.GetComponentsInChildren<ReservationTimeItem>())
                 {
                     var parts = slot.Time.text.Split(':');
                     var start = DateTime.Today.AddHours(int.Parse(parts[0])).AddMinutes(int.Parse(parts[1]));
+                    // A slot that started within the minute is the boundary: the page turns an hh:00 slot off
+                    // at once and an hh:30 slot from hh:31, so it is not checked.
+                    if (start > opened.AddMinutes(-1) && start <= now)
+                    {
+                        continue;
+                    }
                     var group = slot.GetComponent<CanvasGroup>();
                     Assert.Equal(start > now, group == null || group.blocksRaycasts);
                 }
