@@ -41,8 +41,6 @@ namespace UnityEngine
         public Transform transform => m_Transform;
         public GameObject gameObject => this;
         public bool activeSelf => m_ActiveSelf;
-        public int layer { get; set; }
-        public string tag { get; set; } = "Untagged";
 
         public bool activeInHierarchy
         {

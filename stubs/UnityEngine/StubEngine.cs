@@ -746,7 +746,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
         {
-            GameObject go = new GameObject(src.name) { m_ActiveSelf = src.m_ActiveSelf, tag = src.tag, layer = src.layer };
+            GameObject go = new GameObject(src.name) { m_ActiveSelf = src.m_ActiveSelf };
             if (src.m_Transform is RectTransform)
             {
                 EnsureRectTransform(go);

@@ -88,7 +88,6 @@ namespace BestHTTP
             headers.Add(new KeyValuePair<string, string>(name, value));
         }
 
-
         public HTTPRequest Send()
         {
             State = HTTPRequestStates.Queued;
