@@ -38,11 +38,11 @@ public class Test1:MonoBehaviour {
                         }
                 }));
                 };
-                HttpWrapper.getSingleton().Download("http://assets-test.example/test1testbundle1.unity3d", processCallBack3, callback3);
+                HttpWrapper.getSingleton().Download("https://assets-test.example/test1testbundle1.unity3d", processCallBack3, callback3);
             };
-            HttpWrapper.getSingleton().Download("http://assets-test.example/test1AssetBundles", null, callback1);
+            HttpWrapper.getSingleton().Download("https://assets-test.example/test1AssetBundles", null, callback1);
         };
-        HttpWrapper.getSingleton().Download("http://assets-test.example/test.lua.txt",  processCallBack, callback);
+        HttpWrapper.getSingleton().Download("https://assets-test.example/test.lua.txt",  processCallBack, callback);
     }
 	
 	// Update is called once per frame
