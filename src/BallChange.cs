@@ -90,7 +90,8 @@ public class BallChange : CourseModuleBase
 
     private Coroutine coroutineTime;
     /// <summary>
-    /// Init runs on every Display, so each display registers new listeners and starts new timers.
+    /// Init runs on every Display, so each display replaces the toggle listeners and starts new
+    /// timers.
     /// </summary>
     public override void Display()
     {
@@ -150,12 +151,20 @@ public class BallChange : CourseModuleBase
         button2 = toggleParent.Find("2").GetComponent<Toggle>();
         button3 = toggleParent.Find("3").GetComponent<Toggle>();
 
+        // Cleared before they are added, so a module shown again keeps one listener per toggle.
+        button1.onValueChanged.RemoveAllListeners();
+        button2.onValueChanged.RemoveAllListeners();
+        button3.onValueChanged.RemoveAllListeners();
         button1.onValueChanged.AddListener(ChoseTexture);
         button2.onValueChanged.AddListener(ChoseTexture);
         button3.onValueChanged.AddListener(ChoseTexture);
 
         Notification.getSingleton().AddObserver((int)Notification.Type.NOTIFY_CHANGE_BALL_COLOR, SetBallColor);
         Notification.getSingleton().AddObserver((int)Notification.Type.NOTIFY_BALL_GRAY_SHOW, RenderSketchpad);
+
+        // A module shown again after a game over starts a live round; otherwise Update stops every
+        // new coroutine.
+        isGameOver = false;
 
         // If no picture is chosen within 30 seconds, the game starts with the default picture
         // (experimentNum 1, Texture1).
@@ -249,6 +258,8 @@ public class BallChange : CourseModuleBase
     [LuaCallCSharp(GenFlag.No)]
     public void AddColor(int type)
     {
+        // Each round starts from an empty palette, so a later round does not add to the last one.
+        texture.Clear();
         switch (type)
         {
             case 1:
@@ -922,7 +933,7 @@ public class BallChange : CourseModuleBase
         {
             if (bucketParent.GetChild(i))
             {
-
+                Destroy(bucketParent.GetChild(i).gameObject);
             }
         }
 
@@ -974,6 +985,8 @@ public class BallChange : CourseModuleBase
         Notification.getSingleton().RemoveObserver((int)Notification.Type.NOTIFY_BALL_GRAY_SHOW, RenderSketchpad);
 
         StopAllCoroutines();
+        // The pending 30-second start goes too; Init sets a new one on the next Display.
+        CancelInvoke();
     }
 
     //小球计时器

@@ -157,5 +157,42 @@ namespace Tests
                 Assert.False(loop.isPlaying);
             }
         }
+
+        [Fact]
+        public void TheColouringModuleShownAgainRunsOneCleanRound()
+        {
+            using (var app = new App(boot: false))
+            {
+                var zipped = new System.IO.MemoryStream();
+                using (var zip = new System.IO.Compression.ZipArchive(zipped, System.IO.Compression.ZipArchiveMode.Create, true))
+                {
+                    System.IO.Compression.ZipFileExtensions.CreateEntryFromFile(zip, "data/bundles/BallChange/BallChange.prefab", "BallChange.prefab");
+                }
+                UIManager.GetInstance().AddFormToALLDic("BallChange", AssetBundle.LoadFromMemory(zipped.ToArray()).LoadAsset<GameObject>("BallChange"));
+                var page = (BallChange)UIManager.GetInstance().ShowAndGetUIForm("BallChange");
+                UIManager.GetInstance().CloseOrReturnUIForms("BallChange");
+                UIManager.GetInstance().ShowUIForms("BallChange");
+                app.Do("tap Content/1");
+                var buckets = page.transform.Find("Texture1/bucket");
+                var time = page.transform.Find("Time").GetComponent<UnityEngine.UI.Text>();
+                app.RunUntil(() => false, 0.5f);
+                Assert.Equal(5, buckets.childCount);
+
+                // The board posts one painted part per colour; after the fifth the round is won.
+                for (int i = 0; i < 5; i++)
+                {
+                    Notification.getSingleton().Post((int)Notification.Type.NOTIFY_BALL_GRAY_SHOW, null);
+                }
+                Assert.True(app.RunUntil(() => page.transform.Find("gameover").gameObject.activeSelf, 4));
+                app.RunUntil(() => false, 1);
+                for (int i = 0; i < 2; i++)
+                {
+                    UIManager.GetInstance().CloseOrReturnUIForms("BallChange");
+                    UIManager.GetInstance().ShowUIForms("BallChange");
+                }
+                Assert.True(app.RunUntil(() => time.text == "299", 35));
+                Assert.Equal(5, buckets.childCount);
+            }
+        }
     }
 }
