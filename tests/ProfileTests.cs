@@ -183,5 +183,30 @@ namespace Tests
                 Assert.InRange(uploaded.width, 395, 405);
             }
         }
+
+        [Fact]
+        public void ALargePhotoPickedAfterASmallOneIsCroppedAtItsOwnScale()
+        {
+            using (var app = AtUserCentre())
+            {
+                var photo = System.IO.Path.Combine(app.DataDir, "photo.png");
+                System.IO.Directory.CreateDirectory(app.DataDir);
+                System.IO.File.WriteAllBytes(photo, new Texture2D(300, 200).EncodeToPNG());
+                Environment.SetEnvironmentVariable("STUB_PICK_IMAGE", photo);
+                app.Do("tap EditUserInfoBtn");
+                Assert.True(app.WaitFor("NickText \"小明\""));
+                app.Do("tap UserBasicInfoPage/UserIconBtn");
+                Assert.True(app.WaitFor("PhotoResizePanel"));
+                app.Do("tap PhotoResizePanel/CancelBtn");
+                System.IO.File.WriteAllBytes(photo, new Texture2D(1600, 1200).EncodeToPNG());
+                app.Do("tap UserBasicInfoPage/UserIconBtn");
+                Assert.True(app.WaitFor("PhotoResizePanel"));
+                app.Do("tap PhotoResizePanel/SubmitBtn");
+                Assert.True(app.RunUntil(() => app.Server.StoredFiles().Count == 1));
+                var uploaded = new Texture2D(2, 2);
+                uploaded.LoadImage(app.Server.StoredFiles().Values.Single());
+                Assert.Equal(600, uploaded.width);
+            }
+        }
     }
 }
