@@ -47,8 +47,8 @@ public class OneStepDragScrollRect : UnityEngine.MonoBehaviour, UnityEngine.Even
         for (int i = 0; i < rect.content.transform.childCount; i++)
         {
             // This is the normalized stop for page i. With 3 pages of 100, allWith is 200 and the
-            // stops are 0, 0.5 and 1.
-            posList.Add(rectWidth * i / allWith);//不能被整除会有舍弃导致不是百分之百
+            // stops are 0, 0.5 and 1. A single page leaves nothing to scroll, so its stop is 0.
+            posList.Add(allWith > 0 ? rectWidth * i / allWith : 0);//不能被整除会有舍弃导致不是百分之百
         }
 
         GetIndex(0);
