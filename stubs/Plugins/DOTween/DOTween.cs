@@ -24,6 +24,12 @@ namespace DG.Tweening
         InOutQuad
     }
 
+    public enum RotateMode
+    {
+        Fast,
+        FastBeyond360
+    }
+
     /// <summary>A running tween: eases from the value it finds at its first update to its end value.</summary>
     public abstract class Tween
     {

@@ -56,8 +56,9 @@ namespace DG.Tweening
             }, endValue, duration);
         }
 
-        /// <summary>Turns the Euler angles from their value at the start to endValue.</summary>
-        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration)
+        /// <summary>Turns the Euler angles from their value at the start to endValue, straight through
+        /// as FastBeyond360 does; the mode is not read.</summary>
+        public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
             return Vector3Tween(target, () => target.eulerAngles, v => target.eulerAngles = v, endValue, duration);
         }
