@@ -62,8 +62,8 @@ public class UserBasicInfoPage : BaseUIForm
 
         Notification.getSingleton().AddObserver(GameConstant.USER_BIRTHDAY_CHANGED,OnBirthDaychange);
         Notification.getSingleton().AddObserver(GameConstant.USER_HEADIMG_CHANGED,OnHeadImgChanged);
-        // These handlers are anonymous, so Hiding can only clear the nick and sex keys wholesale
-        // with RemoveObservers.
+        // These handlers are anonymous, so Hiding can only clear their keys wholesale with
+        // RemoveObservers.
         Notification.getSingleton().AddObserver(GameConstant.USER_NICK_CHANGED,nick=> NickText.text= (string)nick);
         Notification.getSingleton().AddObserver(GameConstant.USER_SEX_CHANGED,sex=> SexText.text =(int)sex == 1 ? "男" : "女");
         Notification.getSingleton().AddObserver(GameConstant.USER_COUNTRY_CHANGED,country=> CountryText.text =(string)country);
@@ -97,6 +97,8 @@ public class UserBasicInfoPage : BaseUIForm
         Notification.getSingleton().RemoveObservers(GameConstant.USER_BIRTHDAY_CHANGED);
         Notification.getSingleton().RemoveObservers(GameConstant.USER_NICK_CHANGED);
         Notification.getSingleton().RemoveObservers(GameConstant.USER_SEX_CHANGED);
+        Notification.getSingleton().RemoveObservers(GameConstant.USER_COUNTRY_CHANGED);
+        Notification.getSingleton().RemoveObservers(GameConstant.USER_REGION_CHANGED);
     }
 
 
