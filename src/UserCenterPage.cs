@@ -90,9 +90,15 @@ public class UserCenterPage : BaseUIForm
                     LoginUserManager.getSingleton().User.ClassDone=int.Parse(msg.result["class_done"].ToString());
                     LoginUserManager.getSingleton().User.ClassLeft=int.Parse(msg.result["class_left"].ToString());
                 }
-                
-                ClassDown.text = msg.result["class_done"].ToString();
-                ClassLeft.text = msg.result["class_left"].ToString();
+                // As in Display, a reply arriving after the page is destroyed skips the texts.
+                if (ClassDown != null)
+                {
+                    ClassDown.text = msg.result["class_done"].ToString();
+                }
+                if (ClassLeft != null)
+                {
+                    ClassLeft.text = msg.result["class_left"].ToString();
+                }
             }
         });
     }
