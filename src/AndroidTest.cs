@@ -79,6 +79,9 @@ public class AndroidTest : MonoBehaviour
             {
                 Debug.Log("is false");
             }
+            AndroidClass.Dispose();
+            curActivity.Dispose();
+            activity.Dispose();
         }
     }
     public void Test4()
@@ -97,6 +100,9 @@ public class AndroidTest : MonoBehaviour
             {
                 Debug.Log("is false");
             }
+            AndroidClass.Dispose();
+            curActivity.Dispose();
+            activity.Dispose();
         }
     }
     // Update is called once per frame
