@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using ApplicationManager;
@@ -176,6 +178,140 @@ namespace Tests
                 Assert.Equal("200", buy());
                 Assert.Equal("402", buy());
                 Assert.Equal(package.CoursePurchasedNum + package.GiftNum, app.Server.FindUser("13900000000").Hours);
+            }
+        }
+
+        /// <summary>
+        /// A CDN in the test: every request is answered with the header line head, and send writes
+        /// the body on the n-th connection (from 1); the app's requests come here while it lives.
+        /// </summary>
+        private sealed class Cdn : IDisposable
+        {
+            private readonly TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            private readonly string server = Environment.GetEnvironmentVariable("STUB_SERVER");
+            public int Connections;
+
+            public Cdn(string head, Action<int, Stream> send)
+            {
+                listener.Start();
+                Environment.SetEnvironmentVariable("STUB_SERVER", "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+                new Thread(() =>
+                {
+                    while (true)
+                    {
+                        TcpClient client;
+                        try { client = listener.AcceptTcpClient(); }
+                        catch (SocketException) { return; }
+                        int n = Interlocked.Increment(ref Connections);
+                        new Thread(() =>
+                        {
+                            using (client)
+                            {
+                                try
+                                {
+                                    var stream = client.GetStream();
+                                    var reader = new StreamReader(stream, Encoding.ASCII);
+                                    while (!string.IsNullOrEmpty(reader.ReadLine())) { }
+                                    Write(stream, "HTTP/1.1 200 OK\r\n" + head + "\r\nConnection: close\r\n\r\n");
+                                    send(n, stream);
+                                }
+                                catch (IOException) { }
+                            }
+                        }) { IsBackground = true }.Start();
+                    }
+                }) { IsBackground = true }.Start();
+            }
+
+            public static void Write(Stream stream, string text)
+            {
+                var bytes = Encoding.ASCII.GetBytes(text);
+                stream.Write(bytes, 0, bytes.Length);
+            }
+
+            public void Dispose()
+            {
+                listener.Stop();
+                Environment.SetEnvironmentVariable("STUB_SERVER", server);
+            }
+        }
+
+        [Fact]
+        public void ASlowDownloadRunsOnAndAStalledOneIsFetchedOnceMore()
+        {
+            using (var app = new App(boot: false))
+            {
+                var body = Enumerable.Range(0, 60000).Select(i => (byte)i).ToArray();
+                var got = new List<byte[]>();
+                using (var cdn = new Cdn("Content-Length: 60000", (n, s) =>
+                {
+                    for (int i = 0; i < 6; i++)
+                    {
+                        s.Write(body, i * 10000, 10000);
+                        Thread.Sleep(500);
+                    }
+                }))
+                {
+                    HttpWrapper.getSingleton().Download("http://test001.assetcdn.example/slow.bin", null, got.Add, null, 3, 1);
+                    Assert.True(app.RunUntil(() => got.Count == 1, 10));
+                    Assert.Equal(body, got[0]);
+                    Assert.Equal(1, cdn.Connections);
+                }
+                using (var cdn = new Cdn("Content-Length: 60000", (n, s) =>
+                {
+                    s.Write(body, 0, n == 1 ? 20000 : body.Length);
+                    Thread.Sleep(n == 1 ? 15000 : 0);
+                }))
+                {
+                    HttpWrapper.getSingleton().Download("http://test001.assetcdn.example/stall.bin", null, got.Add, null, 3, 1);
+                    Assert.True(app.RunUntil(() => got.Count == 2, 10));
+                    app.RunUntil(() => false, 4);
+                    Assert.Equal(2, got.Count);
+                    Assert.Equal(body, got[1]);
+                    Assert.Equal(2, cdn.Connections);
+                }
+            }
+        }
+
+        [Fact]
+        public void ASavedDownloadThatBreaksOffOrStallsIsSavedOnceWhole()
+        {
+            using (var app = new App(boot: false))
+            {
+                var body = Enumerable.Range(0, 1536 * 1024).Select(i => (byte)(i * 7)).ToArray();
+                string path = Path.Combine(app.DataDir, "saved.bin");
+                Directory.CreateDirectory(app.DataDir);
+                var saved = new List<string>();
+                // The first answer breaks off with a bad chunk once its first megabyte is saved, or
+                // stalls before it.
+                var first = new Dictionary<string, Action<int, Stream>>
+                {
+                    { "Transfer-Encoding: chunked", (n, s) =>
+                        {
+                            int length = n == 1 ? 1200 * 1024 : body.Length;
+                            Cdn.Write(s, length.ToString("x") + "\r\n");
+                            s.Write(body, 0, length);
+                            Cdn.Write(s, n == 1 ? "\r\nbad\r\n" : "\r\n0\r\n\r\n");
+                        } },
+                    { "Content-Length: " + body.Length, (n, s) =>
+                        {
+                            s.Write(body, 0, n == 1 ? 600 * 1024 : body.Length);
+                            Thread.Sleep(n == 1 ? 15000 : 0);
+                        } },
+                };
+                foreach (var answer in first)
+                {
+                    saved.Clear();
+                    using (var cdn = new Cdn(answer.Key, answer.Value))
+                    {
+                        HttpWrapper.getSingleton().DownLoadAndSave("http://test001.assetcdn.example/saved.bin", path, null, saved.Add, null, 3, 1);
+                        Assert.True(app.RunUntil(() => saved.Count == 1, 10));
+                        app.RunUntil(() => false, 4);
+                        Assert.Single(saved);
+                        Assert.Equal(body, File.ReadAllBytes(path));
+                        Assert.Equal(2, cdn.Connections);
+                    }
+                    File.Delete(path);
+                }
             }
         }
     }

@@ -907,9 +907,8 @@ namespace ApplicationManager
             string errStr = string.Empty;
 
             Debug.Log("Download :" + url);
-            // Single-element list used as a mutable box shared with the watchdog coroutine. Here
-            // nothing writes progress into it, so the watchdog sees 0 throughout and, for a long
-            // download, restarts it every perprocessOverTime seconds.
+            // Single-element list used as a mutable box shared with the watchdog coroutine; the
+            // request's progress writes into it, so only a download that stops moving is restarted.
             List<float> processValue = new List<float>() { 0.0f };
             //判断卡死重试的携程
             BestHTTP.HTTPRequest request = null;
@@ -921,11 +920,13 @@ namespace ApplicationManager
                 Debug.Log("下载超时，重试");
                 if (request != null)
                 {
+                    // The aborted request calls nothing back, so its error branch starts no
+                    // second download beside the restart below.
+                    request.Callback = null;
                     request.Abort();
                 }
                 // A stall restart passes the same TryCount, so stalls do not use up the retry
-                // budget. The aborted request's own callback then runs its error branch and may
-                // schedule a further retry.
+                // budget.
                 Download(url, downloadProcess, finishCallback, ErrorCallback, TryCount, perprocessOverTime);
             });
 
@@ -967,6 +968,7 @@ namespace ApplicationManager
             });
             request.OnProgress = ((req, downloaded, length) =>
              {
+                 processValue[0] = (float)downloaded / (float)length;
                  downloadProcess?.Invoke(downloaded, length);
              });
             request.DisableCache = true;
@@ -980,8 +982,8 @@ namespace ApplicationManager
 
         /// <summary>
         /// Streams the body to savePath in 1 MB fragments, appending as each fragment arrives.
-        /// steamCallback gets the path only when streaming has finished. A stall or error deletes
-        /// nothing on the error path, but a stall deletes the file before restarting.
+        /// steamCallback gets the path only when streaming has finished. A stall restart and an
+        /// error retry both delete the partial file first.
         /// </summary>
         public BestHTTP.HTTPRequest DownLoadAndSave(string url, string savePath, Action<int, int> downloadProcess, Action<string> steamCallback, Action<string> ErrorCallback = null, int TryCount = 3, float perprocessOverTime = 30)
         {
@@ -993,6 +995,9 @@ namespace ApplicationManager
             {
                 if (request != null)
                 {
+                    // As in Download: the aborted request's error branch would start a second
+                    // download appending to the same file.
+                    request.Callback = null;
                     request.Abort();
                 }
                 // The file is opened in Append mode, so a partial file must be removed before a
@@ -1014,6 +1019,8 @@ namespace ApplicationManager
                         TryCount--;
                         Singleton<FastCoroutine>.getSingleton().AddCoroutine(RetryWait(3, () =>
                         {
+                            // The retry appends too, so the part saved by the failed attempt goes.
+                            Tool.FileHelper.RemoveFile(savePath);
                             DownLoadAndSave(url, savePath, downloadProcess, steamCallback, ErrorCallback, TryCount, perprocessOverTime);
                         }));
 
