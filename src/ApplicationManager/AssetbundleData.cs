@@ -281,6 +281,11 @@ namespace ApplicationManager
                             waiting = false;
                         }
                     }
+                    // A failed download or local load never reaches a target state, so the wait ends.
+                    if (state == AssetBundleState.DownloadError || state == AssetBundleState.LocalLoadError)
+                    {
+                        yield break;
+                    }
                     yield return null;
                 }
                 callback?.Invoke();
