@@ -209,5 +209,21 @@ namespace Tests
                 Assert.Contains("BindBtn [button, not interactable]", app.Screen());
             }
         }
+
+        [Fact]
+        public void AHotFixBundleThatCannotBeFetchedIsAskedForOneTryAtATime()
+        {
+            using (var app = new App(boot: false))
+            {
+                app.LogIn();
+                app.Server.State.HotFix["android_url"] = "http://test001.assetcdn.example/AssetBundles/Android/missing.assetbundle";
+                Func<int> asked = () => app.Requests().Count(l => l.Contains("missing.assetbundle"));
+                app.Reboot();
+                Assert.True(app.RunUntil(() => asked() > 0, 15));
+                app.RunUntil(() => false, 6);
+                Assert.InRange(asked(), 4, 10);
+                Assert.DoesNotContain("HomePage", app.Screen());
+            }
+        }
     }
 }

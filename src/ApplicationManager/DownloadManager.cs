@@ -94,15 +94,18 @@ namespace ApplicationManager
             yield return w;
             if (!string.IsNullOrEmpty(w.error))
             {
-                // errorcallback runs on every failed attempt, retries included, so with retryTimes
-                // 3 it can be invoked up to four times for one request.
-                errorcallback?.Invoke(w.error);
                 Debug.Log("下载出错:" + w.error);
                 if(retryTimes > 0)
                 {
                     Debug.Log("下载出错重试 倒数第"+retryTimes+"次");
                     w.Dispose();
                     FastCoroutine.getSingleton().AddCoroutine(DownloadFile(url, savepath, processCallback, callback, errorcallback, countDownTime, retryTimes - 1));
+                }
+                else
+                {
+                    // errorcallback runs once, when the retries are used up.
+                    errorcallback?.Invoke(w.error);
+                    w.Dispose();
                 }
             }
             else
@@ -111,6 +114,7 @@ namespace ApplicationManager
                 {
                     Debug.Log("下载完成");
                     var bytes = w.bytes;
+                    w.Dispose();
                     CreatFile(bytes, savepath);
                     // Waits one second after writing the file before handing the bytes on.
                     yield return WaitForSeconds;//给点事件创建文件
