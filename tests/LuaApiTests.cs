@@ -81,5 +81,21 @@ CS.ApplicationManager.HttpWrapper.getSingleton():HttpRequestWithArgs(CS.StringCo
                 Assert.Same(payloads[0], payloads[1]);
             }
         }
+
+        [Fact]
+        public void AMultiLoadOfAPathStillWaitingToLoadGetsEveryObject()
+        {
+            using (var app = new App(boot: false))
+            {
+                var wrapper = new ResourceWrapper();
+                SingleResourceNode.GameObjectNode single = null;
+                MultiResourceNode multi = null;
+                wrapper.Load("UI/WarnningWindow", AssetType.GameObject, AssetLoadType.SynResource, node => single = node);
+                wrapper.LoadMulti(new[] { "UI/WarnningWindow", "UI/SMSRegisterPage" }, new[] { AssetType.GameObject, AssetType.GameObject },
+                    new[] { AssetLoadType.SynResource, AssetLoadType.SynResource }, node => multi = node);
+                Assert.True(app.RunUntil(() => single != null && multi != null));
+                Assert.All(multi.m_ResourceNodes, child => Assert.NotNull(child.m_GameObjectNode.gameObject.GetComponent<BaseUIForm>()));
+            }
+        }
     }
 }

@@ -64,8 +64,8 @@ namespace ApplicationManager
         }
 
         /// <summary>
-        /// Each child is queued only if no node with its name is in either list. A child that is
-        /// found completes at once with the existing game object.
+        /// Each child is queued unless a loaded node with its name is in either list; such a child
+        /// completes at once with the existing game object.
         /// </summary>
         public void LoadMulti(string[] pathes, AssetType[] assetTypes, AssetLoadType[] loadTypes,
         UnityEngine.Events.UnityAction<MultiResourceNode> callback, params object[] para)
@@ -81,11 +81,12 @@ namespace ApplicationManager
                 }
                 else
                 {
-                    // A match without its own game object node is treated as a multi node, and its
-                    // child with the same name supplies the object.
+                    // A match that has not loaded yet has no object to give, so the child is
+                    // queued and loads itself.
                     if (cn.m_GameObjectNode == null)
                     {
-                        cn = cn.m_MultiNode.Where((x) => sn.m_Name.Equals(x.m_Name)).FirstOrDefault();
+                        m_WaitLoadNodeList.AddLast(sn);
+                        continue;
                     }
                     sn.OnLoaded(cn.m_GameObjectNode.m_GameObject, 0);
                     node.OnLoaded();
