@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Text;
 using ApplicationManager;
@@ -95,6 +96,22 @@ CS.ApplicationManager.HttpWrapper.getSingleton():HttpRequestWithArgs(CS.StringCo
                     new[] { AssetLoadType.SynResource, AssetLoadType.SynResource }, node => multi = node);
                 Assert.True(app.RunUntil(() => single != null && multi != null));
                 Assert.All(multi.m_ResourceNodes, child => Assert.NotNull(child.m_GameObjectNode.gameObject.GetComponent<BaseUIForm>()));
+            }
+        }
+
+        [Fact]
+        public void ALocalTextFileLoadsAsItsText()
+        {
+            using (var app = new App(boot: false))
+            {
+                Directory.CreateDirectory(app.DataDir);
+                string path = Path.Combine(app.DataDir, "note.txt");
+                File.WriteAllText(path, "小明的笔记");
+                var wrapper = new ResourceWrapper();
+                string text = null;
+                wrapper.Load(path, AssetType.Text, AssetLoadType.Local, node => text = node.Text);
+                Assert.True(app.RunUntil(() => text != null));
+                Assert.Equal("小明的笔记", text);
             }
         }
     }

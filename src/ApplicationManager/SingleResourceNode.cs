@@ -336,13 +336,14 @@ namespace ApplicationManager
                 }
                 // Yields once before Local audio and text are converted and before the callback.
                 yield return go;
-                // Local audio and text hold a WWW; it is replaced with the clip or string so the
-                // audio and Text accessors cast correctly.
-                if (resource.loadType == AssetLoadType.Local && resource.AssetType == AssetType.Audio && go != null){
+                // Local audio and text given as a WWW are replaced with the clip or string so the
+                // audio and Text accessors cast correctly; ResourceManager hands them over already
+                // converted.
+                if (resource.loadType == AssetLoadType.Local && resource.AssetType == AssetType.Audio && go is WWW){
                     WWW www = (WWW)go;
                     go = www.GetAudioClip(false);//因为预加载，所以可以同步
                 }
-                else if (resource.loadType == AssetLoadType.Local && resource.AssetType == AssetType.Text && go != null){
+                else if (resource.loadType == AssetLoadType.Local && resource.AssetType == AssetType.Text && go is WWW){
                     WWW www = (WWW)go;
                     go = www.text;
                 }
