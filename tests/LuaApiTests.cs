@@ -114,5 +114,19 @@ CS.ApplicationManager.HttpWrapper.getSingleton():HttpRequestWithArgs(CS.StringCo
                 Assert.Equal("小明的笔记", text);
             }
         }
+
+        [Fact]
+        public void LoggingOutUnloadsTheCachedBundlesPastANilThatLuaCached()
+        {
+            using (var app = new App(boot: false))
+            {
+                LuaHelper.getSingleton().LoadLuaString("J20", Encoding.UTF8.GetBytes("CS.ApplicationManager.CacheManager.getSingleton():AddCacheofObject('nothing', nil)"));
+                var bundle = new DataManager.AssetbundleData();
+                CacheManager.getSingleton().AddCacheofObject("http://test001.assetcdn.example/AssetBundles/Android/hotfix0611.assetbundle", bundle);
+                LoginUserManager.getSingleton().ClearUserInfo();
+                Assert.Equal(DataManager.AssetBundleState.Unloaded, bundle.state);
+                Assert.Empty(CacheManager.getSingleton().CacheDic);
+            }
+        }
     }
 }

@@ -75,18 +75,17 @@ namespace ApplicationManager
         {
             for (int i = 0; i < CacheKeysList.Count; i++)
             {
-                // The exact type is compared, so subclasses fall through to the plain null
-                // assignment without being unloaded.
-                if (CacheDic[CacheKeysList[i]].GetType() == typeof(AssetBundle))
+                // The exact type is compared, so subclasses, and a null stored value, fall through
+                // to the plain null assignment without being unloaded.
+                if (CacheDic[CacheKeysList[i]]?.GetType() == typeof(AssetBundle))
                 {
                     Debug.Log(CacheDic[CacheKeysList[i]].name);
                     (CacheDic[CacheKeysList[i]] as AssetBundle).Unload(true);
                 }
-                else if (CacheDic[CacheKeysList[i]].GetType() == typeof(DataManager.AssetbundleData))
+                else if (CacheDic[CacheKeysList[i]]?.GetType() == typeof(DataManager.AssetbundleData))
                 {
                     (CacheDic[CacheKeysList[i]] as DataManager.AssetbundleData).UnloadAssetbundle();
                 }
-                // A null stored value would throw on GetType above.
                 CacheDic[CacheKeysList[i]] = null;
             }
             CacheDic.Clear();
