@@ -181,6 +181,27 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void PlainFormPostsKeepAmpersandsEqualsSignsPlusSignsAndSpaces()
+        {
+            using (var app = new App(boot: false))
+            {
+                // The routing to the server is set up by the first WWW or plugin request, which
+                // this test makes none of.
+                UnityEngine.Networking.StubRouting.Ensure();
+                const string content = "a&b=c+d e";
+                var http = HttpService.getSingleton();
+                int length = 0;
+                using (var reader = new StreamReader(http.Post(Api + "/api/account/applog", new Dictionary<string, string> { { "content", content } }, ref length)))
+                    Assert.Contains("success", reader.ReadToEnd());
+                string reply = null;
+                http.Post(Api + "/api/account/applog", new Dictionary<string, object> { { "level", 1 }, { "content", content } }, (s, r, arg) => reply = new StreamReader(s).ReadToEnd());
+                Assert.True(app.RunUntil(() => reply != null, 15));
+                Assert.All(app.Server.Reports("/api/account/applog"), r => Assert.Equal(content, r.Fields["content"]));
+                Assert.Equal(2, app.Server.Reports("/api/account/applog").Count);
+            }
+        }
+
         /// <summary>
         /// A CDN in the test: every request is answered with the header line head, and send writes
         /// the body on the n-th connection (from 1); the app's requests come here while it lives.

@@ -95,6 +95,7 @@ namespace MyHTTP
                 }
                 catch (Exception ex){
                     if (s != null){ s.Close(); }
+                    (ex as WebException)?.Response?.Close();
                     UnityEngine.Debug.LogError("ex.Message = " + ex.Message);
                     // Any failure, including a non-success HTTP status, returns null rather than
                     // an empty string.
@@ -178,13 +179,13 @@ namespace MyHTTP
                         StringBuilder builder = new StringBuilder();
                         int i = 0;
                         // The counter only moves from 0 to 1, which is all it needs to tell the
-                        // first pair from the rest.
+                        // first pair from the rest. Keys and values are form-encoded.
                         foreach (string key in parameters.Keys){
                             if (i > 0){
-                                builder.AppendFormat("&{0}={1}", key, parameters[key]);
+                                builder.AppendFormat("&{0}={1}", WebUtility.UrlEncode(key), WebUtility.UrlEncode(Convert.ToString(parameters[key])));
                             }
                             else{
-                                builder.AppendFormat("{0}={1}", key, parameters[key]);
+                                builder.AppendFormat("{0}={1}", WebUtility.UrlEncode(key), WebUtility.UrlEncode(Convert.ToString(parameters[key])));
                                 i++;
                             }
                         }
@@ -226,6 +227,7 @@ namespace MyHTTP
                     }
                     catch (Exception ex){
                         if (s != null){ s.Close(); }
+                        (ex as WebException)?.Response?.Close();
                         UnityEngine.Debug.LogError("ex.Message = " + ex.Message);
                     }
                     // Reached only on failure or when no stream was obtained; the call then
@@ -291,6 +293,7 @@ namespace MyHTTP
                     }
                     catch (Exception ex){
                         if (s != null){ s.Close(); }
+                        (ex as WebException)?.Response?.Close();
                         UnityEngine.Debug.LogError("ex.Message = " + ex.Message);
                     }
                     if (request != null){

@@ -161,6 +161,8 @@ namespace MyHTTP
                     catch (Exception ex)
                     {
                         Debug.LogError("ex.Message = " + ex.Message);
+                        // An error status comes with its response, which holds the connection until closed.
+                        (ex as WebException)?.Response?.Close();
                     }
                     // count is checked before it is incremented, so passes 1 to 4 retry and the
                     // fifth failure gives up.
@@ -203,9 +205,8 @@ namespace MyHTTP
                                     StringBuilder strBuilder = new StringBuilder();
                                     int paramCount = 0;
 
-                                    // Pairs are written as formatted text with no URL encoding, so
-                                    // values must already be encoded. For example, {a:1, b:2}
-                                    // becomes "a=1&b=2".
+                                    // Keys and values are form-encoded, so "&", "=", "+" and spaces
+                                    // arrive as sent. For example, {a:1, b:"x y"} becomes "a=1&b=x+y".
                                     foreach (string key in parameters.Keys)
                                     {
                                         // paramCount works as a first-pair flag. It becomes 1
@@ -213,11 +214,11 @@ namespace MyHTTP
                                         // is prefixed with "&".
                                         if (paramCount > 0)
                                         {
-                                            strBuilder.AppendFormat("&{0}={1}", key, parameters[key]);
+                                            strBuilder.AppendFormat("&{0}={1}", WebUtility.UrlEncode(key), WebUtility.UrlEncode(Convert.ToString(parameters[key])));
                                         }
                                         else
                                         {
-                                            strBuilder.AppendFormat("{0}={1}", key, parameters[key]);
+                                            strBuilder.AppendFormat("{0}={1}", WebUtility.UrlEncode(key), WebUtility.UrlEncode(Convert.ToString(parameters[key])));
                                             paramCount++;
                                         }
                                     }
@@ -251,6 +252,7 @@ namespace MyHTTP
                     catch (Exception ex)
                     {
                         Debug.LogError("ex.Message = " + ex.Message);
+                        (ex as WebException)?.Response?.Close();
                     }
                     if (count++ > 3)
                     {
@@ -319,6 +321,7 @@ namespace MyHTTP
                     catch (Exception ex)
                     {
                         Debug.LogError("ex.Message = " + ex.Message);
+                        (ex as WebException)?.Response?.Close();
                     }
                     if (count++ > 3)
                     {
