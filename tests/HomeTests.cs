@@ -153,5 +153,21 @@ namespace Tests
                 }
             }
         }
+
+        [Fact]
+        public void ASharedSongCarriesItsOwnUrl()
+        {
+            using (var app = new App())
+            {
+                Assert.True(app.RunUntil(() => ShareSDKManager._instance != null));
+                string shared = null;
+                Notification.getSingleton().AddObserver(GameConstant.WECHAT_SHARE_RESULT, o => shared = (string)o);
+                var panel = (SharePopPanel)UIManager.GetInstance().ShowAndGetUIForm(UIConstant.SharePopPanel);
+                panel.SetShareContent(5, "小球之歌", "http://test001.assetcdn.example/music/ball.mp3");
+                app.Do("tap ShareWechatFriendBtn");
+                Assert.True(app.RunUntil(() => shared != null));
+                Assert.Contains("test001.assetcdn.example/music/ball.mp3", shared);
+            }
+        }
     }
 }

@@ -91,8 +91,8 @@ namespace ApplicationManager
 		{
 			ShareContent content = new ShareContent();
 			content.SetTitle(title);
-			// contentType is also passed to SetShareType below; case 3 sets only the title, case 5
-			// ignores url, and unknown values set no content field.
+			// contentType is also passed to SetShareType below; case 3 sets only the title, and
+			// unknown values set no content field.
 			switch (contentType)
 			{
 				case 1:
@@ -108,7 +108,7 @@ namespace ApplicationManager
 					content.SetSiteUrl(url);
 					break;  
 				case 5:
-                    content.SetMusicUrl("http://mp3.mwap8.com/destdir/Music/2009/20090601/ZuiXuanMinZuFeng20090601119.mp3");
+                    content.SetMusicUrl(url);
 					
 					break;
 				
