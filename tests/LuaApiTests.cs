@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -126,6 +127,43 @@ CS.ApplicationManager.HttpWrapper.getSingleton():HttpRequestWithArgs(CS.StringCo
                 LoginUserManager.getSingleton().ClearUserInfo();
                 Assert.Equal(DataManager.AssetBundleState.Unloaded, bundle.state);
                 Assert.Empty(CacheManager.getSingleton().CacheDic);
+            }
+        }
+
+        [Fact]
+        public void LoadsOfAMissingBundleOrFileStillCallBack()
+        {
+            using (var app = new App(boot: false))
+            {
+                var answers = new Dictionary<AssetLoadType, object>();
+                foreach (var loadType in new[] { AssetLoadType.Local, AssetLoadType.Other, AssetLoadType.AssetBundle })
+                {
+                    ResourceLoader.getSingleton().Load("Missing", AssetType.GameObject, loadType, x => answers[loadType] = x);
+                }
+                Assert.True(app.RunUntil(() => answers.Count == 3));
+                Assert.Null(answers[AssetLoadType.Local]);
+                Assert.Null(answers[AssetLoadType.AssetBundle]);
+                var other = (object[])answers[AssetLoadType.Other];
+                Assert.Null(other[0]);
+                Assert.NotNull(((ResourceManager.AssetBundleNode)other[1]).Error);
+            }
+        }
+
+        [Fact]
+        public void AFileOpenForReadingElsewhereStillLoads()
+        {
+            using (var app = new App(boot: false))
+            {
+                Directory.CreateDirectory(app.DataDir);
+                string path = Path.Combine(app.DataDir, "notes.txt");
+                File.WriteAllText(path, "课程笔记");
+                using (File.OpenRead(path))
+                {
+                    object[] answer = null;
+                    ResourceLoader.getSingleton().Load(path, AssetType.None, AssetLoadType.Other, x => answer = (object[])x);
+                    Assert.True(app.RunUntil(() => answer != null));
+                    Assert.Equal(File.ReadAllBytes(path), (byte[])answer[0]);
+                }
             }
         }
     }

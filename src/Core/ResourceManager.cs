@@ -169,7 +169,7 @@ namespace Core
                             throw new FileNotFoundException(path);
                         }
 
-                        stream = new FileStream(path, FileMode.Open);
+                        stream = new FileStream(path, FileMode.Open, FileAccess.Read);
                         CopyStream(stream, node);
                     }
                 }
@@ -231,7 +231,7 @@ namespace Core
                             throw new FileNotFoundException(path);
                         }
 
-                        stream = new FileStream(path, FileMode.Open);
+                        stream = new FileStream(path, FileMode.Open, FileAccess.Read);
                         CopyStream(stream, node);
                     }
                 }
@@ -406,7 +406,9 @@ namespace Core
                 case AssetLoadType.StreamingAsset:
                 case AssetLoadType.Local:
                     WWW www = (WWW)ResData;
-                    if (www.isDone)
+                    // A failed request has no bundle or data; Func then gets null and node.Error.
+                    node.Error = www.error;
+                    if (www.isDone && string.IsNullOrEmpty(www.error))
                     {
                         switch (node.pType)
                         {
