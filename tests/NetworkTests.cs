@@ -335,5 +335,18 @@ namespace Tests
                 }
             }
         }
+
+        [Fact]
+        public void AJobGivenRightAfterThePoolIsDestroyedStillRuns()
+        {
+            var pool = new FastThread();
+            bool first = false, second = false;
+            var node = pool.AddThread(null, x => first = true);
+            Assert.True(SpinWait.SpinUntil(() => first && node.Num == 0, 5000));
+            pool.Destroy();
+            pool.AddThread(null, x => second = true);
+            Assert.True(SpinWait.SpinUntil(() => second, 5000));
+            pool.Destroy();
+        }
     }
 }

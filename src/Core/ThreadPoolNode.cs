@@ -55,13 +55,12 @@ namespace Core
 
         public void AddThread(System.Object x, ThreadFunc pFunc)
         {
-            CreateThread();
-
             if (null != _addList)
             {
-                // The worker removes jobs at the same time, so both sides lock the queue.
+                // The worker removes jobs and leaves at the same time, so both sides lock the queue.
                 lock (_addList)
                 {
+                    CreateThread();
                     _addList.Add(new ThreadNode(pFunc, x));
                 }
             }
@@ -71,7 +70,10 @@ namespace Core
         {
             if (null != _addList && _addList.Contains(x))
             {
-                _addList.Remove(x);
+                lock (_addList)
+                {
+                    _addList.Remove(x);
+                }
             }
         }
 
@@ -82,7 +84,10 @@ namespace Core
         {
             if (null != _addList)
             {
-                _addList.Clear();
+                lock (_addList)
+                {
+                    _addList.Clear();
+                }
             }
             if (null != mThread)
             {
@@ -125,21 +130,26 @@ namespace Core
                     // Clearing Wait after a job, even one that threw, makes the node selectable
                     // by FastThread.AddThread again.
                     wait = false;
+                    // By the job itself, as DeleteThread or Abort may have taken it already.
                     lock (_addList)
                     {
-                        _addList.RemoveAt(0);
+                        _addList.Remove(list);
                     }
                 }
                 // An empty queue is polled every millisecond rather than waited on.
                 Thread.Sleep(1);
             }
-            if (null != _addList)
+            // A job added after Release, while this thread was leaving, gets a new thread.
+            lock (_addList)
             {
-                _addList.Clear();
-            }
-            if (null != mThread)
-            {
-                mThread = null;
+                if (null != mThread)
+                {
+                    mThread = null;
+                }
+                if (_addList.Count > 0)
+                {
+                    CreateThread();
+                }
             }
         }
     }
