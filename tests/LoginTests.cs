@@ -225,5 +225,26 @@ namespace Tests
                 Assert.DoesNotContain("HomePage", app.Screen());
             }
         }
+
+        [Fact]
+        public void AHotFixBundleThatDoesNotLoadIsSaidAndFetchedAgainOnTheNextLogin()
+        {
+            using (var app = new App(boot: false))
+            {
+                app.LogIn();
+                app.Reboot();
+                Assert.True(AtHome(app));
+                string url = (string)app.Server.State.HotFix["android_url"];
+                string bundle = string.Format(StringConstant.HotFixAssetBundlePath, url.GetHashCode());
+                System.IO.File.WriteAllText(bundle, "no bundle");
+                app.Reboot();
+                Assert.True(app.WaitFor("登录失败,请稍后再试", 15));
+                Assert.True(app.WaitFor("WechatBtn [button]"));
+                Assert.False(System.IO.File.Exists(bundle));
+                app.Reboot();
+                Assert.True(AtHome(app));
+                Assert.Equal(2, app.Requests().Count(l => l.Contains("hotfix0611.assetbundle")));
+            }
+        }
     }
 }

@@ -347,8 +347,22 @@ namespace Logic
         /// </summary>
         private void LoadLocalAssetbundle(ApplicationManager.DataManager.AssetbundleData abData, string savePath, Action callback)
         {
+            // A bundle that does not load is removed, so the next login downloads it again, and the
+            // user is told and may log in again.
+            Action<string> loadError = (err) =>
+            {
+                FileHelper.RemoveFile(savePath);
+                MessageManager.getSingleton().ShowMessageWindow("登录失败,请稍后再试");
+                GoToLoginWeChat();
+            };
             abData.LoadLocalAssetBundle(savePath, (ab) =>
             {
+                // A file that is no bundle loads as null.
+                if (ab == null)
+                {
+                    loadError(null);
+                    return;
+                }
                 abData.LoadAssetBundle(
                (objs) =>
                {
@@ -367,9 +381,7 @@ namespace Logic
                 {
                     ProcessUpdate(f, 2);
                 },
-                (err) =>
-                {
-                });
+                loadError);
         }
 
 
