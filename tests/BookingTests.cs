@@ -141,9 +141,8 @@ namespace Tests
                 {
                     var parts = slot.Time.text.Split(':');
                     var start = DateTime.Today.AddHours(int.Parse(parts[0])).AddMinutes(int.Parse(parts[1]));
-                    // A slot that started within the minute is the boundary: the page turns an hh:00 slot off
-                    // at once and an hh:30 slot from hh:31, so it is not checked.
-                    if (start > opened.AddMinutes(-1) && start <= now)
+                    // A slot that starts while the page opens is the boundary, so it is not checked.
+                    if (start > opened && start <= now)
                     {
                         continue;
                     }

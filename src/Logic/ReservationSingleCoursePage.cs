@@ -178,21 +178,18 @@ namespace Logic
 
         void InitWeekItems()
         {
-            // Day buttons are built only once, so TodayDate and the highlight colours are fixed at
-            // first display and are not recomputed on later opens.
+            // Day buttons and the highlight colours are made once, at first display; TodayDate and
+            // the day labels follow the time of each open.
+            TodayDate = DateTime.Now;
             if (DaysScroll.content.childCount == 0)
             {
                 DayItemBgColor = DayItemPre.image.color;
                 DayItemTextColor = DayItemPre.GetComponentInChildren<Text>().color;
-                TodayDate = DateTime.Now;
 
                 for(int i = 0; i < DaysLength; i++)
                 {
-                    DateTime date = TodayDate.AddDays(i);
                     Button item = Instantiate(DayItemPre, DaysScroll.content);
-                    item.GetComponent<Text>().text = i == 0 ? "今天":Tool.DateHelper.GetWeekdayWord((int)date.DayOfWeek);
                     item.image.color = Color.white;
-                    item.image.GetComponentInChildren<Text>().text = date.Day.ToString();
 
                     DayItems.Add(item);
                     int index = i;
@@ -202,8 +199,18 @@ namespace Logic
                     });
                 }
             }
-            // When the buttons already exist and day 0 is still selected, the early return in
-            // OnDayChoiced makes this call do nothing.
+            for(int i = 0; i < DayItems.Count; i++)
+            {
+                DateTime date = TodayDate.AddDays(i);
+                DayItems[i].GetComponent<Text>().text = i == 0 ? "今天":Tool.DateHelper.GetWeekdayWord((int)date.DayOfWeek);
+                DayItems[i].image.GetComponentInChildren<Text>().text = date.Day.ToString();
+            }
+            // Day 0 is chosen afresh, past the early return in OnDayChoiced, so today's slots are
+            // set by the time of this open.
+            if (curDayIndex == 0)
+            {
+                curDayIndex = -1;
+            }
             OnDayChoiced(0);
         }
 
@@ -228,7 +235,7 @@ namespace Logic
             bg.image.GetComponentInChildren<Text>().color = Color.white;
 
             // time is the number of leading slots to disable on today. Slot k starts at 9:00 plus
-            // k half hours, so at 14:10 it is (14-9)*2+1 = 11, disabling up to 14:00; at 14:40 it
+            // k half hours, so at 14:10 it is (14-9)*2+1 = 11, disabling up to 14:00; from 14:30 it
             // is 12, disabling 14:30 as well. After 21:59 every slot is disabled, and before 9:00
             // none are.
             int time = 0;
@@ -241,7 +248,7 @@ namespace Logic
                 }else if(todayHour >= 9)
                 {
                     time = (todayHour - 9) * 2 + 1;
-                    if(TodayDate.Minute > 30)
+                    if(TodayDate.Minute >= 30)
                     {
                         time++;
                     }
