@@ -33,7 +33,8 @@ namespace Logic
                 var loadPrefab = UnityEngine.Object.Instantiate(Resources.Load("Prefabs/UI/Course/CourseLoadingPage") as GameObject);
                 Screen.sleepTimeout = SleepTimeout.NeverSleep;
                 
-                _Instance = loadPrefab.AddComponent<CourseLoadingPage>();
+                // The prefab's own page holds the bound bar and texts.
+                _Instance = loadPrefab.GetComponent<CourseLoadingPage>();
             }
             return _Instance;
         }

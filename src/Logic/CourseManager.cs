@@ -225,6 +225,8 @@ namespace Logic
             // The singleton reference is dropped, so the next GetInstance call creates a fresh
             // manager.
             _Instance = null;
+            // The screen kept awake for the lesson may sleep again.
+            Screen.sleepTimeout = SleepTimeout.SystemSetting;
             Singleton<AudioClipManager>.getSingleton().Destroy();
             loadingPage.Hiding();
             videoPlayer.Hiding();

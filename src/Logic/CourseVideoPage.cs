@@ -157,7 +157,11 @@ namespace Logic
             switch ((string)operation)
             {
                 case "1":
-                    mediaPlayer.Control.Play();
+                    // Recorded as Play() does, so a reopen or a return to the foreground resumes it;
+                    // before the metadata is ready LateCheck starts it.
+                    LastVideoOperation = VideoOperation.Play;
+                    if (metaDataReady)
+                        mediaPlayer.Control.Play();
                     break;
                 case "0":
                     Pause();
@@ -378,6 +382,11 @@ namespace Logic
             if (playingCoroutine != null)
             {
                 StopCoroutine(playingCoroutine);
+            }
+            // A retry still waiting for the network would open the released video again.
+            if (ErrorCoroutine != null)
+            {
+                StopCoroutine(ErrorCoroutine);
             }
         }
 
