@@ -81,9 +81,9 @@ namespace Logic
             for (int i = 0; i < itemsList.Count; i++)
             {
                 float dis = itemsList[i].CalculateDistance();
-                // An item whose distance is exactly 0 never counts as a best match, and a later
-                // item can replace it. With an empty list, indexing at 0 below throws.
-                if (endDis == 0 || Mathf.Abs(dis) < Mathf.Abs(endDis))
+                // The first item is the first best match, so an item exactly centred keeps its
+                // place. With an empty list, indexing at 0 below throws.
+                if (i == 0 || Mathf.Abs(dis) < Mathf.Abs(endDis))
                 {
                     endDis = dis;
                     endIndex = i;

@@ -317,6 +317,8 @@ namespace Logic
                 base.StopCoroutine(this.coroutine);
             }
             this.coroutine = null;
+            // No seconds are left for Redisplay to count down.
+            this.countdownSecond = 0;
             this.CountingDown = false;
             this.GetCaptchaBtn.interactable = true;
             this.GetCaptchaText.text = "获取验证码";

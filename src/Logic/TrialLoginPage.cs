@@ -122,7 +122,7 @@ namespace Logic
                 return;
             }
             // Disabled during the request to prevent duplicate submissions; both callbacks enable
-            // it again.
+            // it again while the agreement is on.
             this.LoginBtn.interactable = false;
             Singleton<HttpWrapper>.getSingleton().TrialLogin(this.MobileInput.text, this.PasswordInput.text, delegate (HttpWrapper.HttpMsg msg)
             {
@@ -137,12 +137,12 @@ namespace Logic
                     this.LoginBtn.interactable = true;
                     Singleton<MessageManager>.getSingleton().ShowMessageWindow(msg.msg, 3, null);
                 }
-                // Runs on success too, so the button is enabled again after entering the home
-                // page, whatever the agreement toggle shows.
-                this.LoginBtn.interactable = true;
+                // Runs on success too; the button follows the agreement toggle, which may have been
+                // switched off while the request was pending.
+                this.LoginBtn.interactable = this.UserAgreement.isOn;
             }, delegate ()
             {
-                this.LoginBtn.interactable = true;
+                this.LoginBtn.interactable = this.UserAgreement.isOn;
             });
         }
 

@@ -146,7 +146,8 @@ namespace Logic
             Title.text = title;
 
             Url = url;
-            webView.OnLoadComplete += OnLoadComplete;
+            // One load-complete handler, added below, however often the page is shown.
+            webView.OnLoadComplete -= OnLoadComplete;
 
             // Insets are recomputed from ShowRect, so the native view covers the same screen area
             // as that UI rect.
@@ -273,17 +274,17 @@ namespace Logic
             if (webView == null)
             {
                 webView = GetComponent<UniWebView>();
-                if (webView != null)
-                {
-                    webView.url = string.Empty;
-                    webView.Reload();
+            }
+            if (webView != null)
+            {
+                webView.url = string.Empty;
+                webView.Reload();
 
-                    webView.Hide();
-                    webView.CleanCache();
-                    webView.Stop();
+                webView.Hide();
+                webView.CleanCache();
+                webView.Stop();
 
-                    webView = null;
-                }
+                webView = null;
             }
 
             // The component is destroyed on every hide, and Display obtains or adds one again.
