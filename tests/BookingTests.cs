@@ -198,5 +198,28 @@ namespace Tests
             Assert.Equal("本周日", DateHelper.ConvertDateToCustomWeekDay(wednesday, wednesday.AddDays(4)));
             Assert.Equal("下周一", DateHelper.ConvertDateToCustomWeekDay(wednesday, wednesday.AddDays(5)));
         }
+
+        [Fact]
+        public void AReopenedWeekPageSumsUpOnlyItsNewPicks()
+        {
+            using (var app = OwnerAtHome())
+            {
+                Assert.True(app.WaitFor("Banner2"));
+                app.Do("tap Banner2/PostBtn");
+                Assert.True(app.WaitFor("SelectCountText \"0\""));
+                var page = Page<ReservationFixedCoursesPage>();
+                page.WeeksScroll.content.GetChild(1).GetComponent<Button>().onClick.Invoke();
+                PickSlot(page.TimeSelectionContent, "09: 00");
+                app.Do("tap SelectedBtn");
+                Assert.Contains("每周一", app.Screen());
+                app.Do("tap ReservationFixedCoursesPage/CloseBtn");
+                app.Do("tap Banner2/PostBtn");
+                page.WeeksScroll.content.GetChild(3).GetComponent<Button>().onClick.Invoke();
+                PickSlot(page.TimeSelectionContent, "10: 30");
+                app.Do("tap SelectedBtn");
+                Assert.Contains("每周三", app.Screen());
+                Assert.DoesNotContain("每周一", app.Screen());
+            }
+        }
     }
 }
