@@ -43,6 +43,8 @@ namespace Logic
 
         DateTime todayDate;
         DateTime chooseDate;
+        // The day whose dates the list holds.
+        DateTime listDate;
 
         private RectTransform rectTransform;
 
@@ -185,12 +187,13 @@ namespace Logic
             textComp.color = Color.white;
             textComp.alignment = TextAnchor.MiddleCenter;
 
-			// The list is filled once per panel instance, so its dates stay based on the todayDate
-			// of the first open.
-			if (DateScrollRect.curContent.childCount > 0)
+			// The list is filled once a day, from the todayDate of that day's first open, so an open
+			// on a later day offers that day's dates.
+			if (DateScrollRect.curContent.childCount > 0 && listDate == todayDate.Date)
 			{
 				return;
 			}
+			listDate = todayDate.Date;
 
 			List<object> dateList = new List<object>();
 			// Runs 1 to ScrollCount inclusive, so today is never offered.
