@@ -348,5 +348,18 @@ namespace Tests
             Assert.True(SpinWait.SpinUntil(() => second, 5000));
             pool.Destroy();
         }
+
+        [Fact]
+        public void AnUploadThatFailsLeavesTheStoredLogInPlace()
+        {
+            using (var app = new App(boot: false))
+            {
+                Tool.Logger.Log("课程开始");
+                LoginUserManager.getSingleton().UploadLogFile();
+                var stored = app.Server.StoredFiles()["test001/DebugLog.Txt"];
+                Tool.QiniuWrapper.UploadFile("DebugLog.Txt", Path.Combine(app.DataDir, "NoSuchLog.Txt"), Tool.QiniuWrapper.Bucket.TestBucket);
+                Assert.Equal(stored, app.Server.StoredFiles()["test001/DebugLog.Txt"]);
+            }
+        }
     }
 }

@@ -112,9 +112,13 @@ namespace Tool
 
         public static Qiniu.Http.HttpResult UploadFile(string saveKey, string filePath, Bucket bucket, bool scope = true, int deleteAfterDays = 0)
         {
-            // Any object under saveKey is removed first. The delete result is only logged, so a
-            // missing key does not stop the upload.
-            DelateFileInForder(saveKey, bucket);
+            // A bucket-wide token may only add, so the object under saveKey is removed first; a
+            // "bucket:key" token overwrites it, so a failed upload leaves the old one in place. The
+            // delete result is only logged, so a missing key does not stop the upload.
+            if (!scope)
+            {
+                DelateFileInForder(saveKey, bucket);
+            }
             Debug.Log("saveKey:" + saveKey + "---filepath:" + filePath);
             string mtoken = GetToken(saveKey, bucket, scope, deleteAfterDays);
             // The constructor argument is 1048576*10 = 10,485,760 bytes (10 MiB).
@@ -127,7 +131,10 @@ namespace Tool
         public static bool UploadData(string saveKey, byte[] data, Bucket bucket, bool scope = true, int deleteAfterDays = 0)
         {
             Debug.Log("datalength ==" + data.Length);
-            DelateFileInForder(saveKey, bucket);
+            if (!scope)
+            {
+                DelateFileInForder(saveKey, bucket);
+            }
             Debug.Log("saveKey:" + saveKey);
             string mtoken = GetToken(saveKey, bucket, scope, deleteAfterDays);
             // The token itself is masked so it never reaches the log.
@@ -151,7 +158,10 @@ namespace Tool
         /// </summary>
         public static void UploadBigFile(string saveKey, string localFile, Bucket bucket, bool scope = true, int deleteAfterDays = 0, ChunkUnit chunkUnit = ChunkUnit.U1024K, int maxTry = 0, string recordFile = null, UploadProgressHandler upph = null, UploadController upctl = null)
         {
-            DelateFileInForder(saveKey, bucket);
+            if (!scope)
+            {
+                DelateFileInForder(saveKey, bucket);
+            }
             Debug.Log("saveKey:" + saveKey + "---filepath:" + localFile);
             string mtoken = GetToken(saveKey, bucket, scope, deleteAfterDays);
             var resuploadManger = new ResumableUploader(false, chunkUnit);
