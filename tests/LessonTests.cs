@@ -194,5 +194,25 @@ namespace Tests
                 Assert.Equal(5, buckets.childCount);
             }
         }
+
+        [Fact]
+        public void ASoundStoppedEarlyGivesUpItsSourceOnce()
+        {
+            using (var app = new App(boot: false))
+            {
+                var sounds = AudioClipManager.getSingleton();
+                Notification.getSingleton().Post(GameConstant.AUDIO_CLIP_PlAY_ONCE, "big");
+                Notification.getSingleton().Post(GameConstant.AUDIO_CLIP_PLAY_LOOP_END, "big");
+                Notification.getSingleton().Post(GameConstant.AUDIO_CLIP_PLAY_LOOP_START, "big");
+                var loop = UnityEngine.Object.FindObjectsOfType<AudioSource>().Single();
+                Assert.True(loop.isPlaying && loop.loop);
+                app.RunUntil(() => false, 0.8f);
+                Notification.getSingleton().Post(GameConstant.AUDIO_CLIP_PlAY_ONCE, "start");
+                Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<AudioSource>().Length);
+                Assert.True(loop.isPlaying && loop.loop);
+                Notification.getSingleton().Post(GameConstant.AUDIO_CLIP_PLAY_LOOP_END, "big");
+                Assert.False(loop.isPlaying);
+            }
+        }
     }
 }

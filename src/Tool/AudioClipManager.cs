@@ -130,10 +130,12 @@ namespace Tool
         {
             string key = o as string;
             // Returns the source to the pool only for codes still tracked; a one-shot that already
-            // finished has been removed and is not pushed twice.
+            // finished has been removed and is not pushed twice. A one-shot stopped early has its
+            // timer tween killed, so the tween does not pool the source again.
             if (this.playingAudioDic.ContainsKey(key) && (this.playingAudioDic[key] != null))
             {
                 this.playingAudioDic[key].Stop();
+                DOTween.Kill(this.playingAudioDic[key].transform);
                 this.AudioSourcePool.Push(this.playingAudioDic[key]);
                 this.playingAudioDic.Remove(key);
             }

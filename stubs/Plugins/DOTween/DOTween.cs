@@ -1,4 +1,4 @@
-// Stand-in for the DOTween plugin's DG.Tweening core (DOTween.To, Tween, Tweener, Ease): tweens run over frames on a hidden runner.
+// Stand-in for the DOTween plugin's DG.Tweening core (DOTween.To and Kill, Tween, Tweener, Ease): tweens run over frames on a hidden runner.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -175,6 +175,17 @@ namespace DG.Tweening
         {
             return Add(new ValueTweener<Vector2>(getter, setter, endValue, duration,
                 (a, b, t) => new Vector2(LerpFloat(a.x, b.x, t), LerpFloat(a.y, b.y, t))), null);
+        }
+
+        /// <summary>Kills the running tweens of the target; with complete they first jump to their end.</summary>
+        public static int Kill(object targetOrId, bool complete = false)
+        {
+            Tween[] tweens = s_Tweens.FindAll(t => t.active && ReferenceEquals(t.target, targetOrId)).ToArray();
+            foreach (Tween tween in tweens)
+            {
+                tween.Kill(complete);
+            }
+            return tweens.Length;
         }
 
         internal static float LerpFloat(float a, float b, float t)
