@@ -197,14 +197,13 @@ namespace Tool
         {
             //停止运动
             Stop();
-            // Cached lists are assigned by reference, so clearing here would also empty a cached
-            // list if SpriteFrames currently points at one.
+            // Cached lists are handed out as copies, so clearing here never empties a cached list.
             SpriteFrames.Clear();
 
             // Reuses frames cached under this exact path string, so the folder is read only once.
             if (spritesDic.ContainsKey(folderPath) && spritesDic[folderPath].Count > 0)
             {
-                SpriteFrames = spritesDic[folderPath];
+                SpriteFrames = new List<Sprite>(spritesDic[folderPath]);
             }
             else if (File.Exists(folderPath) || Directory.Exists(folderPath))
             {
