@@ -166,5 +166,22 @@ CS.ApplicationManager.HttpWrapper.getSingleton():HttpRequestWithArgs(CS.StringCo
                 }
             }
         }
+
+        [Fact]
+        public void ABundleScriptLoadedAgainUnloadsItsFormerEnvFirst()
+        {
+            using (var app = new App(boot: false))
+            {
+                var lua = LuaHelper.getSingleton();
+                lua.SetDisposeStr("ProbeDispose.lua", Encoding.UTF8.GetBytes("CS.UnityEngine.GameObject('Probe unloaded')"));
+                var asset = new TextAsset(Encoding.UTF8.GetBytes("CS.UnityEngine.GameObject('Probe loaded')"));
+                lua.LoadLuaByLoader("Probe.lua", asset);
+                lua.LoadLuaByLoader("Probe.lua", asset);
+                Assert.Equal(2, Object.FindObjectsOfType<GameObject>().Count(go => go.name == "Probe loaded"));
+                Assert.Single(Object.FindObjectsOfType<GameObject>(), go => go.name == "Probe unloaded");
+                lua.DisposeLua("Probe");
+                Assert.Equal(2, Object.FindObjectsOfType<GameObject>().Count(go => go.name == "Probe unloaded"));
+            }
+        }
     }
 }

@@ -134,17 +134,15 @@ namespace Tool
             }
 
             LuaEnv luaEnv = new LuaEnv();
-            // Here a repeated key replaces the env instead of being rejected, and LuaKeysList
-            // receives the key only once.
+            // Here a repeated key replaces the env instead of being rejected: the former env is
+            // unloaded first (its dispose script, then Dispose, up to DisposeLuaIe's wait), which
+            // frees the key, so the new env is added as on a first load.
             if (luaEnvDic.ContainsKey(key))
             {
-                luaEnvDic[key] = luaEnv;
+                DisposeLua(key);
             }
-            else
-            {
-                luaEnvDic.Add(key, luaEnv);
-                LuaKeysList.Add(key);
-            }
+            luaEnvDic.Add(key, luaEnv);
+            LuaKeysList.Add(key);
             luaEnv.AddLoader(TextAssetLoader);
             luaEnv.DoString(string.Format("require'{0}'", key));
         }
