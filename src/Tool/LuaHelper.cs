@@ -100,9 +100,8 @@ namespace Tool
 
         private byte[] MyLoader(ref string path)
         {
-            // For example, path "ui/main" reads Application.dataPath + "/Lua/ui/main.lua.txt". The
-            // File.Exists result is only logged, and ReadAllText throws FileNotFoundException when
-            // the file is absent.
+            // For example, path "ui/main" reads Application.dataPath + "/Lua/ui/main.lua.txt". An
+            // absent file gives null, so require goes on to the other loaders.
             string fileName = Application.dataPath + "/Lua/" + path + ".lua.txt";
 
             if (File.Exists(fileName))
@@ -112,6 +111,7 @@ namespace Tool
             else
             {
                 Debug.Log("NotExist");
+                return null;
             }
 
             return Encoding.UTF8.GetBytes(File.ReadAllText(fileName));
