@@ -304,12 +304,14 @@ namespace Tool
         }
         public static IEnumerator ReadByWWW(string filePath, Action<string> callback)
         {
-            // The streaming assets prefix is swapped for a jar URL into dataPath's "!/assets"
-            // before WWW loads it.
+            // On Android the streaming assets prefix is swapped for a jar URL into dataPath's
+            // "!/assets" before WWW loads it.
+#if UNITY_ANDROID
             if (filePath.Contains(Application.streamingAssetsPath))
             {
-                filePath = filePath.Replace(Application.streamingAssetsPath, string.Format("{0}{1}{2}", "jar: file://", Application.dataPath, "!/assets"));
+                filePath = filePath.Replace(Application.streamingAssetsPath, string.Format("{0}{1}{2}", "jar:file://", Application.dataPath, "!/assets"));
             }
+#endif
             WWW www = new WWW(filePath);
             yield return www;
             callback(www.text);
