@@ -480,21 +480,20 @@ namespace Tool
         }
 
         /// <summary>
-        /// The copy is made once. If savePath exists, it is read back through LoadFile with line
-        /// breaks removed. Otherwise the resource text is written out and returned unchanged.
+        /// The copy is made once. If savePath exists, it is read back whole. Otherwise the resource
+        /// text is written out as it is and returned unchanged.
         /// </summary>
         public static string CopyFromResourcesToFile(string savePath, string resPath, string suffix = ".txt")
         {
             if (FileHelper.isFileExists(savePath))
             {
                 Debug.Log(savePath);
-                return LoadFile(savePath);
+                return File.ReadAllText(savePath);
             }
             //读取信息
             TextAsset info = Resources.Load(resPath) as TextAsset;
 
-            // The written copy gains a trailing newline from CreateFile.
-            CreateFile(savePath, info.text, true);
+            WriteStream(savePath, info.text);
             return info.text;
         }
     }
