@@ -229,7 +229,7 @@ namespace Tool
                 while (Mathf.Abs(temp) < cellSize)
                 {
                     temp += delta;
-                    data.delta = new Vector2(0, delta);
+                    data.delta = VerticalMove ? new Vector2(0, delta) : new Vector2(delta, 0);
                     OnDrag(data);
                     yield return new WaitForSeconds(0.01f);
                 }
