@@ -241,8 +241,9 @@ namespace Tool
 
         public void LastPage()
         {
-            // Only scrolls when the content is taller than the viewport. +1 moves the content up.
-            if (curContent.rect.height > parentSize)
+            // Only scrolls when the content is taller (wider, when horizontal) than the viewport. +1
+            // moves the content up (right, when horizontal).
+            if ((VerticalMove ? curContent.rect.height : curContent.rect.width) > parentSize)
             {
                 StartCoroutine(DeltaMove(1, 0.2f, BtnScrollItemCount));
             }
@@ -251,7 +252,7 @@ namespace Tool
 
         public void NextPage()
         {
-            if (curContent.rect.height > parentSize)
+            if ((VerticalMove ? curContent.rect.height : curContent.rect.width) > parentSize)
             {
                 StartCoroutine(DeltaMove(-1, 0.2f, BtnScrollItemCount));
             }
