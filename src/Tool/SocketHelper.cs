@@ -18,7 +18,17 @@ namespace Tool
         public static Byte[] GetByte(string str, int len)
         {
             if (!string.IsNullOrEmpty(str))
-                return Encoding.UTF8.GetBytes(str.PadRight(len, Convert.ToChar(0)));
+            {
+                // The field is len bytes: the UTF-8 text is zero-padded, or cut at the last whole
+                // character that fits.
+                Byte[] bytes = new Byte[len];
+                Byte[] text = Encoding.UTF8.GetBytes(str);
+                int count = Math.Min(text.Length, len);
+                while (count < text.Length && count > 0 && (text[count] & 0xC0) == 0x80)
+                    count--;
+                Array.Copy(text, bytes, count);
+                return bytes;
+            }
             return null;
         }
 
