@@ -67,7 +67,8 @@ namespace Tool
                 else
                     GoalIndex = 0;
 
-                itemDatalist = data;
+                // A copy is kept, so Clear never empties the caller's list.
+                itemDatalist = new List<System.Object>(data);
                 ItemUpdateAction = updateMethod;
                 Init();
             }
