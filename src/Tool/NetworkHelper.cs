@@ -9,9 +9,11 @@ namespace Tool
     {
         /// <summary>
         /// These fields are static and shared. A second PingConnect overwrites the address and
-        /// callback, so a ping that is still running reports through the newer callback.
+        /// callback and stops a ping that is still running, so only the newer ping reports.
         /// </summary>
         private static string s_ip = string.Empty;
+
+        private static IEnumerator s_ping;
 
         private static int s_timeout = 2; // ping time out in seconds
 
@@ -55,8 +57,12 @@ namespace Tool
                     {
                         s_ip = ip;
                         s_callback = callback;
-                        FastCoroutine.getSingleton().RemoveCoroutine(PingConnect());
-                        FastCoroutine.getSingleton().AddCoroutine(PingConnect(), false);
+                        if (s_ping != null)
+                        {
+                            FastCoroutine.getSingleton().RemoveCoroutine(s_ping);
+                        }
+                        s_ping = PingConnect();
+                        FastCoroutine.getSingleton().AddCoroutine(s_ping, false);
                         break;
                     }
 
