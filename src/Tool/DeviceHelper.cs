@@ -98,19 +98,25 @@ namespace Tool
             WWW www = new WWW("https://icanhazip.com/");
             yield return www;
             Debug.Log(www.text);
+            string ip = null;
             try
             {
-                // The callback runs inside the try, so an exception it throws leads to a second
-                // call with "get ip error".
+                // Only reading the answer is guarded; the callback runs after it, so an exception
+                // the callback throws is not answered with a second call.
                 if (www.isDone && www.text != null)
                 {
-                    callback(www.text.Trim());
+                    ip = www.text.Trim();
                 }
             }
             catch (System.Exception ex)
             {
                 callback("get ip error");
                 Debug.LogError("get ip error:" + ex);
+            }
+            www.Dispose();
+            if (ip != null)
+            {
+                callback(ip);
             }
 
 
