@@ -68,11 +68,14 @@ namespace Core
 
         public void DeleteThread(ThreadNode x)
         {
-            if (null != _addList && _addList.Contains(x))
+            if (null != _addList)
             {
                 lock (_addList)
                 {
-                    _addList.Remove(x);
+                    if (_addList.Contains(x))
+                    {
+                        _addList.Remove(x);
+                    }
                 }
             }
         }
@@ -111,8 +114,17 @@ namespace Core
             {
                 while (null != _addList && _addList.Count > 0)
                 {
-                    // The job stays at the head while it runs, so Num still counts it.
-                    ThreadNode list = _addList[0];
+                    // The job stays at the head while it runs, so Num still counts it. The head is
+                    // read under the lock, as DeleteThread or Abort may have emptied the queue since.
+                    ThreadNode list;
+                    lock (_addList)
+                    {
+                        if (_addList.Count == 0)
+                        {
+                            break;
+                        }
+                        list = _addList[0];
+                    }
                     try
                     {
                         ThreadFunc func = list.func;
