@@ -19,26 +19,23 @@ namespace XLua.CSObjectWrap {
             // The two 8s are the getter and setter counts and must equal the RegisterFunc calls
             // below. Add or remove a field in both lists and change these numbers to match.
             Utils.BeginObjectRegister(type, L, translator, 0, 0, 8, 8, -1);
-            // Getters go into the table at -2 and setters into the one at -1, both left on the
-            // stack by BeginObjectRegister. A RegisterFunc added between these calls must keep
-            // those offsets.
-            Utils.RegisterFunc(L, -2, "ShowFixCourseNote", (XLua.LuaDLL.lua_CSFunction)_g_get_ShowFixCourseNote);
-            Utils.RegisterFunc(L, -2, "HasResFixCours", (XLua.LuaDLL.lua_CSFunction)_g_get_HasResFixCours);
-            Utils.RegisterFunc(L, -2, "NoteMsg", (XLua.LuaDLL.lua_CSFunction)_g_get_NoteMsg);
-            Utils.RegisterFunc(L, -2, "ShowGiftIcon", (XLua.LuaDLL.lua_CSFunction)_g_get_ShowGiftIcon);
-            Utils.RegisterFunc(L, -2, "GiftType", (XLua.LuaDLL.lua_CSFunction)_g_get_GiftType);
-            Utils.RegisterFunc(L, -2, "PopWindowTimes", (XLua.LuaDLL.lua_CSFunction)_g_get_PopWindowTimes);
-            Utils.RegisterFunc(L, -2, "PopWindowType", (XLua.LuaDLL.lua_CSFunction)_g_get_PopWindowType);
-            Utils.RegisterFunc(L, -2, "PopUrl", (XLua.LuaDLL.lua_CSFunction)_g_get_PopUrl);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "ShowFixCourseNote", _g_get_ShowFixCourseNote);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "HasResFixCours", _g_get_HasResFixCours);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "NoteMsg", _g_get_NoteMsg);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "ShowGiftIcon", _g_get_ShowGiftIcon);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "GiftType", _g_get_GiftType);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "PopWindowTimes", _g_get_PopWindowTimes);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "PopWindowType", _g_get_PopWindowType);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "PopUrl", _g_get_PopUrl);
             
-            Utils.RegisterFunc(L, -1, "ShowFixCourseNote", (XLua.LuaDLL.lua_CSFunction)_s_set_ShowFixCourseNote);
-            Utils.RegisterFunc(L, -1, "HasResFixCours", (XLua.LuaDLL.lua_CSFunction)_s_set_HasResFixCours);
-            Utils.RegisterFunc(L, -1, "NoteMsg", (XLua.LuaDLL.lua_CSFunction)_s_set_NoteMsg);
-            Utils.RegisterFunc(L, -1, "ShowGiftIcon", (XLua.LuaDLL.lua_CSFunction)_s_set_ShowGiftIcon);
-            Utils.RegisterFunc(L, -1, "GiftType", (XLua.LuaDLL.lua_CSFunction)_s_set_GiftType);
-            Utils.RegisterFunc(L, -1, "PopWindowTimes", (XLua.LuaDLL.lua_CSFunction)_s_set_PopWindowTimes);
-            Utils.RegisterFunc(L, -1, "PopWindowType", (XLua.LuaDLL.lua_CSFunction)_s_set_PopWindowType);
-            Utils.RegisterFunc(L, -1, "PopUrl", (XLua.LuaDLL.lua_CSFunction)_s_set_PopUrl);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "ShowFixCourseNote", _s_set_ShowFixCourseNote);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "HasResFixCours", _s_set_HasResFixCours);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "NoteMsg", _s_set_NoteMsg);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "ShowGiftIcon", _s_set_ShowGiftIcon);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "GiftType", _s_set_GiftType);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "PopWindowTimes", _s_set_PopWindowTimes);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "PopWindowType", _s_set_PopWindowType);
+            Utils.RegisterFunc(L, Utils.SETTER_IDX, "PopUrl", _s_set_PopUrl);
             Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
             // Only the constructor is attached at class level, so no static members are exposed.
             Utils.BeginClassRegister(type, L, __CreateInstance, 1, 0, 0);

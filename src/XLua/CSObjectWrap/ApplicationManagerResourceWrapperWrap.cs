@@ -17,20 +17,19 @@ namespace XLua.CSObjectWrap
             // The counts 11 and 2 must match the method and getter RegisterFunc calls below, so
             // change them together.
             Utils.BeginObjectRegister(type, L, translator, 0, 11, 2, 0, -1);
-            // -3 is the method table. The -2 entries further down go to the getter table.
-            Utils.RegisterFunc(L, -3, "Load", _m_Load);
-            Utils.RegisterFunc(L, -3, "LoadMulti", _m_LoadMulti);
-            Utils.RegisterFunc(L, -3, "LoadNode", _m_LoadNode);
-            Utils.RegisterFunc(L, -3, "Contains", _m_Contains);
-            Utils.RegisterFunc(L, -3, "Release", _m_Release);
-            Utils.RegisterFunc(L, -3, "Remove", _m_Remove);
-            Utils.RegisterFunc(L, -3, "ReleaseAll", _m_ReleaseAll);
-            Utils.RegisterFunc(L, -3, "DestroyImmediate", _m_DestroyImmediate);
-            Utils.RegisterFunc(L, -3, "DestroyAllImmediate", _m_DestroyAllImmediate);
-            Utils.RegisterFunc(L, -3, "Destroy", _m_Destroy);
-            Utils.RegisterFunc(L, -3, "GetPathPrefix", _m_GetPathPrefix);
-            Utils.RegisterFunc(L, -2, "CacheResourceNodeList", _g_get_CacheResourceNodeList);
-            Utils.RegisterFunc(L, -2, "GetNodeList", _g_get_GetNodeList);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Load", _m_Load);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "LoadMulti", _m_LoadMulti);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "LoadNode", _m_LoadNode);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Contains", _m_Contains);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Release", _m_Release);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Remove", _m_Remove);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "ReleaseAll", _m_ReleaseAll);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "DestroyImmediate", _m_DestroyImmediate);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "DestroyAllImmediate", _m_DestroyAllImmediate);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Destroy", _m_Destroy);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetPathPrefix", _m_GetPathPrefix);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "CacheResourceNodeList", _g_get_CacheResourceNodeList);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "GetNodeList", _g_get_GetNodeList);
             Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
 
             Utils.BeginClassRegister(type, L, __CreateInstance, 1, 0, 0);

@@ -17,14 +17,14 @@ namespace XLua.CSObjectWrap
             // The counts 7 and 1 must match the method and getter registrations below. ssdk gets
             // no setter because the field is readonly.
             Utils.BeginObjectRegister(type, L, translator, 0, 7, 1, 0, -1);
-            Utils.RegisterFunc(L, -3, "Init", _m_Init);
-            Utils.RegisterFunc(L, -3, "Release", _m_Release);
-            Utils.RegisterFunc(L, -3, "Login", _m_Login);
-            Utils.RegisterFunc(L, -3, "GetUserResult", _m_GetUserResult);
-            Utils.RegisterFunc(L, -3, "ShareWechat", _m_ShareWechat);
-            Utils.RegisterFunc(L, -3, "ShareWechatMoment", _m_ShareWechatMoment);
-            Utils.RegisterFunc(L, -3, "ShareContent", _m_ShareContent);
-            Utils.RegisterFunc(L, -2, "ssdk", _g_get_ssdk);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Init", _m_Init);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Release", _m_Release);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "Login", _m_Login);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "GetUserResult", _m_GetUserResult);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "ShareWechat", _m_ShareWechat);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "ShareWechatMoment", _m_ShareWechatMoment);
+            Utils.RegisterFunc(L, Utils.METHOD_IDX, "ShareContent", _m_ShareContent);
+            Utils.RegisterFunc(L, Utils.GETTER_IDX, "ssdk", _g_get_ssdk);
             Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
 
             // The class table holds the two static factories plus a getter and a setter for

@@ -20,38 +20,33 @@ namespace XLua.CSObjectWrap
 		/// </summary>
 		public static void __Register(System.IntPtr L)
 		{
-			ObjectTranslator translator;
-			translator = ObjectTranslatorPool.Instance.Find(L);
-			System.Type type;
-			type = typeof(Logic.WebViewPage);
+			ObjectTranslator translator = ObjectTranslatorPool.Instance.Find(L);
+			System.Type type = typeof(Logic.WebViewPage);
 			// The counts are 0 metamethods, 5 methods, 8 getters and 8 setters, matching the
 			// registrations below. Keep them in step when a member is added or removed, because
 			// they size the tables being filled.
 			Utils.BeginObjectRegister(type, L, translator, 0, 5, 8, 8, -1);
-			// Index -3 is the method table left on the stack by BeginObjectRegister. -2 below is
-			// the getter table and -1 the setter table. A name registered at the wrong index ends
-			// up as a method instead of a property, or the reverse.
-			Utils.RegisterFunc(L, -3, "Display", _m_Display);
-			Utils.RegisterFunc(L, -3, "Hiding", _m_Hiding);
-			Utils.RegisterFunc(L, -3, "ShowWebView", _m_ShowWebView);
-			Utils.RegisterFunc(L, -3, "ResizeView", _m_ResizeView);
-			Utils.RegisterFunc(L, -3, "ConvertPixelToPoint", _m_ConvertPixelToPoint);
-			Utils.RegisterFunc(L, -2, "Url", _g_get_Url);
-			Utils.RegisterFunc(L, -2, "BackBtn", _g_get_BackBtn);
-			Utils.RegisterFunc(L, -2, "HeadRect", _g_get_HeadRect);
-			Utils.RegisterFunc(L, -2, "Title", _g_get_Title);
-			Utils.RegisterFunc(L, -2, "inputfield", _g_get_inputfield);
-			Utils.RegisterFunc(L, -2, "resetBtn", _g_get_resetBtn);
-			Utils.RegisterFunc(L, -2, "ShareBtn", _g_get_ShareBtn);
-			Utils.RegisterFunc(L, -2, "ShowRect", _g_get_ShowRect);
-			Utils.RegisterFunc(L, -1, "Url", _s_set_Url);
-			Utils.RegisterFunc(L, -1, "BackBtn", _s_set_BackBtn);
-			Utils.RegisterFunc(L, -1, "HeadRect", _s_set_HeadRect);
-			Utils.RegisterFunc(L, -1, "Title", _s_set_Title);
-			Utils.RegisterFunc(L, -1, "inputfield", _s_set_inputfield);
-			Utils.RegisterFunc(L, -1, "resetBtn", _s_set_resetBtn);
-			Utils.RegisterFunc(L, -1, "ShareBtn", _s_set_ShareBtn);
-			Utils.RegisterFunc(L, -1, "ShowRect", _s_set_ShowRect);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "Display", _m_Display);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "Hiding", _m_Hiding);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "ShowWebView", _m_ShowWebView);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "ResizeView", _m_ResizeView);
+			Utils.RegisterFunc(L, Utils.METHOD_IDX, "ConvertPixelToPoint", _m_ConvertPixelToPoint);
+			Utils.RegisterFunc(L, Utils.GETTER_IDX, "Url", _g_get_Url);
+			Utils.RegisterFunc(L, Utils.GETTER_IDX, "BackBtn", _g_get_BackBtn);
+			Utils.RegisterFunc(L, Utils.GETTER_IDX, "HeadRect", _g_get_HeadRect);
+			Utils.RegisterFunc(L, Utils.GETTER_IDX, "Title", _g_get_Title);
+			Utils.RegisterFunc(L, Utils.GETTER_IDX, "inputfield", _g_get_inputfield);
+			Utils.RegisterFunc(L, Utils.GETTER_IDX, "resetBtn", _g_get_resetBtn);
+			Utils.RegisterFunc(L, Utils.GETTER_IDX, "ShareBtn", _g_get_ShareBtn);
+			Utils.RegisterFunc(L, Utils.GETTER_IDX, "ShowRect", _g_get_ShowRect);
+			Utils.RegisterFunc(L, Utils.SETTER_IDX, "Url", _s_set_Url);
+			Utils.RegisterFunc(L, Utils.SETTER_IDX, "BackBtn", _s_set_BackBtn);
+			Utils.RegisterFunc(L, Utils.SETTER_IDX, "HeadRect", _s_set_HeadRect);
+			Utils.RegisterFunc(L, Utils.SETTER_IDX, "Title", _s_set_Title);
+			Utils.RegisterFunc(L, Utils.SETTER_IDX, "inputfield", _s_set_inputfield);
+			Utils.RegisterFunc(L, Utils.SETTER_IDX, "resetBtn", _s_set_resetBtn);
+			Utils.RegisterFunc(L, Utils.SETTER_IDX, "ShareBtn", _s_set_ShareBtn);
+			Utils.RegisterFunc(L, Utils.SETTER_IDX, "ShowRect", _s_set_ShowRect);
 			Utils.EndObjectRegister(type, L, translator, null, null, null, null, null);
 			// Only the constructor is exposed on the class table, with no static getters or
 			// setters. Script code can create a page but reaches everything else through an
