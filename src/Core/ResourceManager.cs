@@ -442,8 +442,7 @@ namespace Core
                     break;
                 case AssetLoadType.AsyncResource:
                     ResourceRequest rr = (ResourceRequest)ResData;
-                    bool bDone = rr.isDone;
-                    if (bDone)
+                    if (rr.isDone)
                     {
                         assetObj = rr.asset;
                     }

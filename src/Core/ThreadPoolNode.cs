@@ -116,23 +116,20 @@ namespace Core
                 {
                     // The job stays at the head while it runs, so Num still counts it. The head is
                     // read under the lock, as DeleteThread or Abort may have emptied the queue since.
-                    ThreadNode list;
+                    ThreadNode node;
                     lock (_addList)
                     {
                         if (_addList.Count == 0)
                         {
                             break;
                         }
-                        list = _addList[0];
+                        node = _addList[0];
                     }
                     try
                     {
-                        ThreadFunc func = list.func;
-                        System.Object x = list.x;
-
-                        if (null != func)
+                        if (null != node.func)
                         {
-                            func(x);
+                            node.func(node.x);
                         }
                     }
                     catch (Exception ex)
@@ -145,7 +142,7 @@ namespace Core
                     // By the job itself, as DeleteThread or Abort may have taken it already.
                     lock (_addList)
                     {
-                        _addList.Remove(list);
+                        _addList.Remove(node);
                     }
                 }
                 // An empty queue is polled every millisecond rather than waited on.
