@@ -223,12 +223,12 @@ namespace Tool
             float delta = (cellSize / duration) * 0.1f * dir;
             for (int i = 0; i < times; ++i)
             {
-                float temp = 0;
+                float moved = 0;
                 // Each pass feeds synthetic drags to OnDrag until one cell has been covered, so
                 // OnDrag does the child moving.
-                while (Mathf.Abs(temp) < cellSize)
+                while (Mathf.Abs(moved) < cellSize)
                 {
-                    temp += delta;
+                    moved += delta;
                     data.delta = VerticalMove ? new Vector2(0, delta) : new Vector2(delta, 0);
                     OnDrag(data);
                     yield return new WaitForSeconds(0.01f);

@@ -162,9 +162,8 @@ namespace Tool
             // double.Parse uses the current culture and throws on text that is not a number.
             // Fractional seconds are kept.
             double stamp = double.Parse(timeSpan);
-            DateTime dt = DateTime.MinValue;
             DateTime dateStart = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1, 0, 0,0));
-            dt = dateStart.AddSeconds(stamp);
+            DateTime dt = dateStart.AddSeconds(stamp);
 
             return dt;
         }
@@ -221,17 +220,17 @@ namespace Tool
         /// </summary>
         public static DateTime GetDateFromString(string dateString)
         {
-            string[] result = dateString.Split(' ');
-            if (result.Length == 3)
+            string[] parts = dateString.Split(' ');
+            if (parts.Length == 3)
             {
-                string[] arr = result[0].Split('-');
-                return new DateTime(int.Parse(arr[0]), int.Parse(arr[1]), int.Parse(arr[2]), int.Parse(result[1].Replace(":", "")), int.Parse(result[2].Replace(":", "")), 0);
+                string[] dateParts = parts[0].Split('-');
+                return new DateTime(int.Parse(dateParts[0]), int.Parse(dateParts[1]), int.Parse(dateParts[2]), int.Parse(parts[1].Replace(":", "")), int.Parse(parts[2].Replace(":", "")), 0);
             }
-            else if (result.Length == 2)
+            else if (parts.Length == 2)
             {
-                string[] arr = result[0].Split('-');
-                string[] arr1 = result[1].Split(':');
-                return new DateTime(int.Parse(arr[0]), int.Parse(arr[1]), int.Parse(arr[2]), int.Parse(arr1[0]),int.Parse(arr1[1]), 0);
+                string[] dateParts = parts[0].Split('-');
+                string[] timeParts = parts[1].Split(':');
+                return new DateTime(int.Parse(dateParts[0]), int.Parse(dateParts[1]), int.Parse(dateParts[2]), int.Parse(timeParts[0]),int.Parse(timeParts[1]), 0);
             }
             else
             {

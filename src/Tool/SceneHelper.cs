@@ -16,12 +16,12 @@ namespace Tool
         /// </summary>
         public static IEnumerator LoadScene(string nextSceneName, Action<float> processAction, Action doneCallback)
         {
-            AsyncOperation amy = SceneManager.LoadSceneAsync(nextSceneName);
-            while (!amy.isDone)
+            AsyncOperation operation = SceneManager.LoadSceneAsync(nextSceneName);
+            while (!operation.isDone)
             {
                 // This is invoked only while the load is not done, so the callback may never
                 // receive 1.
-                processAction?.Invoke(amy.progress);
+                processAction?.Invoke(operation.progress);
                 yield return null;
             }
             // doneCallback runs after the 2-second panel display, not when loading ends. It is

@@ -226,7 +226,7 @@ namespace Tool
                 var newY = Mathf.Sign(currY) * (Mathf.RoundToInt(Mathf.Min(contentSize, Mathf.Abs(currY)) / cellSize) *
                                                 cellSize); // 最近的Y点坐标
 
-                var vect2 = VerticalMove ? new Vector2(0f, newY) : new Vector2(newY, 0f);
+                var target = VerticalMove ? new Vector2(0f, newY) : new Vector2(newY, 0f);
 
                 // 计算当前元素key
                 CurIndex = Mathf.RoundToInt(currY / cellSize);
@@ -238,19 +238,19 @@ namespace Tool
 
                     // 针对一半的元素的处理
                     if (VerticalMove)
-                        vect2 = new Vector2(0, contentSize - cellSize);
+                        target = new Vector2(0, contentSize - cellSize);
                     else
-                        vect2 = new Vector2(contentSize - cellSize, 0);
+                        target = new Vector2(contentSize - cellSize, 0);
                 }
                 else if (CurIndex < 0)
                 {
                     CurIndex = 0;
-                    vect2 = Vector2.zero;
+                    target = Vector2.zero;
                 }
 
                 // The snap is tweened over 0.1 s, so the position reaches its stop after the
                 // callback below has already run.
-                DOTween.To(() => curContent.anchoredPosition, x => { curContent.anchoredPosition = x; }, vect2, 0.1f);
+                DOTween.To(() => curContent.anchoredPosition, x => { curContent.anchoredPosition = x; }, target, 0.1f);
                 deltaPos = 0f;
 
                 // The guard tests GoalIndex while the listener receives the entry at the clamped
