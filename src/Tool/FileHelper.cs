@@ -95,15 +95,13 @@ namespace Tool
                     {
                         File.Delete(filePath);
                     }
-                    var tempFileStream = File.Create(filePath);
-                    tempFileStream.Close();
+                    File.Create(filePath).Close();
                 }
                 else
                 {
                     if (!isFileExists(filePath))
                     {
-                        var tempFileStream = File.Create(filePath);
-                        tempFileStream.Close();
+                        File.Create(filePath).Close();
                     }
                 }
             }
@@ -322,7 +320,7 @@ namespace Tool
         /// </summary>
         /// <param name="str"></param>
         /// <returns></returns>
-        public static string unicode_0(string str)
+        public static string StringToUnicode(string str)
         {
             // Each UTF-16 unit becomes "/u" plus unpadded lowercase hex, so "Ab" gives "/u41/u62".
             // A surrogate pair becomes two entries.
@@ -340,23 +338,23 @@ namespace Tool
         /// </summary>
         /// <param name="str"></param>
         /// <returns></returns>
-        public static string unicode_1(string str)
+        public static string UnicodeToString(string str)
         {
             string result = string.Empty;
             Debug.Log(str);
             if (!string.IsNullOrEmpty(str))
             {
                 // 以 u 分隔字符串，然后将每节转成 Unicode 字符，其中第一个为空字符串
-                string[] strList = str.Replace("/", string.Empty).Replace("\\", string.Empty).Split('u');
-                Debug.Log(strList[0]);
+                string[] hexParts = str.Replace("/", string.Empty).Replace("\\", string.Empty).Split('u');
+                Debug.Log(hexParts[0]);
                 try
                 {
                     // For example, "/u41/u62" becomes "u41u62", which splits into "", "41" and
                     // "62" and gives "Ab".
-                    for (int i = 1; i < strList.Length; i++)
+                    for (int i = 1; i < hexParts.Length; i++)
                     {
-                        Debug.Log(strList[i]);
-                        result += (char)int.Parse(strList[i], NumberStyles.HexNumber); // 以 16 进制解析每个字符串
+                        Debug.Log(hexParts[i]);
+                        result += (char)int.Parse(hexParts[i], NumberStyles.HexNumber); // 以 16 进制解析每个字符串
                     }
                 }
                 catch (FormatException ex)
