@@ -29,9 +29,9 @@ namespace Tool
             // arriving right away can already resolve codes.
             this.LoadJson();
             this.factor = 0.4f;
-            Singleton<Notification>.getSingleton().AddObserver(GameConstant.AUDIO_CLIP_PLAY_LOOP_START, new Action<object>(this.PlayLoop));
-            Singleton<Notification>.getSingleton().AddObserver(GameConstant.AUDIO_CLIP_PLAY_LOOP_END, new Action<object>(this.StopPlay));
-            Singleton<Notification>.getSingleton().AddObserver(GameConstant.AUDIO_CLIP_PlAY_ONCE, new Action<object>(this.PlayOnce));
+            Singleton<Notification>.getSingleton().AddObserver(GameConstant.AUDIO_CLIP_PLAY_LOOP_START, this.PlayLoop);
+            Singleton<Notification>.getSingleton().AddObserver(GameConstant.AUDIO_CLIP_PLAY_LOOP_END, this.StopPlay);
+            Singleton<Notification>.getSingleton().AddObserver(GameConstant.AUDIO_CLIP_PlAY_ONCE, this.PlayOnce);
         }
 
         private void LoadJson()
@@ -52,15 +52,15 @@ namespace Tool
                         JsonData data = JsonMapper.ToObject(text);
                         for (int i = 0; i < data["AudioPaths"].Count; i++)
                         {
-                            JsonData data2 = data["AudioPaths"][i];
+                            JsonData entry = data["AudioPaths"][i];
                             // Entries missing a Code or Path are skipped, and for a duplicated
                             // Code the first Path wins.
-                            if ((((string)data2["Code"]) != null) && (((string)data2["Path"]) != null))
+                            if ((((string)entry["Code"]) != null) && (((string)entry["Path"]) != null))
                             {
-                                string item = (string)data2["Path"];
-                                if (!this.audioPathDic.ContainsKey((string)data2["Code"]))
+                                string path = (string)entry["Path"];
+                                if (!this.audioPathDic.ContainsKey((string)entry["Code"]))
                                 {
-                                    this.audioPathDic.Add((string)data2["Code"], item);
+                                    this.audioPathDic.Add((string)entry["Code"], path);
                                 }
                             }
                         }
@@ -116,9 +116,9 @@ namespace Tool
         /// A code already in the playing table is not started again, so repeated start
         /// notifications never stack loops.
         /// </summary>
-        public void PlayLoop(object o)
+        public void PlayLoop(object audioCode)
         {
-            string key = o as string;
+            string key = audioCode as string;
             if (!this.playingAudioDic.ContainsKey(key))
             {
                 // Loops play at the 0.4 factor volume instead of full volume.
@@ -126,9 +126,9 @@ namespace Tool
             }
         }
 
-        public void StopPlay(object o)
+        public void StopPlay(object audioCode)
         {
-            string key = o as string;
+            string key = audioCode as string;
             // Returns the source to the pool only for codes still tracked; a one-shot that already
             // finished has been removed and is not pushed twice. A one-shot stopped early has its
             // timer tween killed, so the tween does not pool the source again.
@@ -222,9 +222,9 @@ namespace Tool
         {
             // New delegates over the same instance methods compare equal, so these match the ones
             // added in the constructor.
-            Singleton<Notification>.getSingleton().RemoveObserver(GameConstant.AUDIO_CLIP_PLAY_LOOP_START, new Action<object>(this.PlayLoop));
-            Singleton<Notification>.getSingleton().RemoveObserver(GameConstant.AUDIO_CLIP_PLAY_LOOP_END, new Action<object>(this.StopPlay));
-            Singleton<Notification>.getSingleton().RemoveObserver(GameConstant.AUDIO_CLIP_PlAY_ONCE, new Action<object>(this.PlayOnce));
+            Singleton<Notification>.getSingleton().RemoveObserver(GameConstant.AUDIO_CLIP_PLAY_LOOP_START, this.PlayLoop);
+            Singleton<Notification>.getSingleton().RemoveObserver(GameConstant.AUDIO_CLIP_PLAY_LOOP_END, this.StopPlay);
+            Singleton<Notification>.getSingleton().RemoveObserver(GameConstant.AUDIO_CLIP_PlAY_ONCE, this.PlayOnce);
             for (int i = 0; i < this.audioList.Count; i++)
             {
                 UnityEngine.Object.Destroy(this.audioList[i].gameObject);

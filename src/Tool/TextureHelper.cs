@@ -36,9 +36,8 @@ namespace Tool
 
         public static void LoadByWWW(string path, Action<Texture> Callback)
         {
-            var t_LoadByWWWIe = LoadByWWWIe(path, Callback);
             // Runs on the shared FastCoroutine singleton, so callers need not be MonoBehaviours.
-            Singleton<FastCoroutine>.getSingleton().AddCoroutine(t_LoadByWWWIe, false);
+            Singleton<FastCoroutine>.getSingleton().AddCoroutine(LoadByWWWIe(path, Callback), false);
         }
 
         /// <summary>
