@@ -18,8 +18,7 @@ public class AndroidTest : MonoBehaviour
     }
     public void Test1()
     {
-        bool check = AndroidWrap.CheckPermission(DevicePermission.WRITE_EXTERNAL_STORAGE);
-        if (check)
+        if (AndroidWrap.CheckPermission(DevicePermission.WRITE_EXTERNAL_STORAGE))
         {
             Debug.Log("is true");
         }
@@ -70,8 +69,7 @@ public class AndroidTest : MonoBehaviour
             AndroidJavaObject curActivity = activity.GetStatic<AndroidJavaObject>("currentActivity");
             AndroidJavaObject AndroidClass = new AndroidJavaObject("com.ellevik.BigScienceCourses.MainActivity");
             // The current activity is passed as the context argument for the permission check.
-            var result = AndroidClass.CallStatic<bool>("CheckPermission", curActivity, "android.permission.READ_CONTACTS");
-            if (result)
+            if (AndroidClass.CallStatic<bool>("CheckPermission", curActivity, "android.permission.READ_CONTACTS"))
             {
                 Debug.Log("is true");
             }
@@ -91,8 +89,7 @@ public class AndroidTest : MonoBehaviour
         {
             AndroidJavaObject curActivity = activity.GetStatic<AndroidJavaObject>("currentActivity");
             AndroidJavaObject AndroidClass = new AndroidJavaObject("com.ellevik.BigScienceCourses.MainActivity");
-            var result = AndroidClass.CallStatic<bool>("CheckPermission", curActivity, "android.permission.READ_EXTERNAL_STORAGE");
-            if (result)
+            if (AndroidClass.CallStatic<bool>("CheckPermission", curActivity, "android.permission.READ_EXTERNAL_STORAGE"))
             {
                 Debug.Log("is true");
             }

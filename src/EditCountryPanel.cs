@@ -53,10 +53,9 @@ public class EditCountryPanel : BaseUIForm
         }
     }
 
-    private void UpdateItem(GameObject obj, string data)
+    private void UpdateItem(GameObject obj, string country)
     {
         obj.gameObject.SetActive(true);
-        var country = data;
         obj.GetComponentInChildren<Text>().text = country;
         obj.transform.Find("ChooseIcon").gameObject.SetActive(false);
 

@@ -70,10 +70,9 @@ public class EditRegionPanel : BaseUIForm
         // With no country set, no scroll is populated and Submit saves whatever keys remain.
         if (!string.IsNullOrEmpty(Country))
         {
-            var l = LocListHelper.ReadLocalXML(Country);
-            var objL = new List<object>(l.ToArray());
+            var items = new List<object>(LocListHelper.ReadLocalXML(Country).ToArray());
             FirstScroll.OnDropAction = FirstScrolDropAction;
-            FirstScroll.InputItemData(objL, (obj, data) =>
+            FirstScroll.InputItemData(items, (obj, data) =>
             {
                 obj.GetComponent<Text>().text = data.ToString();
             }, firstKey);
@@ -100,10 +99,9 @@ public class EditRegionPanel : BaseUIForm
     {
         if (!string.IsNullOrEmpty(Country) && !string.IsNullOrEmpty(firstKey))
         {
-            var l = LocListHelper.ReadLocalXML(Country, firstKey);
-            var objL = new List<object>(l.ToArray());
+            var items = new List<object>(LocListHelper.ReadLocalXML(Country, firstKey).ToArray());
             SecondScroll.OnDropAction = SecondScrollDropAction;
-            SecondScroll.InputItemData(objL, (obj, data) =>
+            SecondScroll.InputItemData(items, (obj, data) =>
             {
                 obj.GetComponent<Text>().text = data.ToString();
             }, secondKey);
@@ -127,10 +125,9 @@ public class EditRegionPanel : BaseUIForm
     {
         if (!string.IsNullOrEmpty(Country) && !string.IsNullOrEmpty(firstKey) && !string.IsNullOrEmpty(secondKey))
         {
-            var l = LocListHelper.ReadLocalXML(Country, firstKey, secondKey);
-            var objL = new List<object>(l.ToArray());
+            var items = new List<object>(LocListHelper.ReadLocalXML(Country, firstKey, secondKey).ToArray());
             ThirdScroll.OnDropAction = ThirdScrollDropAction;
-            ThirdScroll.InputItemData(objL, (obj, data) =>
+            ThirdScroll.InputItemData(items, (obj, data) =>
             {
                 obj.GetComponent<Text>().text = data.ToString();
             }, thirdKey);

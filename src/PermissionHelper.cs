@@ -13,8 +13,7 @@ public class PermissionHelper
     /// </summary>
     public static bool ReturnAndroidPerMission(DevicePermission permission)
     {
-        var result = AndroidWrap.CheckPermission(permission);
-        return result;
+        return AndroidWrap.CheckPermission(permission);
     }
 
     public static string GetCurrentPlatform()

@@ -110,8 +110,7 @@ public class UserBasicInfoPage : BaseUIForm
 
     private void EditUserIcon()
     {
-        var hasPermisson =PermissionHelper.ReturnAndroidPerMission(DevicePermission.READ_EXTERNAL_STORAGE);
-        if(!hasPermisson)
+        if(!PermissionHelper.ReturnAndroidPerMission(DevicePermission.READ_EXTERNAL_STORAGE))
         {
              // The picker still opens after this prompt; nothing waits for the permission.
              MessageManager.getSingleton().ShowMessageWindowWithBtns("请开启《大科学》读取存储数据权限!", "确定", true, ()=>{NativeGallery.OpenSettings();},null,true,null);
