@@ -16,11 +16,11 @@ public class CourseVideoHeadPanel : BaseUIForm
         mediaPlayer.Events.AddListener(MediaEventHandler);
     }
 
-    private void MediaEventHandler(MediaPlayer arg0, MediaPlayerEvent.EventType arg1, ErrorCode arg2)
+    private void MediaEventHandler(MediaPlayer player, MediaPlayerEvent.EventType eventType, ErrorCode errorCode)
     {
         // Only FinishedPlaying acts. The other listed events are ignored on purpose, and any
         // unlisted type is only logged.
-        switch (arg1)
+        switch (eventType)
         {
             case MediaPlayerEvent.EventType.Closing:
                 break;
@@ -54,7 +54,7 @@ public class CourseVideoHeadPanel : BaseUIForm
             case MediaPlayerEvent.EventType.SubtitleChange:
                 break;
             default:
-                Debug.Log(arg1);
+                Debug.Log(eventType);
                 break;
         }
     }

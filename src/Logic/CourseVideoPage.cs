@@ -253,12 +253,12 @@ namespace Logic
         /// <summary>
         /// 播放事件
         /// </summary>
-        /// <param name="arg0"></param>
-        /// <param name="arg1"></param>
-        /// <param name="arg2"></param>
-        private void MediaEventHandler(MediaPlayer arg0, MediaPlayerEvent.EventType arg1, ErrorCode arg2)
+        /// <param name="player"></param>
+        /// <param name="eventType"></param>
+        /// <param name="errorCode"></param>
+        private void MediaEventHandler(MediaPlayer player, MediaPlayerEvent.EventType eventType, ErrorCode errorCode)
         {
-            switch (arg1)
+            switch (eventType)
             {
                 case MediaPlayerEvent.EventType.Closing:
                     Debug.Log("关闭播放器触发");
@@ -267,7 +267,7 @@ namespace Logic
 
                 case MediaPlayerEvent.EventType.Error:
                     Debug.Log("报错误时触发");
-                    ErrorReceived(arg0, arg2);
+                    ErrorReceived(player, errorCode);
                     break;
 
                 case MediaPlayerEvent.EventType.FirstFrameReady:
@@ -351,7 +351,7 @@ namespace Logic
                     break;
 
                 default:
-                    Debug.Log(arg1);
+                    Debug.Log(eventType);
                     HideLoadingWindow();
                     break;
             }
