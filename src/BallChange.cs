@@ -265,7 +265,7 @@ public class BallChange : CourseModuleBase
             case 1:
                 // Each case fills the palette, and allBucketNum equals the number of colours: five
                 // for pictures 1 and 2, four for picture 3.
-                texture.Add(Tool.TextureHelper.HexToColor("32e9e3ff")); ;
+                texture.Add(Tool.TextureHelper.HexToColor("32e9e3ff"));
                 texture.Add(Tool.TextureHelper.HexToColor("292f5fff"));
                 texture.Add(Tool.TextureHelper.HexToColor("ffa633ff"));
                 texture.Add(Tool.TextureHelper.HexToColor("ff313bff"));
@@ -346,13 +346,13 @@ public class BallChange : CourseModuleBase
             ball.transform.Find("bucket_back/bucket_front_color").GetComponent<Image>().color = color;
             ball.transform.Find("bucket_back/bucket_color").GetComponent<Image>().color = color;
 
-            Transform ta = ball.transform.Find("bucket_back");
+            Transform bucketBack = ball.transform.Find("bucket_back");
 
             // The loop starts at 1, so the first child of bucket_back keeps its own colour. Every
             // later child with an Image takes the bucket colour.
-            for (int i = 1; i < ta.childCount; i++)
+            for (int i = 1; i < bucketBack.childCount; i++)
             {
-                Transform child = ta.GetChild(i);
+                Transform child = bucketBack.GetChild(i);
 
                 if (child != null && child.GetComponent<Image>())
                 {
@@ -372,9 +372,9 @@ public class BallChange : CourseModuleBase
         ballRigidbody.useGravity = false;
         // The ball and trail are reset to white so each colour fade in ChangeBallColor starts from
         // white.
-        ball_gray.material.color = new Color(255 / 255f, 255 / 255f, 255 / 255f);
-        trail.startColor = new Color(255 / 255f, 255 / 255f, 255 / 255f);
-        trail.endColor = new Color(255 / 255f, 255 / 255f, 255 / 255f);
+        ball_gray.material.color = Color.white;
+        trail.startColor = Color.white;
+        trail.endColor = Color.white;
 
         ShowBallPrefab();
     }
@@ -383,7 +383,7 @@ public class BallChange : CourseModuleBase
     {
         ballPrefab.transform.position = ballOldPos;
         // The ball appears from scale 0, growing to 23 over 0.5 s while it moves to y -0.5.
-        ballPrefab.transform.localScale = new Vector3(0, 0, 0);
+        ballPrefab.transform.localScale = Vector3.zero;
 
         ballPrefab.gameObject.SetActive(true);
 
@@ -396,7 +396,7 @@ public class BallChange : CourseModuleBase
 
         ballPrefab.transform.DOScale(23, 0.5f).OnComplete(() =>
         {
-            ballPrefab.transform.Find("ball_gray").localScale = new Vector3(1f, 1f, 1f);
+            ballPrefab.transform.Find("ball_gray").localScale = Vector3.one;
 
             if (bucketIndex == allBucketNum)
             {
@@ -664,7 +664,7 @@ public class BallChange : CourseModuleBase
                         ballPrefab.GetComponent<SphereCollider>().enabled = true;
                         ballRigidbody.useGravity = false;
                         ballPrefab.transform.position = ballOldPos;
-                        ballPrefab.transform.localScale = new Vector3(0, 0, 0);
+                        ballPrefab.transform.localScale = Vector3.zero;
 
                         transform.Find("Place").gameObject.SetActive(false);
 
@@ -785,7 +785,7 @@ public class BallChange : CourseModuleBase
                 ballPrefab.GetComponent<SphereCollider>().enabled = true;
                 ballRigidbody.useGravity = false;
                 ballPrefab.transform.position = ballOldPos;
-                ballPrefab.transform.localScale = new Vector3(0, 0, 0);
+                ballPrefab.transform.localScale = Vector3.zero;
 
                 transform.Find("Place").gameObject.SetActive(false);
 
@@ -828,7 +828,7 @@ public class BallChange : CourseModuleBase
                 ballPrefab.GetComponent<SphereCollider>().enabled = true;
                 ballRigidbody.useGravity = false;
                 ballPrefab.transform.position = ballOldPos;
-                ballPrefab.transform.localScale = new Vector3(0, 0, 0);
+                ballPrefab.transform.localScale = Vector3.zero;
 
                 transform.Find("Place").gameObject.SetActive(false);
 
@@ -911,13 +911,13 @@ public class BallChange : CourseModuleBase
         {
             Notification.getSingleton().Post(GameConstant.AUDIO_CLIP_PlAY_ONCE, "over");
 
-            transform.Find("gameover/success").GetComponent<Image>().DOColor(new Color(255 / 255f, 255 / 255f, 255 / 255f, 255 / 255f), 1f);
+            transform.Find("gameover/success").GetComponent<Image>().DOColor(Color.white, 1f);
         }
         else
         {
             Notification.getSingleton().Post(GameConstant.AUDIO_CLIP_PlAY_ONCE, "lose");
 
-            transform.Find("gameover/fail").GetComponent<Image>().DOColor(new Color(255 / 255f, 255 / 255f, 255 / 255f, 255 / 255f), 1f);
+            transform.Find("gameover/fail").GetComponent<Image>().DOColor(Color.white, 1f);
         }
 
     }
@@ -1028,7 +1028,7 @@ public class BallChange : CourseModuleBase
         // subtractions.
         ball_gray.material.color = color;
         trail.startColor = color;
-        trail.endColor = new Color(255 / 255f, 255 / 255f, 255 / 255f);
+        trail.endColor = Color.white;
 
         // Only after the four-second fade can the ball be picked up again, now marked as coloured
         // and headed for the board.
@@ -1072,7 +1072,7 @@ public class BallChange : CourseModuleBase
 
         // After the wait, the gravity image fades in for 0.25 s and out for 0.25 s. Only then does
         // the ball drop onto the board under gravity at 2 units per second.
-        gravity.DOColor(new Color(255 / 255f, 255 / 255f, 255 / 255f, 255 / 255f), 0.25f).OnComplete(() =>
+        gravity.DOColor(Color.white, 0.25f).OnComplete(() =>
         {
             gravity.DOColor(new Color(255 / 255f, 255 / 255f, 255 / 255f, 0 / 255f), 0.25f).OnComplete(() =>
             {

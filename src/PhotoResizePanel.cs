@@ -16,8 +16,8 @@ public class PhotoResizePanel : BaseUIForm
     public ScrollRect scrollRect;
     public Button SubmitBtn;
     public Button CancelBtn;
-    private Vector2 oldPosition1 = new Vector2(0f, 0f);
-    private Vector2 oldPosition2 = new Vector2(0f, 0f);
+    private Vector2 oldPosition1 = Vector2.zero;
+    private Vector2 oldPosition2 = Vector2.zero;
     private float scaleSpeed = 0.02f;
     private float curScaleValue = 1f;
     private float minScaleSize;
@@ -125,10 +125,10 @@ public class PhotoResizePanel : BaseUIForm
     {
         //使用两点之间的距离公式计算上一个触发事件和当前触发事件两点的距离
 
-        var leng1 = Mathf.Sqrt((oP1.x - oP2.x) * (oP1.x - oP2.x) + (oP1.y - oP2.y) * (oP1.y - oP2.y));
+        var oldDistance = Mathf.Sqrt((oP1.x - oP2.x) * (oP1.x - oP2.x) + (oP1.y - oP2.y) * (oP1.y - oP2.y));
 
-        var leng2 = Mathf.Sqrt((nP1.x - nP2.x) * (nP1.x - nP2.x) + (nP1.y - nP2.y) * (nP1.y - nP2.y));
-        if (leng1 < leng2)
+        var newDistance = Mathf.Sqrt((nP1.x - nP2.x) * (nP1.x - nP2.x) + (nP1.y - nP2.y) * (nP1.y - nP2.y));
+        if (oldDistance < newDistance)
         {
 
             //放大手势
@@ -164,10 +164,10 @@ public class PhotoResizePanel : BaseUIForm
         Debug.Log("newPos"+newPos);
         var tex2D = (Texture2D)Photo.texture;
         // GetPixels needs a readable texture and a block lying inside it.
-        var col = tex2D.GetPixels((int)newPos.x, (int)newPos.y, newResizeValue, newResizeValue);
+        var pixels = tex2D.GetPixels((int)newPos.x, (int)newPos.y, newResizeValue, newResizeValue);
         Debug.Log($"{(int)newPos.x},{(int) newPos.y},{newResizeValue},{newResizeValue}");
         var result = new Texture2D(newResizeValue, newResizeValue, TextureFormat.RGBA32, false);
-        result.SetPixels(0, 0, newResizeValue, newResizeValue, col);
+        result.SetPixels(0, 0, newResizeValue, newResizeValue, pixels);
         result.Apply();
         MessageManager.getSingleton().ShowMessageWindow("正在上传图片");
         gameObject.SetActive(false);
