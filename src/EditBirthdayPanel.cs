@@ -64,38 +64,38 @@ public class EditBirthdayPanel : BaseUIForm
 
     List<object> GetYearList()
     {
-        var re = new List<object>();
+        var items = new List<object>();
         var nowDate = DateTime.Now;
         // The list holds the last 19 years including the current one, e.g. 2006 to 2024 when the
         // year is 2024.
         var year = nowDate.Year - 18;
         for (int i = year; i <= nowDate.Year; i++)
         {
-            re.Add(i + " 年");
+            items.Add(i + " 年");
         }
-        return re;
+        return items;
     }
 
     List<object> GetMonthsList()
     {
-        var re = new List<object>();
+        var items = new List<object>();
         for (int i = 1; i < 13; i++)
         {
-            re.Add(i + " 月");
+            items.Add(i + " 月");
         }
-        return re;
+        return items;
     }
 
     List<object> GetDayList(int year, int month)
     {
-        var re = new List<object>();
+        var items = new List<object>();
         var days = DateHelper.MouthDays(year, month);
         Debug.Log("MouthDays ==" + days);
         for (int i = 1; i < days + 1; i++)
         {
-            re.Add(i + " 日");
+            items.Add(i + " 日");
         }
-        return re;
+        return items;
     }
 
     void yearDropCallback(object o)

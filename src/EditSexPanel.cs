@@ -26,11 +26,11 @@ public class EditSexPanel : BaseUIForm
         });
     }
 
-    private void OnToggleValueChanged(bool toggle)
+    private void OnToggleValueChanged(bool isOn)
     {
         // Only the switch-on event saves, so the matching off event from the previously selected
         // toggle does nothing.
-        if (toggle)
+        if (isOn)
         {
             int index = 0;
             for (int i = 0; i < sexToggles.Count; i++)

@@ -101,20 +101,20 @@ public class OneStepDragScrollRect : UnityEngine.MonoBehaviour, UnityEngine.Even
 
         float value = newDragHorizontal - startDragHorizontal;//偏移值
 
-        int preIndex = currentPageIndex;
+        int targetIndex = currentPageIndex;
         // Any drag moves at most one page, whatever its distance. A zero offset counts as forward,
         // and the index is clamped at both ends.
         if (value < 0 && currentPageIndex - 1 >= 0)
         {
-            preIndex--;
+            targetIndex--;
         }
         else if (value >= 0 && currentPageIndex + 1 <= (posList.Count - 1))
         {
-            preIndex++;
+            targetIndex++;
         }
-        SetPageIndex(preIndex);
-        GetIndex(preIndex);
-        targethorizontal = posList[preIndex];
+        SetPageIndex(targetIndex);
+        GetIndex(targetIndex);
+        targethorizontal = posList[targetIndex];
         isDrag = false;
         startTime = 0;
         stopMove = false;
@@ -125,8 +125,7 @@ public class OneStepDragScrollRect : UnityEngine.MonoBehaviour, UnityEngine.Even
         if (toggleList != null)
         {
            // toggleList needs a child at every page index, because GetChild throws otherwise.
-           Toggle pToggle = toggleList.GetChild(index).GetComponent<Toggle>();
-            pToggle.isOn = true;
+           toggleList.GetChild(index).GetComponent<Toggle>().isOn = true;
         }
     }
 }

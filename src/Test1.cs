@@ -17,30 +17,30 @@ public class Test1:MonoBehaviour {
         Action<byte[]> callback = (data) =>
         {
             LuaHelper.getSingleton().LoadLuaString("Course", data);
-            Action<byte[]> callback1 = (data1) =>
+            Action<byte[]> manifestCallback = (manifestData) =>
             {
-                AssetBundle ab = AssestBundleHelper.LoadFromMemorySyn(data1);
+                AssetBundle ab = AssestBundleHelper.LoadFromMemorySyn(manifestData);
                 AssetBundleManifest manifest = ab.LoadAsset<AssetBundleManifest>("AssetBundleManifest");
                 var files = manifest.GetAllDependencies("assetBundle");
                 foreach (var i in files)
                 {
                     Debug.Log(i);
                 }
-                Action<int, int> processCallBack3 = (int value, int length) => { Debug.Log((float)value / (float)length); };
-                Action<byte[]> callback3 = (d) =>
+                Action<int, int> bundleProgress = (int value, int length) => { Debug.Log((float)value / (float)length); };
+                Action<byte[]> bundleCallback = (bundleData) =>
                 {
-                    StartCoroutine(AssestBundleHelper.LoadFromMemoryAsyn(d, (AssetBundle ab2) =>
+                    StartCoroutine(AssestBundleHelper.LoadFromMemoryAsyn(bundleData, (AssetBundle bundle) =>
                     {
-                        var asset = ab2.LoadAllAssets<UnityEngine.Object>();
+                        var asset = bundle.LoadAllAssets<UnityEngine.Object>();
                         foreach(var i in asset)
                         {
                             Instantiate(i);
                         }
                 }));
                 };
-                HttpWrapper.getSingleton().Download("https://assets-test.example/test1testbundle1.unity3d", processCallBack3, callback3);
+                HttpWrapper.getSingleton().Download("https://assets-test.example/test1testbundle1.unity3d", bundleProgress, bundleCallback);
             };
-            HttpWrapper.getSingleton().Download("https://assets-test.example/test1AssetBundles", null, callback1);
+            HttpWrapper.getSingleton().Download("https://assets-test.example/test1AssetBundles", null, manifestCallback);
         };
         HttpWrapper.getSingleton().Download("https://assets-test.example/test.lua.txt",  processCallBack, callback);
     }
