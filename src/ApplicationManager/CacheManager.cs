@@ -23,11 +23,11 @@ namespace ApplicationManager
             // the list free of duplicates.
             if (CacheDic.ContainsKey(key))
             {
-                CacheDic[key] = cache as UnityEngine.Object;
+                CacheDic[key] = cache;
             }
             else
             {
-                CacheDic.Add(key, cache as UnityEngine.Object);
+                CacheDic.Add(key, cache);
                 CacheKeysList.Add(key);
             }
         }

@@ -556,7 +556,7 @@ namespace ApplicationManager
                 request.AddField("uid", LoginUserManager.getSingleton().GetUserAccount());
                 request.AddField("pid", pid.ToString());
                 // The start time is formatted to the minute in local device time. fixed bookings
-                // at line 556 send only the date.
+                // (ReservationFixedCourse) send only the date.
                 request.AddField("start", startTime.ToString("yyyy-MM-dd HH:mm"));
                 request.AddHeader("token", token);
 
@@ -1356,9 +1356,7 @@ namespace ApplicationManager
         /// </summary>
         private string CombineUrl(string suburl)
         {
-            string url = string.Empty;
-            url = string.Format("{0}{1}", StringConstant.HeadUrl, suburl);
-            return url;
+            return string.Format("{0}{1}", StringConstant.HeadUrl, suburl);
         }
 
         /// <summary>

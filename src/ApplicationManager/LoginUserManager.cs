@@ -318,7 +318,7 @@ namespace ApplicationManager
         /// <returns>The chat info.</returns>
         public string GetWeChatInfo()
         {
-            return FileHelper.LoadFile(StringConstant.WechatUserInfoPath);;
+            return FileHelper.LoadFile(StringConstant.WechatUserInfoPath);
         }
              
         /// <summary>

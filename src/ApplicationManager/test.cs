@@ -26,7 +26,7 @@ namespace ApplicationManager
             
 
                 ab = AssestBundleHelper.LoadFromFileSync(@"C:\Users\admin\AppData\LocalLow\ellevik\大科学\CourseData\723400041");
-                Object[] assets = ab.LoadAllAssets(); ;
+                Object[] assets = ab.LoadAllAssets();
                 for (int i = 0; i < assets.Length; i++)
                 {
                     if (assets[i].GetType() == typeof(GameObject))

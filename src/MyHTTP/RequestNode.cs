@@ -116,7 +116,7 @@ namespace MyHTTP
                             {
                                 // ServicePointManager is process-wide, so this validation callback
                                 // applies to every later HTTPS request, not only this one.
-                                ServicePointManager.ServerCertificateValidationCallback = new RemoteCertificateValidationCallback(CheckValidationResult);
+                                ServicePointManager.ServerCertificateValidationCallback = CheckValidationResult;
 
                                 request = WebRequest.Create(url) as HttpWebRequest;
                                 if (null != request)
@@ -232,7 +232,7 @@ namespace MyHTTP
                                     }
 
                                 }
-                                string[] aaa = postRequest.Headers.GetValues("Content-Type");
+                                string[] values = postRequest.Headers.GetValues("Content-Type");
                                 while (null == (reponse = postRequest.GetResponse() as HttpWebResponse))
                                 {
                                     System.Threading.Thread.Sleep(10);
@@ -299,7 +299,7 @@ namespace MyHTTP
                                     }
 
                                 }
-                                string[] aaa = postRequest.Headers.GetValues("Content-Type");
+                                string[] values = postRequest.Headers.GetValues("Content-Type");
 
                                 while (null == (reponse = postRequest.GetResponse() as HttpWebResponse))
                                 {
