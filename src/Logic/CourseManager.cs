@@ -495,15 +495,15 @@ namespace Logic
                 assetbundleDic.Add(module.step, abData);
             }
             System.Action<System.Action> downloadAction = DownloadAction(module);
-            System.Action loadAction = PreloadAction(module);
-            System.Action releaseAction = ModuleAction(module);
-            System.Action releaseAbAction = ReleaseAction(module);
+            System.Action preloadAction = PreloadAction(module);
+            System.Action moduleAction = ModuleAction(module);
+            System.Action releaseAction = ReleaseAction(module);
             DownloadActionList.Add(downloadAction);
-            // ModuleAction builds the step's run method, despite the local name, and it goes into
-            // the step table; ReleaseAction goes into the release table.
-            AddActionToDic(ModuleStepActionList, module.step, releaseAction);
-            AddActionToDic(PreloadActionDic, module.step, loadAction);
-            AddActionToDic(ReleaseActionDic, module.step, releaseAbAction);
+            // ModuleAction builds the step's run method, and it goes into the step table;
+            // ReleaseAction goes into the release table.
+            AddActionToDic(ModuleStepActionList, module.step, moduleAction);
+            AddActionToDic(PreloadActionDic, module.step, preloadAction);
+            AddActionToDic(ReleaseActionDic, module.step, releaseAction);
         }
 
         /// <summary>

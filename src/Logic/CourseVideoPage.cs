@@ -415,16 +415,16 @@ namespace Logic
             _CanvasGroup.blocksRaycasts = true;
         }
 
-        private void ErrorReceived(MediaPlayer player, ErrorCode message)
+        private void ErrorReceived(MediaPlayer player, ErrorCode errorCode)
         {
             // Only one retry loop runs at a time. A new error cancels the pending one.
             if (ErrorCoroutine != null)
             {
                 StopCoroutine(ErrorCoroutine);
             }
-            Debug.LogError(message);
+            Debug.LogError(errorCode);
             string errorInfo = string.Empty;
-            switch (message)
+            switch (errorCode)
             {
                 case ErrorCode.None:
                     errorInfo = "网络出错，请重试";

@@ -123,10 +123,10 @@ namespace Logic
             int hour = int.Parse(times[0]);
             int minute = int.Parse(times[1]);
             // Seconds are always zero, so every request lands on a whole half hour.
-            DateTime endtime = new DateTime(resDate.Year, resDate.Month, resDate.Day, hour, minute, 0);
+            DateTime startTime = new DateTime(resDate.Year, resDate.Month, resDate.Day, hour, minute, 0);
             Singleton<HttpWrapper>.getSingleton().ReservationSingleCourse(
                 curData.ProductID ,
-                endtime , 
+                startTime , 
                 (HttpWrapper.HttpMsg msg)=>{
                 if(msg.code == "200")
                 {
@@ -153,11 +153,11 @@ namespace Logic
             string[] times = curSelectedTimeItem.Time.text.Trim().Split(new char[] { ':' });
             int hour = int.Parse(times[0]);
             int minute = int.Parse(times[1]);
-            DateTime endtime = new DateTime(resDate.Year, resDate.Month, resDate.Day, hour, minute, 0);
+            DateTime startTime = new DateTime(resDate.Year, resDate.Month, resDate.Day, hour, minute, 0);
             Singleton<HttpWrapper>.getSingleton().UpdateReservationCourse(
                 curData.CourseId,
                 curData.ProductID,
-                endtime ,
+                startTime ,
                 (HttpWrapper.HttpMsg msg)=>{
                 if(msg.code == "200")
                 {

@@ -206,8 +206,8 @@ namespace Logic
         {
             // The payload must be a string array with at least four entries: title, url, header
             // colour, text colour.
-            string[] aa = (string[])o;
-            ShowWebView(aa[0], aa[1], aa[2], aa[3]);
+            string[] args = (string[])o;
+            ShowWebView(args[0], args[1], args[2], args[3]);
         }
         #endregion
 
@@ -359,17 +359,17 @@ namespace Logic
             //左
             float deltaLeft = leftbottom.x;
             //下
-            float deltaRight = leftbottom.y;
+            float deltaBottom = leftbottom.y;
             //右
-            float deltaBottom = Screen.width - righttop.x; ;
+            float deltaRight = Screen.width - righttop.x;
 
 
             // The third value is the bottom margin and the fourth the right margin. Horizontal
             // margins are converted with the width flag true.
-            Debug.Log(deltaTop + ":" + deltaLeft + ":" + deltaRight + ":" + deltaBottom);
+            Debug.Log(deltaTop + ":" + deltaLeft + ":" + deltaBottom + ":" + deltaRight);
 
             //创建一个webview边距对象返回
-            return new UniWebViewEdgeInsets(UniWebViewHelper.ConvertPixelToPoint(deltaTop, false), UniWebViewHelper.ConvertPixelToPoint(deltaLeft, true), UniWebViewHelper.ConvertPixelToPoint(deltaRight, false), UniWebViewHelper.ConvertPixelToPoint(deltaBottom, true));
+            return new UniWebViewEdgeInsets(UniWebViewHelper.ConvertPixelToPoint(deltaTop, false), UniWebViewHelper.ConvertPixelToPoint(deltaLeft, true), UniWebViewHelper.ConvertPixelToPoint(deltaBottom, false), UniWebViewHelper.ConvertPixelToPoint(deltaRight, true));
 
         }
 
