@@ -94,8 +94,7 @@ namespace Logic
                     // Scale grows linearly from 1 at one card width away to MaxSize at the centre.
                     // Example: width 200, absdis 50, MaxSize 1.5 gives rate 0.75 and scale 1.375.
                     float rate = 1 - absdis / (width);
-                    float rate1 = rate / 1;
-                    float scale = rate1 * (MaxSize - 1) + 1;
+                    float scale = rate * (MaxSize - 1) + 1;
                     rectTran.sizeDelta = new Vector2(width, height) * scale;
                 }
             }

@@ -108,10 +108,10 @@ namespace Logic
 
         private void InitMobPushSDK()
         {
-            var obj = Instantiate(Resources.Load("Prefabs/MobPushManager")) as GameObject;
-            DontDestroyOnLoad(obj);
-            var mgr = obj.GetComponent<MobPushManager>();
-            mgr.Init();
+            var mobPush = Instantiate(Resources.Load("Prefabs/MobPushManager")) as GameObject;
+            DontDestroyOnLoad(mobPush);
+            var mobPushMgr = mobPush.GetComponent<MobPushManager>();
+            mobPushMgr.Init();
         }
 
         /// <summary>

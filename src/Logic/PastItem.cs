@@ -54,7 +54,7 @@ namespace Logic
         {
             // The reply arrives later; the share button action is posted only when the code is
             // "200", so a failed request leaves the button unset.
-            Singleton<HttpWrapper>.getSingleton().GetUserCourseRecord(this.curdata.Id, (Action<HttpWrapper.HttpMsg>)(msg =>
+            Singleton<HttpWrapper>.getSingleton().GetUserCourseRecord(this.curdata.Id, msg =>
             {
                 if (msg.code == "200")
                 {
@@ -71,7 +71,7 @@ namespace Logic
                 {
                     Debug.LogError(msg.msg);
                 }
-            }));
+            });
         }
 
         public void Hide()

@@ -177,9 +177,9 @@ namespace Logic
                     // Any isSubscribe value other than "0" counts as subscribed.
                     bool isSubscribe = msg.result["isSubscribe"].ToString() == "0" ? false : true;
                     Debug.Log(msg.result.ToJson());
-                    string str = msg.result["firstClass"].ToString();
-                    Debug.Log(str);
-                    DateTime firstDateTime = Tool.DateHelper.GetDateFromString(str);
+                    string firstClass = msg.result["firstClass"].ToString();
+                    Debug.Log(firstClass);
+                    DateTime firstDateTime = Tool.DateHelper.GetDateFromString(firstClass);
                     InfoMsgText.transform.parent.gameObject.SetActive(true);
                     // The weekday word is worked out from the server time offset kept by
                     // HttpWrapper, so "today" follows server time rather than the device clock.

@@ -159,12 +159,12 @@ namespace Logic
                 // Clearing before adding keeps repeated Display calls from stacking duplicate
                 // click handlers.
                 this.GetCaptchaBtn.onClick.RemoveAllListeners();
-                this.GetCaptchaBtn.onClick.AddListener(new UnityAction(this.OnGetCaptchaBtnClicked));
+                this.GetCaptchaBtn.onClick.AddListener(this.OnGetCaptchaBtnClicked);
             }
             if (this.BindBtn != null)
             {
                 this.BindBtn.onClick.RemoveAllListeners();
-                this.BindBtn.onClick.AddListener(new UnityAction(this.OnBindBtnClicked));
+                this.BindBtn.onClick.AddListener(this.OnBindBtnClicked);
             }
             if (this.NickNameInput != null)
             {
@@ -173,28 +173,28 @@ namespace Logic
                 // fire the change handlers and write validation messages.
                 this.NickNameInput.onValueChanged.RemoveAllListeners();
                 this.NickNameInput.text = string.Empty;
-                this.NickNameInput.onValueChanged.AddListener(new UnityAction<string>(this.OnNickInputChange));
+                this.NickNameInput.onValueChanged.AddListener(this.OnNickInputChange);
             }
             if (this.PhoneNumInput != null)
             {
                 this.PhoneNumInput.keyboardType = TouchScreenKeyboardType.NumberPad;
                 this.PhoneNumInput.onValueChanged.RemoveAllListeners();
                 this.PhoneNumInput.text = string.Empty;
-                this.PhoneNumInput.onValueChanged.AddListener(new UnityAction<string>(this.OnMobileInputChange));
+                this.PhoneNumInput.onValueChanged.AddListener(this.OnMobileInputChange);
             }
             if (this.CaptchaInput != null)
             {
                 this.CaptchaInput.keyboardType = TouchScreenKeyboardType.NumberPad;
                 this.CaptchaInput.onValueChanged.RemoveAllListeners();
                 this.CaptchaInput.text = string.Empty;
-                this.CaptchaInput.onValueChanged.AddListener(new UnityAction<string>(this.OnCaptchaCodeChange));
+                this.CaptchaInput.onValueChanged.AddListener(this.OnCaptchaCodeChange);
             }
             if (this.UserAgreement != null)
             {
                 // Set before the listener is attached, so this reset does not call UpdateBindBtn.
                 this.UserAgreement.isOn = false;
                 this.UserAgreement.onValueChanged.RemoveAllListeners();
-                this.UserAgreement.onValueChanged.AddListener(new UnityAction<bool>(this.OnAgreementToggle));
+                this.UserAgreement.onValueChanged.AddListener(this.OnAgreementToggle);
             }
             // Unlike the guarded blocks above, these lines assume GetCaptchaBtn, MsgText and
             // BindBtn are assigned; a missing reference throws here.
@@ -218,11 +218,11 @@ namespace Logic
             base.Hiding();
             if (this.GetCaptchaBtn != null)
             {
-                this.GetCaptchaBtn.onClick.RemoveListener(new UnityAction(this.OnGetCaptchaBtnClicked));
+                this.GetCaptchaBtn.onClick.RemoveListener(this.OnGetCaptchaBtnClicked);
             }
             if (this.BindBtn != null)
             {
-                this.BindBtn.onClick.RemoveListener(new UnityAction(this.OnBindBtnClicked));
+                this.BindBtn.onClick.RemoveListener(this.OnBindBtnClicked);
             }
         }
 
@@ -281,10 +281,9 @@ namespace Logic
                 // is shown and the countdown cancelled so the user can retry at once.
                 if (msg.code != "200")
                 {
-                    string msg2 = msg.msg;
-                    if (msg2 != "success")
+                    if (msg.msg != "success")
                     {
-                        this.MsgText.text = msg2;
+                        this.MsgText.text = msg.msg;
                         this.StopCoroutine();
                     }
                 }
@@ -337,7 +336,7 @@ namespace Logic
             if (string.IsNullOrEmpty(this.MsgText.text) && this.CheckBindCondition())
             {
                 this.BindBtn.interactable = false;
-                Singleton<HttpWrapper>.getSingleton().BindMobile(this.NickNameInput.text, this.PhoneNumInput.text, this.CaptchaInput.text, new Action<HttpWrapper.HttpMsg>(this.BindResult), delegate (string err)
+                Singleton<HttpWrapper>.getSingleton().BindMobile(this.NickNameInput.text, this.PhoneNumInput.text, this.CaptchaInput.text, this.BindResult, delegate (string err)
                 {
                     Singleton<MessageManager>.getSingleton().ShowMessageWindow("当前网络不佳，请重试", 1, null);
                 });
@@ -415,8 +414,7 @@ namespace Logic
             }
             else
             {
-                string text = msg.msg;
-                this.MsgText.text = text;
+                this.MsgText.text = msg.msg;
             }
         }
 

@@ -62,7 +62,7 @@ namespace Logic
             }
             // Start-up steps, run once network access exists. Bugly is set up first so errors in
             // the later steps can be reported.
-            Action obj = delegate ()
+            Action startUp = delegate ()
             {
                 this.InitBugly();
                 this.FirstLoad();
@@ -78,18 +78,17 @@ namespace Logic
             };
             if (NetworkHelper.CheckNetwork())
             {
-                Action action = obj;
-                if (action == null)
+                if (startUp == null)
                 {
                     return;
                 }
-                action();
+                startUp();
                 return;
             }
             else
             {
                 // No network: this keeps asking through a message window until the check passes.
-                this.CheckNetwork(obj);
+                this.CheckNetwork(startUp);
             }
         }
 
@@ -111,12 +110,11 @@ namespace Logic
                 }, null, true, null);
                 return;
             }
-            Action action = callback;
-            if (action == null)
+            if (callback == null)
             {
                 return;
             }
-            action();
+            callback();
         }
 
         private void Permission()
@@ -127,8 +125,7 @@ namespace Logic
                 _c__Hotfix0_Permission.__Gen_Delegate_Imp17(this);
                 return;
             }
-            bool flag = PermissionHelper.ReturnAndroidPerMission(DevicePermission.ACCESS_NETWORK_STATE);
-            if (!flag)
+            if (!PermissionHelper.ReturnAndroidPerMission(DevicePermission.ACCESS_NETWORK_STATE))
             {
                 Singleton<MessageManager>.getSingleton().ShowMessageWindowWithBtns("请开启《大科学》网络数据权限!", "确定", true, delegate ()
                 {
